@@ -61,7 +61,7 @@ namespace Selbevio
         {
             if (position == 0) {
                 var header = convertView as TextView ??
-                    Inflater.Inflate(Resource.Layout.ListArtistAlbumHeader, null) as TextView;
+                    Inflater.Inflate(Resource.Layout.list_section_header, null) as TextView;
 
                 // The header is reused from convertView, so its text is reset each time it is
                 // bound.

@@ -22,13 +22,13 @@ namespace Selbevio
 			/// <summary>
 			/// Must name the same drawable as Icon so the string and resource id agree.
 			/// </summary>
-			public const int IconResource = Selbevio.UI.Android.Resource.Drawable.theme_oi_launcher_icon;
+			public const int IconResource = Selbevio.Resource.Drawable.theme_oi_launcher_icon;
 
 			#endregion
 			public const string Theme         = "@style/Theme.BaseTheme";
 			public const string Splash        = "@style/Theme.SelbevioSplash.Oi";
 			public const string PlayerTheme   = "@style/Theme.SelbevioPlayer.Oi";
-			public const int    ListActivityThemeResource = Selbevio.UI.Android.Resource.Style.ListActivityTheme;
+			public const int    ListActivityThemeResource = Selbevio.Resource.Style.Theme_ListActivity_Oi;
 			public const string NoTitleTheme  = "@style/Theme.NoTitle.Oi";
 
 			// This is the application package name
@@ -39,12 +39,12 @@ namespace Selbevio
 		}
 
 		public class Intro {
-			public const int BackgroundColor = Selbevio.UI.Android.Resource.Color.white;
-			public const int Logo            = Selbevio.UI.Android.Resource.Drawable.theme_oi_intro_logo;
+			public const int BackgroundColor = Selbevio.Resource.Color.oi_background;
+			public const int Logo            = Selbevio.Resource.Drawable.intro_oi_selbevio;
 		}
 
 		public class Widget {
-			public const int LayoutResource = Selbevio.UI.Android.Resource.Layout.theme_oi_player_widget;
+			public const int LayoutResource = Selbevio.Resource.Layout.theme_oi_player_widget;
 			public const    string Info          = "@xml/theme_oi_player_widget_info";			
 		}
 
@@ -53,8 +53,8 @@ namespace Selbevio
 		}
 
 		public class Header {
-			public const int BackgroundResource = Selbevio.UI.Android.Resource.Drawable.theme_oi_header_background;
-			public const int LogoResource       = Selbevio.UI.Android.Resource.Drawable.theme_oi_header_logo;
+			public const int BackgroundResource = Selbevio.Resource.Drawable.theme_oi_nav_bar_background;
+			public const int LogoResource       = Selbevio.Resource.Drawable.theme_oi_nav_bar_logo;
 		}
 	}
 }

@@ -39,6 +39,12 @@ namespace Selbevio
 			// aapt resource value: 0x7f040002
 			public const int noop = 2130968578;
 			
+			// aapt resource value: 0x7f04000a
+			public const int push_down_in = 2130968586;
+			
+			// aapt resource value: 0x7f04000b
+			public const int push_up_out = 2130968587;
+			
 			// aapt resource value: 0x7f040003
 			public const int rotate_center_infinite = 2130968579;
 			
@@ -245,6 +251,9 @@ namespace Selbevio
 		public class Drawable
 		{
 			
+			// aapt resource value: 0x7f020096
+			public const int R_logo_192_red = 2130837654;
+			
 			// aapt resource value: 0x7f020000
 			public const int action_button_check = 2130837504;
 			
@@ -376,6 +385,9 @@ namespace Selbevio
 			
 			// aapt resource value: 0x7f02002b
 			public const int home_top_charts_online = 2130837547;
+			
+			// aapt resource value: 0x7f020097
+			public const int icon_list_save = 2130837655;
 			
 			// aapt resource value: 0x7f02002c
 			public const int intro_icon_1 = 2130837548;
@@ -596,6 +608,12 @@ namespace Selbevio
 			// aapt resource value: 0x7f020074
 			public const int signup_envelope = 2130837620;
 			
+			// aapt resource value: 0x7f020098
+			public const int source_menu_overflow = 2130837656;
+			
+			// aapt resource value: 0x7f020099
+			public const int source_menu_undo = 2130837657;
+			
 			// aapt resource value: 0x7f020075
 			public const int spinner = 2130837621;
 			
@@ -713,6 +731,12 @@ namespace Selbevio
 		/// </summary>
 		public class Id
 		{
+			
+			// aapt resource value: 0x7f0c00cf
+			public const int ArtistName = 2131493071;
+			
+			// aapt resource value: 0x7f0c00d0
+			public const int ArtistText = 2131493072;
 			
 			// aapt resource value: 0x7f0c0016
 			public const int Intro_SubscriptionExtraInfoText = 2131492886;
@@ -843,11 +867,20 @@ namespace Selbevio
 			// aapt resource value: 0x7f0c008d
 			public const int SignUp_VerifyButton = 2131493005;
 			
+			// aapt resource value: 0x7f0c00d1
+			public const int TrackText = 2131493073;
+			
+			// aapt resource value: 0x7f0c00d2
+			public const int TrackTitle = 2131493074;
+			
 			// aapt resource value: 0x7f0c00b9
 			public const int WebAlertView_Flipper = 2131493049;
 			
 			// aapt resource value: 0x7f0c00ba
 			public const int WebAlertView_Webview = 2131493050;
+			
+			// aapt resource value: 0x7f0c00d3
+			public const int WidgetContent = 2131493075;
 			
 			// aapt resource value: 0x7f0c006c
 			public const int Widget_Artwork = 2131492972;
@@ -926,6 +959,9 @@ namespace Selbevio
 			
 			// aapt resource value: 0x7f0c00ac
 			public const int currently_syncing = 2131493036;
+			
+			// aapt resource value: 0x7f0c00d4
+			public const int deauthL = 2131493076;
 			
 			// aapt resource value: 0x7f0c0053
 			public const int detail_container = 2131492947;
@@ -1008,8 +1044,14 @@ namespace Selbevio
 			// aapt resource value: 0x7f0c00af
 			public const int header = 2131493039;
 			
+			// aapt resource value: 0x7f0c00d5
+			public const int header_primary = 2131493077;
+			
 			// aapt resource value: 0x7f0c0011
 			public const int header_scope_button = 2131492881;
+			
+			// aapt resource value: 0x7f0c00d6
+			public const int header_secondary = 2131493078;
 			
 			// aapt resource value: 0x7f0c00a3
 			public const int heavy_rotation_item = 2131493027;
@@ -1107,6 +1149,15 @@ namespace Selbevio
 			// aapt resource value: 0x7f0c0037
 			public const int metadata_container = 2131492919;
 
+			// aapt resource value: 0x7f0c00d7
+			public const int mnu_auto_sync_all = 2131493079;
+			
+			// aapt resource value: 0x7f0c00d8
+			public const int mnu_auto_sync_favorites_and_playlists = 2131493080;
+			
+			// aapt resource value: 0x7f0c00d9
+			public const int mnu_high_quality_while_syncing = 2131493081;
+			
 			// aapt resource value: 0x7f0c0024
 			public const int more_by_artist_button = 2131492900;
 			
@@ -1202,6 +1253,9 @@ namespace Selbevio
 			
 			// aapt resource value: 0x7f0c00a2
 			public const int queue_item = 2131493026;
+			
+			// aapt resource value: 0x7f0c00da
+			public const int quit_deauthL = 2131493082;
 			
 			// aapt resource value: 0x7f0c00a8
 			public const int recommended_item = 2131493032;
@@ -1350,6 +1404,9 @@ namespace Selbevio
 		/// </summary>
 		public class Integer
 		{
+			
+			// aapt resource value: 0x7f080002
+			public const int HeavyRotationDays = 2131230722;
 			
 			// aapt resource value: 0x7f080001
 			public const int grid_cards_to_load = 2131230721;

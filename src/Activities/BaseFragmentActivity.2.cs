@@ -169,14 +169,14 @@ namespace Selbevio.Activities
       ab_helper = new ActionBarHelper (this, ShowsTitleBar);
       rc_helper = new RemoteControlHelper (this, new ComponentName (this, Java.Lang.Class.FromType (typeof (RemoteControlReceiver))));
 
-      SetContentView (Resource.Layout.Base_FragmentActivity);
+      SetContentView (Resource.Layout.fragments_layout);
 
       if (ShowsTitleBar) {
         ab_helper.InstallCustomTitleIfNeeded (this);
       }
 
-      footer_wrapper = FindViewById<View> (Resource.Id.footer_wrapper);
-      footer_view = FindViewById<NowPlayingFooterView> (Resource.Id.footer_view);
+      footer_wrapper = FindViewById<View> (Resource.Id.footer_parent);
+      footer_view = FindViewById<NowPlayingFooterView> (Resource.Id.footer);
 
       // Set here as well as in OnResume, so the activity counts as foreground during creation.
       Application.Instance.ForegroundActivity = this;
@@ -308,7 +308,7 @@ namespace Selbevio.Activities
       if (Session.IsAuthenticated) {
         // Signed out, the menu stays empty, but SetCurrentMenu still runs so the title bar helper
         // knows the current menu.
-        MenuInflater.Inflate (Resource.Menu.options_menu, menu);
+        MenuInflater.Inflate (Resource.Menu.main, menu);
       }
 
       ab_helper.SetCurrentMenu (menu);
@@ -351,15 +351,15 @@ namespace Selbevio.Activities
       }
 
       switch (item.ItemId) {
-        case Resource.Id.device_infoL:
+        case Resource.Id.elite_tools_device_info:
           DisplayDeviceInfo ();
           break;
 
-        case Resource.Id.gorilla_btn:
+        case Resource.Id.elite_tools_add_gorilla:
           SelbevioPlayerFrontend.AddGorilla ();
           break;
 
-        case Resource.Id.gorilla_album:
+        case Resource.Id.elite_tools_play_13_gross_farts:
           Session.WebService.GetSource ("a320309", result => {
             var source = result.Result;
             SelbevioPlayerFrontend.Load (source);
@@ -367,7 +367,7 @@ namespace Selbevio.Activities
           });
           break;
 
-        case Resource.Id.gorilla_playlist:
+        case Resource.Id.elite_tools_play_billy_madison:
           Session.WebService.GetSource ("p54900", result => {
             var source = result.Result;
             SelbevioPlayerFrontend.Load (source);
@@ -375,7 +375,7 @@ namespace Selbevio.Activities
           });
           break;
         // Quit needs to kill the whole process, because the ActivityStack is still running otherwise
-        case Resource.Id.quitL:
+        case Resource.Id.elite_tools_kill_all:
           // The first argument deauthorizes and the second quits. Quit and quit+deauth both pass
           // true as the second argument.
           AndroidSession.Kill (false, true);
@@ -390,7 +390,7 @@ namespace Selbevio.Activities
           break;
 
         case Android.Resource.Id.Home:
-        case Resource.Id.home:
+        case Resource.Id.menuitem_home:
           // Returning false lets the framework handle Home while signed out, instead of opening
           // the springboard.
           if (!Session.IsAuthenticated) {
@@ -399,15 +399,15 @@ namespace Selbevio.Activities
           NavigationManager.Navigate (typeof (Selbevio.UI.Views.ISpringboardView), new Dictionary<string, string> { { "clear_top", "true" } });
           break;
 
-        case Resource.Id.search:
+        case Resource.Id.menuitem_search:
           NavigationManager.Navigate (typeof (Selbevio.UI.Views.ISearchView));
           break;
 
-        case Resource.Id.settings:
+        case Resource.Id.menuitem_settings:
           NavigationManager.Navigate (typeof (Selbevio.UI.Views.ISettingsView));
           break;
 
-        case Resource.Id.syncing_manager:
+        case Resource.Id.menuitem_sync:
           NavigationManager.Navigate (typeof (Selbevio.UI.Views.ISyncManagerView));
           break;
 

@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Selbevio.Core;
 using Selbevio.UI;
 using Selbevio.UI.Android;
 using Selbevio.UI.Android.Adapters;

@@ -34,12 +34,12 @@ namespace Selbevio.Fragments
     private void SetIcon (IContextMenu menu)
     {
       // The image is requested at row-cover size and then scaled to the context icon size.
-      var icon_size = (int)Resources.GetDimension (Resource.Dimension.row_cover_height);
+      var icon_size = (int)Resources.GetDimension (Resource.Dimension.list_item_icon);
       // The callback may fire after the menu was shown; the header icon is then set on that same
       // menu.
       Session.Images.Get (context_source.IconUri, icon_size, icon_size, (uri, bitmap) => {
         if (bitmap != null) {
-          var dim = (int)Resources.GetDimension (Resource.Dimension.context_icon_dim);
+          var dim = (int)Resources.GetDimension (Resource.Dimension.context_menu_header_icon);
           bitmap = Bitmap.CreateScaledBitmap (bitmap, dim, dim, false);
 
           var drawable = new Android.Graphics.Drawables.BitmapDrawable (bitmap);

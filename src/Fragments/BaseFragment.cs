@@ -129,7 +129,7 @@ namespace Selbevio.Fragments
     {
       base.OnPrepareOptionsMenu (menu);
 
-      var reloadL = menu.FindItem (Resource.Id.reloadL);
+      var reloadL = menu.FindItem (Resource.Id.menuitem_reload);
       if (reloadL != null) {
         reloadL.SetVisible (ShowReloadMenuItem);
       }
@@ -142,7 +142,7 @@ namespace Selbevio.Fragments
     public sealed override bool OnOptionsItemSelected (IMenuItem item)
     {
       switch (item.ItemId) {
-        case Resource.Id.reloadL:
+        case Resource.Id.menuitem_reload:
           OnReload ();
           break;
         default:

@@ -60,10 +60,10 @@ namespace Selbevio.Fragments
 
       // Inflated without a parent because ListView.AddHeaderView attaches it; the header must be
       // added before the list gets its adapter.
-      station_header = inflater.Inflate(Resource.Layout.CollectionListHeader, null);
-      play_station_text = station_header.FindViewById<TextView>(Resource.Id.PlayStationText);
-      load_station_text = station_header.FindViewById<TextView>(Resource.Id.LoadingStationText);
-      station_image = station_header.FindViewById<ImageView>(Resource.Id.stationImage);
+      station_header = inflater.Inflate(Resource.Layout.list_header_station, null);
+      play_station_text = station_header.FindViewById<TextView>(Resource.Id.play_station_text);
+      load_station_text = station_header.FindViewById<TextView>(Resource.Id.load_station_text);
+      station_image = station_header.FindViewById<ImageView>(Resource.Id.station_image);
 
       AdapterView.FastScrollEnabled = true;
       (AdapterView as ListView).AddHeaderView(station_header);

@@ -28,7 +28,7 @@ namespace Selbevio.Fragments
 
     protected override int ListLayout
     {
-      get { return Resource.Layout.HeavyRotationList; }
+      get { return Resource.Layout.heavy_rotation; }
     }
 
     protected override void CreatePresenters(Bundle savedInstanceState)
@@ -51,7 +51,7 @@ namespace Selbevio.Fragments
     /// </summary>
     public override void OnConfigurationChanged(Configuration config)
     {
-      (AdapterView as GridView).NumColumns = Resources.GetInteger(Resource.Integer.SideNavigationNumColumns);
+      (AdapterView as GridView).NumColumns = Resources.GetInteger(Resource.Integer.grid_view_columns);
       base.OnConfigurationChanged(config);
     }
   }

@@ -57,16 +57,16 @@ namespace Selbevio.Fragments
 
     protected override View CreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
     {
-      var view = inflater.Inflate(Resource.Layout.Intro, container, false);
-      try_selbevio_button = view.FindViewById<Button>(Resource.Id.BtnTrySelbevio);
-      sign_in_button = view.FindViewById<Button>(Resource.Id.BtnSignIn);
-      dev_server_options_button = view.FindViewById<Button>(Resource.Id.BtnDevServerOptions);
-      subscription_extra_info = view.FindViewById<TextView>(Resource.Id.subscriptionExtraInfo);
+      var view = inflater.Inflate(Resource.Layout.intro_view, container, false);
+      try_selbevio_button = view.FindViewById<Button>(Resource.Id.Intro_TrySelbevioButton);
+      sign_in_button = view.FindViewById<Button>(Resource.Id.sign_in_button);
+      dev_server_options_button = view.FindViewById<Button>(Resource.Id.dev_server_options);
+      subscription_extra_info = view.FindViewById<TextView>(Resource.Id.Intro_SubscriptionExtraInfoText);
 
-      var logo = view.FindViewById<ImageView>(Resource.Id.Logo);
-      logo.SetImageResource(Resource.Drawable.logo_wide);
-      var layout = view.FindViewById<RelativeLayout>(Resource.Id.BottomLayout);
-      layout.SetBackgroundResource(Resource.Color.intro_bottom_panel_color);
+      var logo = view.FindViewById<ImageView>(Resource.Id.logo);
+      logo.SetImageResource(Resource.Drawable.intro_selbevio);
+      var layout = view.FindViewById<RelativeLayout>(Resource.Id.bottom_layout);
+      layout.SetBackgroundResource(Resource.Color.intro_dark_background);
 
       ((TextView)try_selbevio_button).Text = Catalog.GetString("Try [product_name] for Free");
       return view;

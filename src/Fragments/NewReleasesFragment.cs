@@ -27,7 +27,7 @@ namespace Selbevio.Fragments
 
     protected override int ListLayout
     {
-      get { return Resource.Layout.NewReleasesList; }
+      get { return Resource.Layout.new_releases; }
     }
 
     protected override void CreatePresenters(Bundle savedInstanceState)
@@ -48,7 +48,7 @@ namespace Selbevio.Fragments
     /// </summary>
     public override void OnConfigurationChanged(Configuration config)
     {
-      (AdapterView as GridView).NumColumns = Resources.GetInteger(Resource.Integer.SideNavigationNumColumns);
+      (AdapterView as GridView).NumColumns = Resources.GetInteger(Resource.Integer.grid_view_columns);
       base.OnConfigurationChanged(config);
     }
   }

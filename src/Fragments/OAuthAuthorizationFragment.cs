@@ -76,17 +76,17 @@ namespace Selbevio.Fragments
 
     protected override View CreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
     {
-      View view = inflater.Inflate(Resource.Layout.OAuthAuthorization, container, false);
+      View view = inflater.Inflate(Resource.Layout.oauth_authorization, container, false);
 
-      view_flipper = view.FindViewById<ViewFlipper>(Resource.Id.BrowserViewFlipper);
+      view_flipper = view.FindViewById<ViewFlipper>(Resource.Id.OAuth_Flipper);
 
-      allow_button = view.FindViewById<Button>(Resource.Id.AuthorizationAllow);
-      deny_button = view.FindViewById<Button>(Resource.Id.AuthorizationDeny);
-      title_text = view.FindViewById<TextView>(Resource.Id.AuthorizationAndroidOnly_Title);
-      var body1 = view.FindViewById<TextView>(Resource.Id.AuthorizationAndroidOnly_Body1);
-      var body3 = view.FindViewById<TextView>(Resource.Id.AuthorizationAndroidOnly_Body3);
-      var body4 = view.FindViewById<TextView>(Resource.Id.AuthorizationAndroidOnly_Body4);
-      var account = view.FindViewById<TextView>(Resource.Id.AuthorizationAndroidOnly_AccountField);
+      allow_button = view.FindViewById<Button>(Resource.Id.OAuth_AllowButton);
+      deny_button = view.FindViewById<Button>(Resource.Id.OAuth_DenyButton);
+      title_text = view.FindViewById<TextView>(Resource.Id.OAuth_TitleWarning);
+      var body1 = view.FindViewById<TextView>(Resource.Id.OAuth_SignedInAs);
+      var body3 = view.FindViewById<TextView>(Resource.Id.OAuth_OnlyAllow);
+      var body4 = view.FindViewById<TextView>(Resource.Id.OAuth_RevokeText);
+      var account = view.FindViewById<TextView>(Resource.Id.OAuth_SignedInAsName);
 
       body1.Text = Catalog.GetString("You are signed in to [product_name] as:");
       body3.Text = Catalog.GetString("You should only allow applications that you trust to access your [product_name] account.");

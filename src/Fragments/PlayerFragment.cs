@@ -101,25 +101,25 @@ namespace Selbevio.Fragments
             
             public PlayerFragmentViewHolder(PlayerFragment fragment, View view)
             {
-                main_view_flipper = view.FindViewById<ViewFlipper> (Resource.Id.ViewFlipper1);
-                button_flipper = view.FindViewById<ViewFlipper> (Resource.Id.ButtonFlipper);
-                album_art = view.FindViewById<AsyncImageView> (Resource.Id.AlbumArt);
-                play_button = view.FindViewById<ImageButton> (Resource.Id.PlayButton);
-                next_button = view.FindViewById<ImageButton> (Resource.Id.NextButton);
-                prev_button = view.FindViewById<ImageButton> (Resource.Id.PrevButton);
-                current_time_text = view.FindViewById<TextView> (Resource.Id.PlayerCurrentPositionText);
-                remaining_time_text = view.FindViewById<TextView> (Resource.Id.PlayerRemainingTimeText);
-                seek_bar = view.FindViewById<SeekBar> (Resource.Id.PlayerSeekBar);
-                seek_bar_indeterminate = view.FindViewById<SeekBar> (Resource.Id.PlayerSeekBarIndeterminate);
-                shuffle_button = view.FindViewById<ImageButton> (Resource.Id.ShuffleButton);
-                repeat_mode_button = view.FindViewById<ImageButton> (Resource.Id.RepeatButton);
+                main_view_flipper = view.FindViewById<ViewFlipper> (Resource.Id.detail_container);
+                button_flipper = view.FindViewById<ViewFlipper> (Resource.Id.toggle_detail);
+                album_art = view.FindViewById<AsyncImageView> (Resource.Id.nowPlaying_Artwork);
+                play_button = view.FindViewById<ImageButton> (Resource.Id.nowPlaying_playButton);
+                next_button = view.FindViewById<ImageButton> (Resource.Id.nowPlaying_nextButton);
+                prev_button = view.FindViewById<ImageButton> (Resource.Id.nowPlaying_prevButton);
+                current_time_text = view.FindViewById<TextView> (Resource.Id.nowPlaying_CurrentTime);
+                remaining_time_text = view.FindViewById<TextView> (Resource.Id.nowPlaying_RemainingTime);
+                seek_bar = view.FindViewById<SeekBar> (Resource.Id.seek_bar);
+                seek_bar_indeterminate = view.FindViewById<SeekBar> (Resource.Id.seek_bar_indeterminate);
+                shuffle_button = view.FindViewById<ImageButton> (Resource.Id.shuffle);
+                repeat_mode_button = view.FindViewById<ImageButton> (Resource.Id.repeat_mode);
                 track_name_text = view.FindViewById<TextView> (Resource.Id.TrackText);
                 artist_name_text = view.FindViewById<TextView> (Resource.Id.ArtistText);
-                track_name_songinfo_text = view.FindViewById<TextView> (Resource.Id.SongInfoTrackText);
-                artist_name_songinfo_text = view.FindViewById<TextView> (Resource.Id.SongInfoArtistText);
-                album_name_songinfo_text = view.FindViewById<TextView> (Resource.Id.SongInfoAlbumText);
-                toggle_artwork = view.FindViewById<AsyncImageView> (Resource.Id.ToggleArtwork);
-                collapse_button = view.FindViewById<ImageButton> (Resource.Id.CollapseButton);
+                track_name_songinfo_text = view.FindViewById<TextView> (Resource.Id.songinfo_primary_text);
+                artist_name_songinfo_text = view.FindViewById<TextView> (Resource.Id.songinfo_secondary_text);
+                album_name_songinfo_text = view.FindViewById<TextView> (Resource.Id.songinfo_tertiary_text);
+                toggle_artwork = view.FindViewById<AsyncImageView> (Resource.Id.toggle_artwork);
+                collapse_button = view.FindViewById<ImageButton> (Resource.Id.collapse_player);
                 
                 // Both time labels get the width of the widest expected text, a sign plus h:mm:ss,
                 // so the seek bar between them does not shift as the digits change.
@@ -174,7 +174,7 @@ namespace Selbevio.Fragments
 
         PlayerFragmentViewHolder view_holder;
         PlayerListFragment ListFragment {
-            get { return FragmentManager.FindFragmentById (Resource.Id.PlayerListFragment) as PlayerListFragment; }
+            get { return FragmentManager.FindFragmentById (Resource.Id.list_fragment) as PlayerListFragment; }
         }
         
         protected override void CreatePresenters (Android.OS.Bundle savedInstanceState)
@@ -187,7 +187,7 @@ namespace Selbevio.Fragments
 
         protected override View CreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate (Resource.Layout.PlayerFragment, container, false);
+            View view = inflater.Inflate (Resource.Layout.player, container, false);
             
             view_holder = new PlayerFragmentViewHolder (this, view);
 
@@ -205,7 +205,7 @@ namespace Selbevio.Fragments
             // Without seeking, the thumb is removed and the bar disabled, so it only displays
             // position and buffer progress.
             if (SelbevioPlayerFrontend.CanSeek) {
-                Drawable thumb = Resources.GetDrawable (Resource.Drawable.player_position_thumb);
+                Drawable thumb = Resources.GetDrawable (Resource.Drawable.player_progress_thumb);
                 // Intrinsic width divided by density relative to 160 dpi. For example, a 48 px
                 // thumb at 320 dpi gives 24, and half of that becomes the offset.
                 int thumbOffset = (int)Math.Round (thumb.IntrinsicWidth / ((int)Resources.DisplayMetrics.DensityDpi / 160.0));
@@ -257,8 +257,8 @@ namespace Selbevio.Fragments
                 }
             } else {
                 displayedChild = 0;
-                inAnimation = Resource.Animation.push_down_out;
-                outAnimation = Resource.Animation.push_up_in;
+                inAnimation = Resource.Animation.slide_out_down;
+                outAnimation = Resource.Animation.slide_in_up;
             }
 
             // Animations must be set before DisplayedChild changes or the switch happens without
@@ -345,8 +345,8 @@ namespace Selbevio.Fragments
         public void SetShuffleState (bool is_shuffle)
         {
             int drawable = is_shuffle
-                ? Resource.Drawable.player_shuffle_playing
-                : Resource.Drawable.player_shuffle_not_playing;
+                ? Resource.Drawable.player_shuffle_on
+                : Resource.Drawable.player_shuffle_off;
             view_holder.shuffle_button.SetImageDrawable (Resources.GetDrawable (drawable));
         }
 
@@ -355,7 +355,7 @@ namespace Selbevio.Fragments
             // Any repeat mode other than Once or PlaySequence shows the off icon.
             int drawable = Resource.Drawable.player_repeat_off;
             if (repeatMode == RepeatMode.Once) {
-                drawable = Resource.Drawable.player_repeat_once;
+                drawable = Resource.Drawable.player_repeat_one;
             } else if (repeatMode == RepeatMode.PlaySequence) {
                 drawable = Resource.Drawable.player_repeat_all;
             }

@@ -16,7 +16,6 @@ using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.UI;
 using Selbevio.UI.Android;
-using Selbevio.UI.Android.Activities;
 using Selbevio.UI.Android.Adapters;
 using Selbevio.UI.Presenters;
 using Selbevio.UI.Views;
@@ -39,7 +38,7 @@ namespace Selbevio.Fragments
 
         protected override int ListLayout
         {
-            get { return Resource.Layout.PlayerListFragment; }
+            get { return Resource.Layout.player_list; }
         }
         
         ListItemView header;
@@ -68,7 +67,7 @@ namespace Selbevio.Fragments
         {
             var view = base.CreateView (inflater, container, savedInstanceState);
 
-            header = view.FindViewById<ListItemView> (Resource.Id.NowPlayingSource);
+            header = view.FindViewById<ListItemView> (Resource.Id.list_header);
             header.ActionButtonClick += OnSourceActionActivated;
             header.LongClick += Header_LongClick;
             

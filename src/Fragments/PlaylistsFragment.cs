@@ -9,14 +9,11 @@ using Android.Widget;
 using Android.Content;
 
 using Selbevio.Data;
-using Selbevio.Data.Actions;
 using Selbevio.Data.Models;
 using Selbevio.Player;
 using Selbevio.UI;
 using Selbevio.UI.Android;
-using Selbevio.UI.Android.Activities;
 using Selbevio.UI.Android.Adapters;
-using Selbevio.UI.Converters;
 using Selbevio.UI.Presenters;
 using Selbevio.UI.Views;
 using Selbevio.Util;

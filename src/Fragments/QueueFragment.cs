@@ -7,7 +7,6 @@ using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.UI;
 using Selbevio.UI.Android;
-using Selbevio.UI.Android.Activities;
 using Selbevio.UI.Android.Adapters;
 using Selbevio.UI.Presenters;
 using Selbevio.UI.Views;

@@ -14,7 +14,6 @@ using Selbevio.Data.Models;
 using Selbevio.Player;
 using Selbevio.UI;
 using Selbevio.UI.Android;
-using Selbevio.UI.Android.Activities;
 using Selbevio.UI.Android.Adapters;
 using Selbevio.UI.Presenters;
 using Selbevio.UI.Views;

@@ -106,7 +106,7 @@ namespace Selbevio.Fragments
 
         protected override View CreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.SettingsFragment, container, false);
+            View view = inflater.Inflate(Resource.Layout.settings, container, false);
             view_holder = new SettingsFragmentViewHolder(this, view);
 
             RegisterForContextMenu(view_holder.auto_sync_option_button);
@@ -173,7 +173,7 @@ namespace Selbevio.Fragments
         {
             // The starting value is overwritten in every branch. An unknown enum value gives -1,
             // and FindItem then returns null, so no item is checked.
-            int resource = Resource.Id.mnu_auto_sync_off;
+            int resource = Resource.Id.auto_sync_option_never;
             switch (setting)
             {
                 case AutoSyncSetting.All:
@@ -183,7 +183,7 @@ namespace Selbevio.Fragments
                     resource = Resource.Id.mnu_auto_sync_favorites_and_playlists;
                     break;
                 case AutoSyncSetting.Off:
-                    resource = Resource.Id.mnu_auto_sync_off;
+                    resource = Resource.Id.auto_sync_option_never;
                     break;
                 default:
                     resource = -1;
@@ -196,17 +196,17 @@ namespace Selbevio.Fragments
         {
             // The same rule applies as in the auto-sync mapping: the starting value is
             // overwritten, and -1 means no item gets checked.
-            int resource = Resource.Id.mnu_high_quality_always;
+            int resource = Resource.Id.high_quality_stream_option_always;
             switch(setting)
             {
                 case HighQualityStreamSetting.Always:
-                    resource = Resource.Id.mnu_high_quality_always;
+                    resource = Resource.Id.high_quality_stream_option_always;
                     break;
                 case HighQualityStreamSetting.WhileSyncing:
                     resource = Resource.Id.mnu_high_quality_while_syncing;
                     break;
                 case HighQualityStreamSetting.Never:
-                    resource = Resource.Id.mnu_high_quality_never;
+                    resource = Resource.Id.high_quality_stream_option_disabled;
                     break;
                 default:
                     resource = -1;
@@ -231,13 +231,13 @@ namespace Selbevio.Fragments
             if (v == view_holder.auto_sync_option_button)
             {
                 title = Vernacular.Catalog.GetString("Sync Automatically", null);
-                menuResource = Resource.Menu.AutoSyncContextMenu;
+                menuResource = Resource.Menu.auto_sync_options;
                 menuIdForCurrentSetting = MenuResourceForAutoSyncSetting(Session.EnableAutoSyncing);
             }
             else
             {
                 title = Vernacular.Catalog.GetString("Stream High-Quality Audio", null);
-                menuResource = Resource.Menu.HighQualityStreamsContextMenu;
+                menuResource = Resource.Menu.stream_quality_options;
                 menuIdForCurrentSetting = MenuResourceForHighQualitySetting(Session.EnableHighQualityStreams);
             }
 
@@ -260,10 +260,10 @@ namespace Selbevio.Fragments
             var itemId = item.ItemId;
             switch (itemId)
             {
-                case Resource.Id.mnu_high_quality_always:
+                case Resource.Id.high_quality_stream_option_always:
                     hqSetting = HighQualityStreamSetting.Always;
                     break;
-                case Resource.Id.mnu_high_quality_never:
+                case Resource.Id.high_quality_stream_option_disabled:
                     hqSetting = HighQualityStreamSetting.Never;
                     break;
                 case Resource.Id.mnu_high_quality_while_syncing:
@@ -272,7 +272,7 @@ namespace Selbevio.Fragments
                 case Resource.Id.mnu_auto_sync_all:
                     autoSyncSetting = AutoSyncSetting.All;
                     break;
-                case Resource.Id.mnu_auto_sync_off:
+                case Resource.Id.auto_sync_option_never:
                     autoSyncSetting = AutoSyncSetting.Off;
                     break;
                 case Resource.Id.mnu_auto_sync_favorites_and_playlists:
@@ -540,27 +540,27 @@ namespace Selbevio.Fragments
 
             public SettingsFragmentViewHolder(SettingsFragment fragment, View view)
             {
-                synced_drawable = fragment.Resources.GetDrawable(Resource.Drawable.ic_synced);
+                synced_drawable = fragment.Resources.GetDrawable(Resource.Drawable.synced_icon);
 
-                account_type_view = view.FindViewById<TextView>(Resource.Id.txt_account_type);
-                account_type_subtitle = view.FindViewById<TextView>(Resource.Id.txt_account_type_subtitle);
-                email_view = view.FindViewById<TextView>(Resource.Id.txt_email);
-                stream_quality_status_view = view.FindViewById<TextView>(Resource.Id.txt_high_quality_status);
-                connection_status_view = view.FindViewById<TextView>(Resource.Id.txt_connection_status);
-                toggle_connection_button = view.FindViewById<Button>(Resource.Id.btn_toggle_connection);
-                auto_sync_status_view = view.FindViewById<TextView>(Resource.Id.txt_auto_sync_status);
-                auto_sync_option_button = view.FindViewById<ImageButton>(Resource.Id.btn_auto_sync_option);
-                high_quality_option_button = view.FindViewById<ImageButton>(Resource.Id.btn_high_quality_option);
-                subscribe_button = view.FindViewById<Button>(Resource.Id.btn_subscribe);
+                account_type_view = view.FindViewById<TextView>(Resource.Id.account_type);
+                account_type_subtitle = view.FindViewById<TextView>(Resource.Id.account_type_subtitle);
+                email_view = view.FindViewById<TextView>(Resource.Id.account_email);
+                stream_quality_status_view = view.FindViewById<TextView>(Resource.Id.stream_quality_status);
+                connection_status_view = view.FindViewById<TextView>(Resource.Id.connection_status);
+                toggle_connection_button = view.FindViewById<Button>(Resource.Id.toggle_connection_button);
+                auto_sync_status_view = view.FindViewById<TextView>(Resource.Id.auto_sync_status);
+                auto_sync_option_button = view.FindViewById<ImageButton>(Resource.Id.auto_sync_options_button);
+                high_quality_option_button = view.FindViewById<ImageButton>(Resource.Id.streaming_options_button);
+                subscribe_button = view.FindViewById<Button>(Resource.Id.subscribe_button);
                 subscribe_progress_indicator = view.FindViewById<View>(Resource.Id.subscribe_progress_indicator);
                 gift_card_progress_indicator = view.FindViewById<View>(Resource.Id.gift_card_progress_indicator);
                 submit_log_progress_indicator = view.FindViewById<View>(Resource.Id.submit_log_progress_indicator);
-                terms_of_service_view = view.FindViewById<View>(Resource.Id.txt_terms_of_service);
-                privacy_policy_view = view.FindViewById<View>(Resource.Id.txt_privacy_policy);
-                gift_card_button = view.FindViewById<Button>(Resource.Id.btn_gift_card);
-                subscription_fine_print = view.FindViewById<TextView>(Resource.Id.txt_subscription_fine_print);
-                company_address = view.FindViewById<TextView>(Resource.Id.txt_company_address);
-                submit_log_button = view.FindViewById<Button>(Resource.Id.btn_submit_log);
+                terms_of_service_view = view.FindViewById<View>(Resource.Id.terms_of_service_item_container);
+                privacy_policy_view = view.FindViewById<View>(Resource.Id.privacy_policy_item_container);
+                gift_card_button = view.FindViewById<Button>(Resource.Id.gift_card_button);
+                subscription_fine_print = view.FindViewById<TextView>(Resource.Id.subscription_fine_print);
+                company_address = view.FindViewById<TextView>(Resource.Id.company_address);
+                submit_log_button = view.FindViewById<Button>(Resource.Id.submit_log_button);
                 help_item_container = view.FindViewById<View>(Resource.Id.help_item_container);
 
                 // The row is sized to the drawable's height so it keeps the same height whether or
@@ -568,7 +568,7 @@ namespace Selbevio.Fragments
                 connection_status_view.SetHeight(synced_drawable.IntrinsicHeight);
 
                 string copy_right = Vernacular.Catalog.Format(Vernacular.Catalog.GetString("Version {0}", "{0} is the version number"), Application.Instance.AppVersion) + " - " + Partner.CopyrightMessage;
-                view.FindViewById<TextView>(Resource.Id.txt_copyright).Text = copy_right;
+                view.FindViewById<TextView>(Resource.Id.copyright_info).Text = copy_right;
 
                 company_address.Text = "Example Media, Inc. P.O. Box 100, Anytown, ZZ 00000";
 

@@ -43,12 +43,12 @@ namespace Selbevio.Fragments {
 
         protected override View CreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var view = inflater.Inflate(Resource.Layout.signin_fragment, container, false);
+            var view = inflater.Inflate(Resource.Layout.sign_in, container, false);
 
-            signin_button = view.FindViewById<Button>(Resource.Id.signin_button);
-            signin_email = view.FindViewById<EditText>(Resource.Id.signin_email);
-            signin_password = view.FindViewById<EditText>(Resource.Id.signin_password);
-            signin_progress = view.FindViewById<LinearLayout>(Resource.Id.signin_progress);
+            signin_button = view.FindViewById<Button>(Resource.Id.SignIn_Button);
+            signin_email = view.FindViewById<EditText>(Resource.Id.SignIn_Email);
+            signin_password = view.FindViewById<EditText>(Resource.Id.SignIn_Password);
+            signin_progress = view.FindViewById<LinearLayout>(Resource.Id.SignIn_ProgressIndicator);
 
             // Resets the password field to the default typeface so its hint and dots use the same
             // font as the e-mail field.

@@ -43,15 +43,15 @@ namespace Selbevio.Fragments {
 
         protected override View CreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var view = inflater.Inflate(Resource.Layout.signup_fragment, container, false);
+            var view = inflater.Inflate(Resource.Layout.sign_up, container, false);
 
-            view_flipper = view.FindViewById<ViewFlipper>(Resource.Id.signup_view_flipper);
-            signup_email = view.FindViewById<EditText>(Resource.Id.signup_email);
-            verify_button = view.FindViewById<Button>(Resource.Id.signup_verify);
-            signup_progress = view.FindViewById<LinearLayout>(Resource.Id.signup_progress);
-            email_descr = view.FindViewById<TextView>(Resource.Id.signup_email_description);
-            done_button = view.FindViewById<Button>(Resource.Id.signup_done);
-            edit_button = view.FindViewById<Button>(Resource.Id.signup_email_edit);
+            view_flipper = view.FindViewById<ViewFlipper>(Resource.Id.SignUp_Flipper);
+            signup_email = view.FindViewById<EditText>(Resource.Id.SignUp_Email);
+            verify_button = view.FindViewById<Button>(Resource.Id.SignUp_VerifyButton);
+            signup_progress = view.FindViewById<LinearLayout>(Resource.Id.SignUp_ProgressIndicator);
+            email_descr = view.FindViewById<TextView>(Resource.Id.SignUp_EmailDescr);
+            done_button = view.FindViewById<Button>(Resource.Id.SignUp_DoneButton);
+            edit_button = view.FindViewById<Button>(Resource.Id.SignUp_EditEmailButton);
 
             // The header step comes from the flipper's current child, e.g. child 0 gives "Step 1
             // of 3".

@@ -126,7 +126,7 @@ namespace Selbevio.Fragments {
 
         protected override View CreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var view = inflater.Inflate (Resource.Layout.signup_registration_fragment, container, false);
+            var view = inflater.Inflate (Resource.Layout.sign_up_registration, container, false);
             view_holder = new SignUpRegistrationFragmentViewHolder (this, view);
 
             HeaderView.Title = Vernacular.Catalog.Format (Vernacular.Catalog.GetString ("Sign Up (Step {0} of 3)", "{0} is the current step number"), 3);
@@ -276,25 +276,25 @@ namespace Selbevio.Fragments {
             public RadioButton syrafen_subscribe_option, syrafen_gift_card_option;
 
             public SignUpRegistrationFragmentViewHolder (SignUpRegistrationFragment fragment, View view) {
-                view_flipper = view.FindViewById<ViewFlipper>(Resource.Id.signup_registration_view_flipper);
-                first_name = view.FindViewById<EditText>(Resource.Id.signup_registration_first_name);
-                last_name = view.FindViewById<EditText>(Resource.Id.signup_registration_last_name);
-                password = view.FindViewById<EditText>(Resource.Id.signup_registration_password);
-                confirm = view.FindViewById<EditText>(Resource.Id.signup_registration_confirm);
-                location = view.FindViewById<EditText>(Resource.Id.signup_registration_location);
-                username = view.FindViewById<EditText>(Resource.Id.signup_registration_username);
-                gender_button = view.FindViewById<Button>(Resource.Id.signup_registration_gender_button);
-                birthdate_button = view.FindViewById<Button>(Resource.Id.signup_registration_birthdate_button);
-                save_button = view.FindViewById<Button>(Resource.Id.signup_registration_save);
+                view_flipper = view.FindViewById<ViewFlipper>(Resource.Id.SignUpRegistration_Flipper);
+                first_name = view.FindViewById<EditText>(Resource.Id.SignUpRegistration_FirstName);
+                last_name = view.FindViewById<EditText>(Resource.Id.SignUpRegistration_LastName);
+                password = view.FindViewById<EditText>(Resource.Id.SignUpRegistration_Password);
+                confirm = view.FindViewById<EditText>(Resource.Id.SignUpRegistration_Confirm);
+                location = view.FindViewById<EditText>(Resource.Id.SignUpRegistration_Location);
+                username = view.FindViewById<EditText>(Resource.Id.SignUpRegistration_Username);
+                gender_button = view.FindViewById<Button>(Resource.Id.SignUpRegistration_GenderButton);
+                birthdate_button = view.FindViewById<Button>(Resource.Id.SignUpRegistration_BirthdateButton);
+                save_button = view.FindViewById<Button>(Resource.Id.SignUpRegistration_SaveButton);
                 // Save starts disabled until the presenter enables it through
                 // UpdateSaveButtonState.
                 save_button.Enabled = false;
 
-                syrafen_radio_group = view.FindViewById<RadioGroup> (Resource.Id.signup_registration_syrafen_radio_group);
-                syrafen_subscribe_option = view.FindViewById<RadioButton> (Resource.Id.signup_registration_syrafen_radio_option_1);
-                syrafen_gift_card_option = view.FindViewById<RadioButton> (Resource.Id.signup_registration_syrafen_radio_option_2);
+                syrafen_radio_group = view.FindViewById<RadioGroup> (Resource.Id.SignUpRegistration_SyrafenRadioGroup);
+                syrafen_subscribe_option = view.FindViewById<RadioButton> (Resource.Id.SignUpRegistration_TryFreeRadioButton);
+                syrafen_gift_card_option = view.FindViewById<RadioButton> (Resource.Id.SignUpRegistration_GiftCardRadioButton);
 
-                fine_print_webview = view.FindViewById<FinePrintWebView>(Resource.Id.signup_registration_fine_print_webview);
+                fine_print_webview = view.FindViewById<FinePrintWebView>(Resource.Id.SignUpRegistration_FinePrintWebView);
 
                 // Translators keep the %(strong) placeholders, which are then swapped for <b> tags
                 // so Html.FromHtml renders the lead phrase in bold.

@@ -82,11 +82,11 @@ namespace Selbevio.Fragments
 
 			// Inflated with no parent because ListView.AddHeaderView and AddFooterView take a
 			// detached view.
-			shuffle_header = inflater.Inflate (Resource.Layout.shuffle_all_header, null);
-			shuffle_text = shuffle_header.FindViewById<TextView> (Resource.Id.text);
-			shuffle_image = shuffle_header.FindViewById<ImageView> (Resource.Id.shuffle_play_button);
+			shuffle_header = inflater.Inflate (Resource.Layout.list_header_shuffle, null);
+			shuffle_text = shuffle_header.FindViewById<TextView> (Resource.Id.shuffle_text);
+			shuffle_image = shuffle_header.FindViewById<ImageView> (Resource.Id.shuffle_image);
 			
-			var footer = inflater.Inflate (Resource.Layout.more_by_artist_footer, null);
+			var footer = inflater.Inflate (Resource.Layout.list_footer_more_by_artist, null);
 			more_button = footer.FindViewById<Button> (Resource.Id.more_by_artist_button);
 
 			(AdapterView as ListView).AddHeaderView (shuffle_header);

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Selbevio.Data.Playables;
 using Selbevio.MobileCarrier.Subscription;
 using Selbevio.Localization;
 using Selbevio.UI.Presenters;
 using Selbevio.UI.Views;
 using Selbevio.UI.Android;
 using Selbevio.UI;
-using Selbevio.UI.Android.Presenters;
 
 namespace Selbevio.Fragments
 {
@@ -104,7 +102,7 @@ namespace Selbevio.Fragments
 					Activated = (sender, e) => {
 						// Re-enables subscription nag events only when the user dismisses the
 						// error dialog.
-						this.Session.SubscriptionMonitor.SuppressNagEvents = false;
+						Session.SubscriptionMonitor.SuppressNagEvents = false;
 					}
 				};
 				DialogManager.Show (SelbevioCatalog.ErrorString, Arguments.GetString ("show_error_dialog"), dialog_properties, true);
@@ -123,73 +121,73 @@ namespace Selbevio.Fragments
 				{
 					typeof (ICollectionView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.collection_button),
-						EnabledIcon = Resource.Drawable.springboard_collection,
-						DisabledIcon = Resource.Drawable.springboard_collection_disabled,
+						View = view.FindViewById<View> (Resource.Id.collection_item),
+						EnabledIcon = Resource.Drawable.home_collection_online,
+						DisabledIcon = Resource.Drawable.home_collection_offline,
 					}
 				},
 				{
 					typeof (IPlaylistsView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.playlists_button),
-						EnabledIcon = Resource.Drawable.springboard_playlists,
-						DisabledIcon = Resource.Drawable.springboard_playlists_disabled,
+						View = view.FindViewById<View> (Resource.Id.playlists_item),
+						EnabledIcon = Resource.Drawable.home_playlists_online,
+						DisabledIcon = Resource.Drawable.home_playlists_offline,
 					}
 				},
 				{
 					typeof (IQueueView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.queue_button),
-						EnabledIcon = Resource.Drawable.springboard_queue,
-						DisabledIcon = Resource.Drawable.springboard_queue_disabled,
+						View = view.FindViewById<View> (Resource.Id.queue_item),
+						EnabledIcon = Resource.Drawable.home_queue_online,
+						DisabledIcon = Resource.Drawable.home_queue_offline,
 					}
 				},
 				{
 					typeof (IHeavyRotationView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.heavy_rotation_button),
-						EnabledIcon = Resource.Drawable.springboard_heavy_rotation,
-						DisabledIcon = Resource.Drawable.springboard_heavy_rotation_disabled,
+						View = view.FindViewById<View> (Resource.Id.heavy_rotation_item),
+						EnabledIcon = Resource.Drawable.home_heavy_rotation_online,
+						DisabledIcon = Resource.Drawable.home_heavy_rotation_offline,
 					}
 				},
 				{
 					typeof (IActivityStreamView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.activity_stream_button),
-						EnabledIcon = Resource.Drawable.springboard_activity_stream,
-						DisabledIcon = Resource.Drawable.springboard_activity_stream_disabled,
+						View = view.FindViewById<View> (Resource.Id.activity_item),
+						EnabledIcon = Resource.Drawable.home_activity_online,
+						DisabledIcon = Resource.Drawable.home_activity_offline,
 					}
 				},
 				{
 					typeof (IHistoryView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.history_button),
-						EnabledIcon = Resource.Drawable.springboard_history,
-						DisabledIcon = Resource.Drawable.springboard_history_disabled,
+						View = view.FindViewById<View> (Resource.Id.history_item),
+						EnabledIcon = Resource.Drawable.home_history_online,
+						DisabledIcon = Resource.Drawable.home_history_offline,
 					}
 				},
 				{
 					typeof (INewReleasesView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.new_releases_button),
-						EnabledIcon = Resource.Drawable.springboard_new_releases,
-						DisabledIcon = Resource.Drawable.springboard_new_releases_disabled,
+						View = view.FindViewById<View> (Resource.Id.new_releases_item),
+						EnabledIcon = Resource.Drawable.home_new_releases_online,
+						DisabledIcon = Resource.Drawable.home_new_releases_offline,
 					}
 				},
 				{
 					typeof (ITopChartsView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.top_charts_button),
-						EnabledIcon = Resource.Drawable.springboard_top_charts,
-						DisabledIcon = Resource.Drawable.springboard_top_charts_disabled,
+						View = view.FindViewById<View> (Resource.Id.top_charts_item),
+						EnabledIcon = Resource.Drawable.home_top_charts_online,
+						DisabledIcon = Resource.Drawable.home_top_charts_offline,
 					}
 				},
 				{
 					typeof (IRecommendedView),
 					new AndroidSpringboardItem {
-						View = view.FindViewById<View> (Resource.Id.recommended_button),
-						EnabledIcon = Resource.Drawable.springboard_recommended,
-						DisabledIcon = Resource.Drawable.springboard_recommended_disabled,
+						View = view.FindViewById<View> (Resource.Id.recommended_item),
+						EnabledIcon = Resource.Drawable.home_recommended_online,
+						DisabledIcon = Resource.Drawable.home_recommended_offline,
 					}
 				},
 			};

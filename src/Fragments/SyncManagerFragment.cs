@@ -39,7 +39,7 @@ namespace Selbevio.Fragments
 
 		protected override int ListLayout {
 			get {
-				return Resource.Layout.sync_manager_fragment;
+				return Resource.Layout.sync_manager;
 			}
 		}
 

@@ -31,7 +31,7 @@ namespace Selbevio.Fragments
 
 		protected override int ListLayout {
 			get {
-				return Resource.Layout.top_charts_fragment;
+				return Resource.Layout.top_charts;
 			}
 		}
 
@@ -41,13 +41,13 @@ namespace Selbevio.Fragments
 		{
 			base.CreatePresenters (savedInstanceState);
 			// Page size comes from a resource, so it can vary by device configuration.
-			AddPresenter (() => new TopChartsPresenter (this, Resources.GetInteger (Resource.Integer.number_of_top_charts_per_page)));
+			AddPresenter (() => new TopChartsPresenter (this, Resources.GetInteger (Resource.Integer.grid_cards_to_load)));
 		}
 
 		protected override View CreateView (LayoutInflater inflater, ViewGroup parent, Bundle onSaveInstanceState)
 		{
 			var view = base.CreateView (inflater, parent, onSaveInstanceState);
-			switcher = view.FindViewById<ViewSwitcher> (Resource.Id.switcher);
+			switcher = view.FindViewById<ViewSwitcher> (Resource.Id.listFlipper);
 
 			HeaderView.ScopeChanged += ScopeChanged;
 
@@ -91,7 +91,7 @@ namespace Selbevio.Fragments
 			// The column count is read again on each configuration change, such as rotation, so
 			// the grid follows the current resource value.
 			if (AdapterView is GridView) {
-				(AdapterView as GridView).NumColumns = Resources.GetInteger (Resource.Integer.number_of_top_chart_thumbnails_per_row);
+				(AdapterView as GridView).NumColumns = Resources.GetInteger (Resource.Integer.grid_view_columns);
 			}
 
 			base.OnConfigurationChanged (config);

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using Selbevio.Audio;
 using Selbevio.Data;
 using Selbevio.Localization;
 using Selbevio.UI;
@@ -79,20 +78,20 @@ namespace Selbevio.Fragments
 
             // Inflated with a null parent, so the header gets no layout params from the list until
             // AddHeaderView attaches it.
-            var header_view = inflater.Inflate(Resource.Layout.user_header, null);
+            var header_view = inflater.Inflate(Resource.Layout.list_header_user, null);
             (AdapterView as ListView).AddHeaderView(header_view);
 
-            item_view = header_view.FindViewById<Selbevio.UI.Android.ListItemView>(Resource.Id.user_item);
-            follow_button = header_view.FindViewById<Button>(Resource.Id.user_follow_button);
-            follows_text = header_view.FindViewById<TextView>(Resource.Id.user_follows_you_text);
-            songs_layout = header_view.FindViewById<View>(Resource.Id.user_songs_layout);
-            songs_text = header_view.FindViewById<TextView>(Resource.Id.user_songs_text);
-            playlists_layout = header_view.FindViewById<View>(Resource.Id.user_playlists_layout);
-            playlists_text = header_view.FindViewById<TextView>(Resource.Id.user_playlists_text);
-            followers_layout = header_view.FindViewById<View>(Resource.Id.user_followers_layout);
-            followers_text = header_view.FindViewById<TextView>(Resource.Id.user_followers_text);
-            following_layout = header_view.FindViewById<View>(Resource.Id.user_following_layout);
-            following_text = header_view.FindViewById<TextView>(Resource.Id.user_following_text);
+            item_view = header_view.FindViewById<Selbevio.UI.Android.ListItemView>(Resource.Id.item_view);
+            follow_button = header_view.FindViewById<Button>(Resource.Id.follow_button);
+            follows_text = header_view.FindViewById<TextView>(Resource.Id.follows_text);
+            songs_layout = header_view.FindViewById<View>(Resource.Id.songs_layout);
+            songs_text = header_view.FindViewById<TextView>(Resource.Id.songs_text);
+            playlists_layout = header_view.FindViewById<View>(Resource.Id.playlists_layout);
+            playlists_text = header_view.FindViewById<TextView>(Resource.Id.playlists_text);
+            followers_layout = header_view.FindViewById<View>(Resource.Id.followers_layout);
+            followers_text = header_view.FindViewById<TextView>(Resource.Id.followers_text);
+            following_layout = header_view.FindViewById<View>(Resource.Id.following_layout);
+            following_text = header_view.FindViewById<TextView>(Resource.Id.following_text);
 
             // Focus handlers recolour the count text, since the text views themselves never take
             // focus and would otherwise keep one colour.
@@ -156,7 +155,7 @@ namespace Selbevio.Fragments
         /// </summary>
         private void SetTextFocusColors(TextView view, bool hasFocus)
         {
-            int id = hasFocus ? Resource.Color.focused_text : Resource.Color.desaturated_text;
+            int id = hasFocus ? Resource.Color.user_text_focused : Resource.Color.user_text_unfocused;
             view.SetTextColor(Resources.GetColor(id));
         }
 

@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Views;
 
-using Selbevio.Audio;
 using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.UI;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using Android.OS;
 using Hyena;
-using Hyena.Data;
 using Selbevio.Data;
 namespace Selbevio.Local {
 	// This class is used to access old Selbevio app files which were stored using some

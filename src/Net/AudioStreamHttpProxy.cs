@@ -5,7 +5,6 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using Hyena;
-using Hyena.Collections;
 using Selbevio;
 using Selbevio.Net;
 using Selbevio.Net.Secret;

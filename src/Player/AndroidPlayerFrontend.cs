@@ -12,12 +12,12 @@ using Android.Widget;
 using Vernacular;
 
 using Hyena;
-using Hyena.Data;
 
 using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.Ipc;
 using Selbevio.Net;
+using Selbevio.Net.Secret;
 using Selbevio.Services;
 using Selbevio.Player.Ipc;
 
@@ -142,7 +142,7 @@ namespace Selbevio.Player
 
         public override bool CanSeek
         {
-            get { return DeviceHelper.DeviceCanSeek; }
+            get { return Util.DeviceHelper.DeviceCanSeek; }
         }
 
         #endregion

@@ -38,7 +38,7 @@ namespace Selbevio.Player
         {
             // With no player at hand this draws the idle layout. The refresh message then asks the
             // running frontend to redraw it with the real track.
-            UpdatePlayerWidget(context, null, widgetIds);
+            UpdatePlayerWidget(context, player: null, widgetIds);
             
             // Message the activities container to ask for a forced
             // track update (we might be playing different station)
@@ -83,11 +83,11 @@ namespace Selbevio.Player
                 play_state = player.IsPlaying;
             }
             
-            var view = new RemoteViews(context.PackageName, Resource.Layout.PlayerWidget);
+            var view = new RemoteViews(context.PackageName, Resource.Layout.theme_oi_player_widget);
 
             if (current_track != null) {
-                view.SetViewVisibility(Resource.Id.TrackInfo, ViewStates.Gone);
-                view.SetViewVisibility(Resource.Id.TrackBox, ViewStates.Visible);
+                view.SetViewVisibility(Resource.Id.Widget_Info, ViewStates.Gone);
+                view.SetViewVisibility(Resource.Id.Widget_Controls, ViewStates.Visible);
                 view.SetTextViewText(Resource.Id.TrackTitle, current_track.Name);
                 view.SetTextViewText(Resource.Id.ArtistName, current_track.ArtistName);
 
@@ -103,7 +103,7 @@ namespace Selbevio.Player
                     current_artwork = null;
                     artwork_uri = current_track.IconUri;
                     
-                    var image_dimension = context.Resources.GetDimensionPixelSize(Resource.Dimension.ListImageSize);
+                    var image_dimension = context.Resources.GetDimensionPixelSize(Resource.Dimension.list_item_icon);
                     
                     Session.Images.Get(current_track.IconUri, image_dimension, image_dimension, (uri, bitmap) => {
                         // A late reply for a track that is no longer current is dropped. The
@@ -118,15 +118,15 @@ namespace Selbevio.Player
             } else {
                 // No track: show the info area, which opens the main screen, in place of the track
                 // box.
-                view.SetViewVisibility(Resource.Id.TrackInfo, ViewStates.Visible);
-                view.SetViewVisibility(Resource.Id.TrackBox, ViewStates.Gone);
+                view.SetViewVisibility(Resource.Id.Widget_Info, ViewStates.Visible);
+                view.SetViewVisibility(Resource.Id.Widget_Controls, ViewStates.Gone);
             }
 
             var start_activity_intent = new Intent(context, typeof(Activities.MainActivity));
             start_activity_intent.AddFlags (ActivityFlags.ClearTop | ActivityFlags.NewTask);
             var start_activity_action = PendingIntent.GetActivity(context, 0, start_activity_intent, 0);
 
-            view.SetOnClickPendingIntent(Resource.Id.TrackInfo, start_activity_action);
+            view.SetOnClickPendingIntent(Resource.Id.Widget_Info, start_activity_action);
 
             start_activity_intent = new Intent(context, typeof(Activities.PlayerActivity));
             start_activity_intent.AddFlags (ActivityFlags.ClearTop | ActivityFlags.NewTask);
@@ -136,21 +136,21 @@ namespace Selbevio.Player
             // While playing, the button sends Pause and shows the pause icon. Otherwise it sends
             // the PlayPause toggle with the play icon.
             var playPauseCommand = PlayerCommand.PlayPause;
-            var imageResource = Resource.Drawable.theme_btn_play;
+            var imageResource = Resource.Drawable.player_play_button;
             if (play_state) {
                 playPauseCommand = PlayerCommand.Pause;
-                imageResource = Resource.Drawable.theme_btn_pause;
+                imageResource = Resource.Drawable.player_pause_button;
             }
             
-            view.SetImageViewResource(Resource.Id.PlayPause, imageResource);
-            view.SetOnClickPendingIntent(Resource.Id.PlayPause, 
+            view.SetImageViewResource(Resource.Id.Widget_PlayPauseButton, imageResource);
+            view.SetOnClickPendingIntent(Resource.Id.Widget_PlayPauseButton, 
                 PlayerService.CreatePlayerAction(context, playPauseCommand));
-            view.SetOnClickPendingIntent(Resource.Id.NextTrack, 
+            view.SetOnClickPendingIntent(Resource.Id.Widget_SkipNextButton, 
                 PlayerService.CreatePlayerAction(context, PlayerCommand.Next));
 
             // Without a bitmap the cover keeps whatever image the layout defines.
             if (artwork != null) {
-                view.SetImageViewBitmap(Resource.Id.TrackCover, artwork);
+                view.SetImageViewBitmap(Resource.Id.Widget_Artwork, artwork);
             }
 
             return view;

@@ -23,6 +23,7 @@ using Selbevio.Local;
 using Selbevio.Net;
 using Selbevio.Player;
 using Selbevio.Player.Ipc;
+using Selbevio.Ipc;
 
 namespace Selbevio.Services
 {
@@ -300,19 +301,19 @@ namespace Selbevio.Services
                 string notificationText = Catalog.GetString ("[product_name] - Now Playing",
                     "[product_name] - Now Playing notification text");
 
-                RemoteViews notificationView = new RemoteViews(PackageName, Resource.Layout.PlayerStatus);
-                notificationView.SetTextViewText (Resource.Id.collection_title, notificationText);
-                notificationView.SetTextViewText (Resource.Id.track_title, Catalog.Format ("{0} - {1}", track.Name, track.ArtistName));
+                RemoteViews notificationView = new RemoteViews(PackageName, Resource.Layout.notification_view);
+                notificationView.SetTextViewText (Resource.Id.notification_title, notificationText);
+                notificationView.SetTextViewText (Resource.Id.notification_text, Catalog.Format ("{0} - {1}", track.Name, track.ArtistName));
 
                 if ((int) Build.VERSION.SdkInt >= 11) {
-                    notificationView.SetImageViewResource (Resource.Id.media_pause, Resource.Drawable.transport_pause);
-                    notificationView.SetOnClickPendingIntent (Resource.Id.media_pause, CreatePlayerAction (this, PlayerCommand.Toggle));
-                    notificationView.SetOnClickPendingIntent (Resource.Id.media_next, CreatePlayerAction (this, PlayerCommand.Next));
-                    notificationView.SetViewVisibility (Resource.Id.playback_controls_row, ViewStates.Visible);
+                    notificationView.SetImageViewResource (Resource.Id.notification_toggle, Resource.Drawable.player_pause);
+                    notificationView.SetOnClickPendingIntent (Resource.Id.notification_toggle, CreatePlayerAction (this, PlayerCommand.Toggle));
+                    notificationView.SetOnClickPendingIntent (Resource.Id.notification_next, CreatePlayerAction (this, PlayerCommand.Next));
+                    notificationView.SetViewVisibility (Resource.Id.notification_actions, ViewStates.Visible);
                 }
 
                 player_notification = new Notification();
-                player_notification.Icon = Resource.Drawable.icon;
+                player_notification.Icon = Resource.Drawable.status_play;
                 player_notification.TickerText = new Java.Lang.String (track.Name);
                 player_notification.ContentIntent = pendingIntent;
                 player_notification.ContentView = notificationView;
@@ -323,8 +324,8 @@ namespace Selbevio.Services
                 StartForeground (PLAYER_NOTIFICATION_ID, player_notification);
                 UpdateLocks (true);
 
-                int width = Resources.GetDimensionPixelSize (Resource.Dimension.notification_icon_width);
-                int height = Resources.GetDimensionPixelSize (Resource.Dimension.notification_icon_height);
+                int width = Resources.GetDimensionPixelSize (Resource.Dimension.notification_large_icon_width);
+                int height = Resources.GetDimensionPixelSize (Resource.Dimension.notification_large_icon_height);
 
                 Bitmap icon = null;
                 if (last_icon.Value != null && Object.Equals(last_icon.Key, track.IconUri)) {
@@ -332,7 +333,7 @@ namespace Selbevio.Services
                 }
 
                 if (icon != null) {
-                    notificationView.SetImageViewBitmap(Resource.Id.player_state_cover, icon);
+                    notificationView.SetImageViewBitmap(Resource.Id.notification_icon, icon);
                 } else {
                     Session.Images.Get(track.IconUri, width, height, SetNotificationIcon);
                 }
@@ -355,7 +356,7 @@ namespace Selbevio.Services
             }
 
             WeakReference reference = new WeakReference (image);
-            player_notification.ContentView.SetImageViewBitmap (Resource.Id.player_state_cover, image);
+            player_notification.ContentView.SetImageViewBitmap (Resource.Id.notification_icon, image);
             StartForeground (PLAYER_NOTIFICATION_ID, player_notification);
             UpdateLocks (true);
             last_icon = new KeyValuePair<Uri, WeakReference> (uri, reference);

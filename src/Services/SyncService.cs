@@ -9,7 +9,7 @@ using Hyena;
 using Selbevio.Activities;
 using Selbevio.Local;
 using Selbevio.Net;
-using Vernacular = Vernacular;
+using Vernacular;
 
 namespace Selbevio.Services
 {
@@ -226,7 +226,7 @@ namespace Selbevio.Services
 			if (updateProgress) {
 				// Max is NOTIFICATION_ID (100), which matches the 0-100 progress scale checked in
 				// the handler above.
-				progress_notification.ContentView.SetProgressBar(Resource.Id.notification_progress, NOTIFICATION_ID, sync_coordinator.Progress, false);
+				progress_notification.ContentView.SetProgressBar(Resource.Id.sync_progress_bar, NOTIFICATION_ID, sync_coordinator.Progress, false);
 			}
 
 			if (updateSource && sync_coordinator.CurrentSource != null) {
@@ -259,17 +259,17 @@ namespace Selbevio.Services
 
 		void InitializeProgressNotification ()
 		{
-			progress_notification = new Notification(Resource.Drawable.icon24x24, Vernacular.Catalog.GetString("[product_name] is syncing your music", null));
+			progress_notification = new Notification(Resource.Drawable.status_sync, Vernacular.Catalog.GetString("[product_name] is syncing your music", null));
 			// Ongoing keeps it from being swiped away; OnlyAlertOnce stops each progress update
 			// from re-alerting.
 			progress_notification.Flags = NotificationFlags.OngoingEvent | NotificationFlags.OnlyAlertOnce;
 
-			progress_notification.ContentView = new RemoteViews(context.PackageName, Resource.Layout.notification_progress);
-			progress_notification.ContentView.SetImageViewResource(Resource.Id.notification_icon, Resource.Drawable.icon48x48);
+			progress_notification.ContentView = new Android.Widget.RemoteViews(context.PackageName, Resource.Layout.sync_progress_notification);
+			progress_notification.ContentView.SetImageViewResource(Resource.Id.notification_icon, Resource.Drawable.theme_oi_launcher_icon);
 
 			// Tapping the notification opens SyncManagerActivity.
 			progress_notification.ContentIntent = PendingIntent.GetActivity(context, 0, new Intent (context, typeof(SyncManagerActivity)), 0);
-			progress_notification.ContentView.SetProgressBar(Resource.Id.notification_progress, NOTIFICATION_ID, 0, false);
+			progress_notification.ContentView.SetProgressBar(Resource.Id.sync_progress_bar, NOTIFICATION_ID, 0, false);
 		}
 
 		void OnSourceUriLoaded(Uri imageUri, object bitmap)

@@ -1,6 +1,5 @@
 using Android.Content;
 
-using Hyena.Data;
 
 using Selbevio.Data;
 using Selbevio.Net;

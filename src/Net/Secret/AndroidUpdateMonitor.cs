@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 
 using Hyena;
-using Selbevio.Net.Social;
 using Vernacular;
 using Selbevio.Net;
 

@@ -94,8 +94,8 @@ namespace Selbevio.UI.Android
             }
         
             activity.Window.SetFeatureInt (WindowFeatures.CustomTitle,
-                Resource.Layout.HeaderView);
-            CurrentHeader = activity.FindViewById<HeaderView> (Resource.Id.CustomHeader);
+                Resource.Layout.title_header_view);
+            CurrentHeader = activity.FindViewById<HeaderView> (Resource.Id.header);
             UpdateHeaderMode();
         }
 

@@ -302,9 +302,9 @@ namespace Selbevio.UI.Android
         {
             // Uses CurrentActivity without a null check, so this throws if no activity is
             // attached.
-            var layout = CurrentActivity.LayoutInflater.Inflate (Resource.Layout.ViewFlipperWebView, null);
-            var web_view = layout.FindViewById<WebView> (Resource.Id.viewFlipperWebView);
-            var flipper = layout.FindViewById<ViewFlipper> (Resource.Id.viewFlipper);
+            var layout = CurrentActivity.LayoutInflater.Inflate (Resource.Layout.web_alert_view, null);
+            var web_view = layout.FindViewById<WebView> (Resource.Id.WebAlertView_Webview);
+            var flipper = layout.FindViewById<ViewFlipper> (Resource.Id.WebAlertView_Flipper);
 
             var builder = new AlertDialog.Builder (CurrentActivity);
             builder.SetView (layout);

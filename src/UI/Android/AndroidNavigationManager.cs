@@ -97,7 +97,7 @@ namespace Selbevio.UI.Android
                 if (transition_type == TransitionType.SlideUp) {
                     var act = Application.Instance.ForegroundActivity;
                     if (act != null) {
-                        act.OverridePendingTransition (Selbevio.Resource.Animation.slide_up, Selbevio.Resource.Animation.slide_down);
+                        act.OverridePendingTransition (Selbevio.Resource.Animation.activity_slide_up, Selbevio.Resource.Animation.activity_slide_down);
                     }
                 }
 

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Selbevio.Data;
 using Selbevio.UI;
-using Selbevio.UI.Android.Activities;
 
 namespace Selbevio.UI.Android
 {
@@ -24,7 +23,7 @@ namespace Selbevio.UI.Android
                 // on every access.
                 if (image_view == null)
                 {
-                    image_view = View.FindViewById<ImageView>(Selbevio.Resource.Id.springboardIcon);
+                    image_view = View.FindViewById<ImageView>(Selbevio.Resource.Id.icon);
                 }
 
                 return image_view;

@@ -26,7 +26,7 @@ namespace UI.Android
         }
 
         public GridListItemView(Context context, IOnClickListener activated_listener = null, IOnClickListener action_activated_listener = null)
-            : this(context, Resource.Layout.n_grid_list_item, activated_listener, action_activated_listener)
+            : this(context, Resource.Layout.grid_list_item, activated_listener, action_activated_listener)
         {
         }
 
@@ -41,7 +41,7 @@ namespace UI.Android
 
         protected override int HeaderLayoutId {
             get {
-                return Resource.Layout.n_grid_list_item;
+                return Resource.Layout.grid_list_item;
             }
         }
 
@@ -88,7 +88,7 @@ namespace UI.Android
 
         private void SetupResources()
         {
-            song_count_container = FindViewById<LinearLayout>(Resource.Id.grid_explicit_song_count_container);
+            song_count_container = FindViewById<LinearLayout>(Resource.Id.songAndExplicitContainer);
             SetHorizontalGravity(GravityFlags.CenterHorizontal);
         }
 

@@ -93,7 +93,7 @@ namespace Selbevio.UI.Android {
         }
 
         protected virtual int HeaderLayoutId {
-            get { return Resource.Layout.list_item_header; }
+            get { return Resource.Layout.source_list_header; }
         }
 
         protected virtual int BackgroundResourceId {
@@ -140,12 +140,12 @@ namespace Selbevio.UI.Android {
 
         void SetupResources() {
             IsActionButtonClickable = true;
-            image_view = FindViewById<AsyncImageView>(Resource.Id.header_image);
+            image_view = FindViewById<AsyncImageView>(Resource.Id.image);
             primary_container = FindViewById<LinearLayout>(Resource.Id.primary_container);
-            primary_textview = FindViewById<TextView>(Resource.Id.primary_textview);
-            explicit_textview = FindViewById<TextView>(Resource.Id.@explicit);
-            secondary_textview = FindViewById<TextView>(Resource.Id.secondary_textview);
-            tertiary_textview = FindViewById<TextView>(Resource.Id.tertiary_textview);
+            primary_textview = FindViewById<TextView>(Resource.Id.primary);
+            explicit_textview = FindViewById<TextView>(Resource.Id.explicitmarker);
+            secondary_textview = FindViewById<TextView>(Resource.Id.secondary);
+            tertiary_textview = FindViewById<TextView>(Resource.Id.tertiary);
             progress_bar = FindViewById<ProgressBar>(Resource.Id.progress_bar);
             action_button = FindViewById<ImageButton>(Resource.Id.action_button);
         }
@@ -156,7 +156,7 @@ namespace Selbevio.UI.Android {
             // The placeholder mask is shown, and a load started, only when the URI changes. This
             // keeps a recycled row from flashing or loading the same image again.
             if (uri != null && image_view.Uri != uri) { // we do double load, so don't just always load up
-                image_view.SetImageResource(Resource.Drawable.list_mask_50x50);
+                image_view.SetImageResource(Resource.Drawable.placeholder);
                 image_view.LoadUriFromImageStore(uri, image_view.LayoutParameters.Width, image_view.LayoutParameters.Height);
             }
         }
@@ -211,7 +211,7 @@ namespace Selbevio.UI.Android {
             RelativeLayout.LayoutParams new_params = new RelativeLayout.LayoutParams(view.LayoutParameters);
             new_params.AddRule(LayoutRules.CenterVertical);
             if (image_view != null) {
-                new_params.AddRule(LayoutRules.RightOf, Resource.Id.header_image);
+                new_params.AddRule(LayoutRules.RightOf, Resource.Id.image);
             }
             if (action_button != null) {
                 new_params.AddRule(LayoutRules.LeftOf, Resource.Id.action_button);
@@ -298,7 +298,7 @@ namespace Selbevio.UI.Android {
             if (IsActionButtonClickable) {
                 switch (state) {
                     case SourceCollectionState.Removing:
-                        action_button.SetImageResource(Resource.Drawable.actionbar_btn_accept);
+                        action_button.SetImageResource(Resource.Drawable.action_button_check);
                         break;
                     case SourceCollectionState.Saving:
                         action_button.SetImageResource(Resource.Drawable.source_menu_undo);
@@ -308,14 +308,14 @@ namespace Selbevio.UI.Android {
                         // restart the animation.
                         if (action_button.Animation == null) {
                             action_button.SetImageResource(Resource.Drawable.source_menu_undo);
-                            action_button.StartAnimation(AnimationUtils.LoadAnimation(Context, Resource.Animation.spinner));
+                            action_button.StartAnimation(AnimationUtils.LoadAnimation(Context, Resource.Animation.rotate_center_infinite));
                         }
                         break;
                     case SourceCollectionState.Native:
                         action_button.SetImageResource(Resource.Drawable.source_menu_overflow);
                         break;
                     default:
-                        action_button.SetImageResource(Resource.Drawable.actionbar_btn_add);
+                        action_button.SetImageResource(Resource.Drawable.action_button_plus);
                         break;
                 }
             } else if (state == SourceCollectionState.Native) {

@@ -50,10 +50,10 @@ namespace Selbevio.UI.Android
 
         void LoadLayout (Context context) {
             LayoutInflater.From(context).Inflate(Resource.Layout.now_playing_footer, this, true);
-            primary_text = FindViewById<TextView>(Resource.Id.primary_text);
-            secondary_text = FindViewById<TextView>(Resource.Id.secondary_text);
+            primary_text = FindViewById<TextView>(Resource.Id.now_playing_primary_text);
+            secondary_text = FindViewById<TextView>(Resource.Id.now_playing_secondary_text);
             icon = FindViewById<AsyncImageView>(Resource.Id.now_playing_icon);
-            button = FindViewById<ImageButton>(Resource.Id.now_playing_button);
+            button = FindViewById<ImageButton>(Resource.Id.player_expand_icon);
             Visibility = ViewStates.Gone;
             // The presenter is created last, after the child views are found, because it may call
             // back into the setters right away.

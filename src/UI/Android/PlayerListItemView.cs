@@ -26,7 +26,7 @@ namespace Selbevio.UI.Android {
         }
 
         protected override int HeaderLayoutId {
-            get { return Resource.Layout.player_list_item_header; }
+            get { return Resource.Layout.player_source_list_header; }
         }
 
         protected override int BackgroundResourceId {

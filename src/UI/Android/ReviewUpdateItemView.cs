@@ -16,7 +16,7 @@ namespace Selbevio.UI.Android
         TextView review_textview;
 
         public ReviewUpdateItemView(Context context, int resource) : base (context, resource) {
-            review_textview = FindViewById<TextView>(Resource.Id.user_update_review);
+            review_textview = FindViewById<TextView>(Resource.Id.review_text);
         }
 
         public void SetReview(string review) {

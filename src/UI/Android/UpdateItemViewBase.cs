@@ -24,13 +24,13 @@ namespace Selbevio.UI.Android
         TextView when_textview;
 
         public UpdateItemViewBase (Context context, int resource) : base (context, resource) {
-            user_icon = FindViewById<AsyncImageView>(Resource.Id.user_update_user_icon);
-            update_textview = FindViewById<TextView>(Resource.Id.user_update_update);
+            user_icon = FindViewById<AsyncImageView>(Resource.Id.user_icon);
+            update_textview = FindViewById<TextView>(Resource.Id.update_text);
             // LinkMovementMethod is needed for the ClickableSpans in the text to receive taps.
             update_textview.MovementMethod = LinkMovementMethod.Instance;
             update_spannable = new SpannableStringBuilder();
 
-            when_textview = FindViewById<TextView>(Resource.Id.user_update_when);
+            when_textview = FindViewById<TextView>(Resource.Id.@when);
         }
 
         public void SetUser(User user) {
@@ -53,7 +53,7 @@ namespace Selbevio.UI.Android
             // ExclusiveExclusive keeps text inserted at the edges of the link out of it. The style
             // span uses Composing.
             spannable.SetSpan(new UserClickableSpan(userKey), start, end, SpanTypes.ExclusiveExclusive);
-            spannable.SetSpan(new TextAppearanceSpan(Context, Resource.Style.update_link), start, end, SpanTypes.Composing);
+            spannable.SetSpan(new TextAppearanceSpan(Context, Resource.Style.ActivityStreamUserLinkStyle), start, end, SpanTypes.Composing);
             return spannable;
         }
 

@@ -22,8 +22,8 @@ namespace Selbevio.UI.Android
 
 		public UpdateWithSourcesItemView (Context context, int resource) : base (context,resource)
 		{
-			sources_container = FindViewById<LinearLayout> (Selbevio.UI.Android.Resource.Id.update_sources_container);
-			scroll_view = FindViewById<HorizontalScrollView> (Selbevio.UI.Android.Resource.Id.scroll_view);
+			sources_container = FindViewById<LinearLayout> (Selbevio.Resource.Id.sources_container);
+			scroll_view = FindViewById<HorizontalScrollView> (Selbevio.Resource.Id.source_scroller);
 			// Full card width: the display width less the first child's horizontal padding.
 			max_source_width = base.Context.Resources.DisplayMetrics.WidthPixels - (GetChildAt (0).PaddingLeft + GetChildAt (0).PaddingRight);
 			// Once there are two or more cards, each is this much narrower so the next card peeks

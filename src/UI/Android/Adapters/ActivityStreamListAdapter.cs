@@ -6,8 +6,7 @@ using Android.Views;
 using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.Data.Updates;
-using Selbevio.UI.Android.Views;
-using Vernacular = Vernacular;
+using Vernacular;
 
 namespace Selbevio.UI.Android.Adapters
 {
@@ -121,11 +120,11 @@ namespace Selbevio.UI.Android.Adapters
 			// always match the row's update type.
 			Type view_type = GetViewType (model);
 
-			int layout_id = Resource.Layout.item_update;
+			int layout_id = Resource.Layout.update_item_simple;
 			if (view_type == typeof (ReviewUpdateItemView)) {
-				layout_id = Resource.Layout.item_update_review;
+				layout_id = Resource.Layout.update_item_review;
 			} else if (view_type == typeof (AddToCollectionUpdateItemView) || view_type == typeof (AddToPlaylistUpdateItemView)) {
-				layout_id = Resource.Layout.item_update_list;
+				layout_id = Resource.Layout.update_item_add_to_collection;
 			}
 
 			// Each view type must have a constructor taking (Context, int layout id).

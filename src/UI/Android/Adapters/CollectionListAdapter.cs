@@ -78,7 +78,7 @@ namespace Selbevio.UI.Android.Adapters {
 			if (GetItemViewType (position) == (int)ViewType.Header) {
 				// ListView recycles rows within a view type, so a recycled header arrives as a
 				// TextView.
-				var textView = (convertView as TextView) ?? Inflater.Inflate (Resource.Layout.list_item_section, null) as TextView;
+				var textView = (convertView as TextView) ?? Inflater.Inflate (Resource.Layout.list_section_header, null) as TextView;
 				var group = GetGroup (position);
 				if (group != null) textView.Text = group.DisplayTitle;
 				return textView;

@@ -11,8 +11,6 @@ using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.Localization;
 using Selbevio.UI.Android;
-using Selbevio.UI.Android.Views;
-using Selbevio.UI.VM;
 
 namespace Selbevio.UI.Android.Adapters
 {

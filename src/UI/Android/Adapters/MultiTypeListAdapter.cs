@@ -154,7 +154,7 @@ namespace Selbevio.UI.Android.Adapters
             int itemType = GetItemViewType (position);
             switch (itemType) {
             case (int)ViewType.Header:
-                var header_view = convertView as TextView ?? Inflater.Inflate (Resource.Layout.ListItemHeader, null) as TextView;
+                var header_view = convertView as TextView ?? Inflater.Inflate (Resource.Layout.list_section_header, null) as TextView;
                 // Uses the same position walk as the indexer, so the header gets its own section's
                 // title.
                 T type = GetType (position);
@@ -225,7 +225,7 @@ namespace Selbevio.UI.Android.Adapters
 
         private class MoreListItemView : ListItemView
         {
-            public MoreListItemView (Context context) : base (context, Resource.Layout.ListItemMore) { }
+            public MoreListItemView (Context context) : base (context, Resource.Layout.show_more_list_item) { }
 
             public T CategoryType { get; set; }
         }

@@ -69,7 +69,7 @@ namespace Selbevio.UI.Android.Adapters {
 		public override View GetView (int position, View convertView, ViewGroup parent) {
 			if (GetItemViewType (position) == (int)ViewType.Header) {
 				// Recycled headers arrive as TextView, since rows are recycled within a view type.
-				var text_view = (convertView as TextView) ?? Inflater.Inflate (Resource.Layout.list_item_section, null) as TextView;
+				var text_view = (convertView as TextView) ?? Inflater.Inflate (Resource.Layout.list_section_header, null) as TextView;
 				var group = GetInvolvement (position);
 				// A position past every group yields None and leaves the recycled text unchanged.
 				if (group != PlaylistInvolvement.None) {

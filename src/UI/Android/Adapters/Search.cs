@@ -11,7 +11,6 @@ using Hyena;
 using Selbevio.Data;
 using Selbevio.Data.Models;
 using Selbevio.UI.Android;
-using Selbevio.UI.Android.Views;
 using Selbevio.Localization;
 using Catalog = Vernacular.Catalog;
 

@@ -35,8 +35,8 @@ namespace Selbevio.UI.Android.Compat
         public ActionBarProxy (Activity activity)
         {
             Activity = activity;
-            logo = Activity.Resources.GetDrawable (Resource.Drawable.theme_top_left_icon);
-            background = Activity.Resources.GetDrawable (Resource.Drawable.theme_top_bar);
+            logo = Activity.Resources.GetDrawable (Resource.Drawable.theme_oi_nav_bar_logo);
+            background = Activity.Resources.GetDrawable (Resource.Drawable.theme_oi_nav_bar_background);
             
             Activity.ActionBar.SetBackgroundDrawable (background);
             Activity.ActionBar.Title = null;
@@ -118,7 +118,7 @@ namespace Selbevio.UI.Android.Compat
                 
                 // Only menus that contain the search item get the search view wired to this
                 // activity's searchable config.
-                var item = menu.FindItem(Resource.Id.SearchMenu);
+                var item = menu.FindItem(Resource.Id.menuitem_search_view);
                 if (item != null) {
                     var searchManager = (SearchManager) Activity.GetSystemService(Context.SearchService);
                     var searchView = (SearchView) item.ActionView;
@@ -182,7 +182,7 @@ namespace Selbevio.UI.Android.Compat
                 var view = convertView as TwoLineListItem;
                 if (view == null) {
                     convertView = LayoutInflater.From (proxy.Activity)
-                        .Inflate(Resource.Layout.CustomHeaderItem, null);
+                        .Inflate(Resource.Layout.action_bar_scope, null);
                     
                     view = convertView as TwoLineListItem;
                 }
@@ -281,15 +281,15 @@ namespace Selbevio.UI.Android.Compat
         private void LoadLayout (Context context, IAttributeSet attrs)
         {
             this.context = context;
-            LayoutInflater.From (context).Inflate (Resource.Layout.CustomHeader, this, true);
+            LayoutInflater.From (context).Inflate (Resource.Layout.header, this, true);
 
-            title = FindViewById<TextView> (Resource.Id.Title);
-            logo = FindViewById<ImageView> (Resource.Id.HeaderLogo);
-            scope_button = FindViewById<Button> (Resource.Id.ScopeButton);
+            title = FindViewById<TextView> (Resource.Id.title);
+            logo = FindViewById<ImageView> (Resource.Id.logo);
+            scope_button = FindViewById<Button> (Resource.Id.header_scope_button);
 
             // Init the appropriate images and backgrounds given the default header state
-            logo.SetImageResource (Resource.Drawable.theme_top_left_icon);
-            this.SetBackgroundResource (Resource.Drawable.theme_top_bar);
+            logo.SetImageResource (Resource.Drawable.theme_oi_nav_bar_logo);
+            this.SetBackgroundResource (Resource.Drawable.theme_oi_nav_bar_background);
         }
         
         public HeaderViewMode HeaderMode {

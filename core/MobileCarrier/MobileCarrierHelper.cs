@@ -1,0 +1,25 @@
+using System;
+
+namespace Selbevio.MobileCarrier
+{
+	public enum MobileCarrierType { None, SYRAFEN }
+
+	public abstract class MobileCarrierHelperBase
+	{
+		public abstract string CarrierMccMnc { get; }
+
+		public virtual MobileCarrierType MobileCarrierType {
+			get { return MobileCarrierType.None; }
+		}
+	}
+
+	public static class MobileCarrierHelper
+	{
+		public static MobileCarrierType MobileCarrierType {
+			get {
+				var impl = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
+				return impl == null ? MobileCarrierType.None : impl.MobileCarrierType;
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Selbevio.UI.Views;
+
+namespace Selbevio.UI.Presenters
+{
+	public class SourceContextPresenter : Presenter<IContextMenuView>
+	{
+		public SourceContextPresenter (IContextMenuView view) : base (view)
+		{
+		}
+	}
+}

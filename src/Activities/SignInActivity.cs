@@ -1,0 +1,16 @@
+using Android.App;
+using Android.Content.PM;
+using Android.Views;
+
+namespace Selbevio.Activities
+{
+    using Fragments;
+
+    [Activity (Label = "@string/sign_in", ConfigurationChanges = ConfigChanges.KeyboardHidden | ConfigChanges.Keyboard | ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize, WindowSoftInputMode = SoftInput.AdjustPan)]
+    public class SignInActivity : BaseFragmentActivity<SignInFragment>
+    {
+        protected override bool AuthenticationRequired {
+            get { return false; }
+        }
+    }
+}

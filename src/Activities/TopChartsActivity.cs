@@ -1,0 +1,13 @@
+using Android.App;
+using Android.Content.PM;
+using Android.Views;
+
+namespace Selbevio.Activities
+{
+    using Fragments;
+
+    [Activity (Label = "@string/top_charts", ConfigurationChanges = ConfigChanges.KeyboardHidden | ConfigChanges.Keyboard | ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize, WindowSoftInputMode = SoftInput.AdjustPan)]
+    public class TopChartsActivity : BaseFragmentActivity<TopChartsFragment>
+    {
+    }
+}

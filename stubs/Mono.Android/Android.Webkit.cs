@@ -1,0 +1,26 @@
+// Stand-in for the Android platform: Android.Webkit (a web view that records the page it is given).
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Webkit
+{
+	public class WebViewClient : Java.Lang.Object
+	{
+		public virtual void OnPageFinished (WebView view, string url) { }
+		public virtual bool ShouldOverrideUrlLoading (WebView view, string url) => false;
+	}
+
+	public class WebView : ViewGroup
+	{
+		public WebView (Context context) : base (context) { }
+		public WebView (Context context, IAttributeSet attrs) : base (context, attrs) { }
+		public WebView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
+		internal WebViewClient Client;
+		public string Url { get; private set; }
+		internal string Data;
+		public void SetWebViewClient (WebViewClient client) => Client = client;
+		public void LoadUrl (string url) { Url = url; Data = null; }
+		public void LoadData (string data, string mimeType, string encoding) { Data = data; Url = null; }
+	}
+}
