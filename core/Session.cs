@@ -1,4 +1,6 @@
 using System;
+using System.Text.Json;
+using Hyena;
 using Selbevio.Data;
 using Selbevio.Data.API;
 using Selbevio.Local;
@@ -101,9 +103,95 @@ namespace Selbevio
 				handler (this, EventArgs.Empty);
 		}
 
+		const string TokenSetting = "SessionToken";
+		const string UserSetting = "CurrentUser";
+
+		public string Token {
+			get { return Settings.UnsecureString (Settings.Get<byte[]> (TokenSetting, null)); }
+		}
+
+		// Signs in at the service; on success the account is kept and the status goes through
+		// LoggedIn to SessionAttached. done runs on the main thread.
+		public void Authenticate (string email, string password, Action<SelbevioResult<User>> done)
+		{
+			if (!IsAuthenticated)
+				CurrentSessionStatus = SessionStatus.LoggingIn;
+			WebService.SignIn (email, password, result => ThreadAssist.ProxyToMain (() => {
+				if (result.IsSuccess)
+					Attach (result.Result.Email ?? email, password, result.Result);
+				else if (CurrentSessionStatus == SessionStatus.LoggingIn)
+					CurrentSessionStatus = SessionStatus.LoggedOut;
+				if (done != null)
+					done (result.IsSuccess ? new SelbevioResult<User> (CurrentUser) : new SelbevioResult<User> (result.Error));
+			}));
+		}
+
+		void Attach (string email, string password, SignInResult signin)
+		{
+			Settings.Set ("Email", email);
+			Settings.Set ("Password", Settings.SecureString (password));
+			Settings.Set (TokenSetting, Settings.SecureString (signin.Token));
+			Settings.Set (UserSetting, signin.UserJson);
+			CurrentUser = signin.User;
+			if (CurrentSessionStatus != SessionStatus.LoggedIn)
+				CurrentSessionStatus = SessionStatus.LoggedIn;
+			CurrentSessionStatus = SessionStatus.SessionAttached;
+		}
+
+		// The account kept from an earlier run is signed in at once (LoggedIn); the UI process then
+		// signs in again for a fresh session, and a refusal (not a network failure) signs it out.
+		protected void Restore ()
+		{
+			var json = Settings.Get<string> (UserSetting, null);
+			var email = Email;
+			var password = Password;
+			if (json == null || email == null || password == null || Token == null)
+				return;
+			try {
+				CurrentUser = ModelReader.User (JsonDocument.Parse (json).RootElement);
+			} catch (JsonException) {
+				return;
+			}
+			CurrentSessionStatus = SessionStatus.LoggedIn;
+			if (!IsInBackgroundProcess)
+				Authenticate (email, password, result => {
+					if (!result.IsSuccess && result.Error.Code != WebService.NetworkError)
+						Deauthenticate (DeauthenticationReason.Failed, false);
+				});
+		}
+
+		internal void OnSessionRefused (string token)
+		{
+			if (!IsInBackgroundProcess)
+				ThreadAssist.ProxyToMain (() => {
+					if (IsAuthenticated && token == Token)
+						Deauthenticate (DeauthenticationReason.Failed, false);
+				});
+		}
+
+		// Forgets the session, the user and the password (a full deauth the e-mail address too),
+		// then tells the app (OnDeauthenticated).
 		public virtual void Deauthenticate (DeauthenticationReason reason, bool full)
 		{
-			throw new NotImplementedException ();
+			if (CurrentUser == null && CurrentSessionStatus == SessionStatus.LoggedOut)
+				return;
+			Log.Info ("Session", "Deauthenticate: {0}, full: {1}", reason, full);
+			if (Token != null)
+				WebService.SignOut (null);
+			if (!Settings.ReadOnly) {
+				Settings.Remove (TokenSetting);
+				Settings.Remove (UserSetting);
+				Settings.Remove ("Password");
+				if (full)
+					Settings.Remove ("Email");
+			}
+			CurrentUser = null;
+			CurrentSessionStatus = SessionStatus.LoggedOut;
+			OnDeauthenticated (reason, full);
+		}
+
+		protected virtual void OnDeauthenticated (DeauthenticationReason reason, bool full)
+		{
 		}
 	}
 
@@ -158,6 +246,11 @@ namespace Selbevio
 		public static void Deauthenticate (DeauthenticationReason reason, bool full)
 		{
 			Implementation.Deauthenticate (reason, full);
+		}
+
+		public static void Authenticate (string email, string password, Action<SelbevioResult<User>> done)
+		{
+			Implementation.Authenticate (email, password, done);
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace Selbevio
 				UpdateMonitor = new AndroidUpdateMonitor (context);
 				context.RegisterReceiver (new SaveSettingReceiver (settings), new IntentFilter (ActionSaveSetting));
 			}
+			Restore ();
 		}
 
 		public override SqliteSettings Settings {
@@ -41,9 +42,27 @@ namespace Selbevio
 			get { return background; }
 		}
 
+		protected override void OnDeauthenticated (DeauthenticationReason reason, bool full)
+		{
+			if (background)
+				return;
+			var intent = new Intent (full ? ActionFullDeauth : ActionPartialDeauth);
+			intent.PutExtra ("deauthReasonExtra", (int)reason);
+			context.SendBroadcast (intent);
+		}
+
+		// Sign-out leaves the sign-in screen up (a partial deauth); quitting closes every screen (the
+		// full-deauth broadcast, with sign-out a full deauth) and stops the master service.
 		public static void Kill (bool deauthorize, bool quit)
 		{
-			throw new NotImplementedException ();
+			var app = Application.Instance;
+			if (deauthorize)
+				Session.Deauthenticate (DeauthenticationReason.Logout, quit);
+			if (!quit || app == null)
+				return;
+			if (!deauthorize)
+				app.SendBroadcast (new Intent (ActionFullDeauth));
+			app.StopService (new Intent (app, typeof (Services.SelbevioMasterService)));
 		}
 
 		class SaveSettingReceiver : BroadcastReceiver

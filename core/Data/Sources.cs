@@ -9,6 +9,7 @@ namespace Selbevio.Data
 	{
 		bool is_syncing;
 		int sync_progress;
+		SourceCollectionState collection_state;
 
 		public Source (ObjectKey key) : base (key)
 		{
@@ -18,7 +19,10 @@ namespace Selbevio.Data
 		public Uri ShortUri { get; set; }
 		public bool IsExplicit { get; set; }
 		public virtual bool CanStream { get; set; }
-		public SourceCollectionState CollectionState { get; set; }
+		public SourceCollectionState CollectionState {
+			get { return collection_state; }
+			set { SetField (ref collection_state, value, "CollectionState"); }
+		}
 
 		public bool IsSyncing {
 			get { return is_syncing; }
@@ -44,7 +48,9 @@ namespace Selbevio.Data
 
 		public override ObjectType Type { get { return ObjectType.Track; } }
 		public string ArtistName { get; set; }
+		public ObjectKey ArtistKey { get; set; }
 		public string AlbumName { get; set; }
+		public ObjectKey AlbumKey { get; set; }
 		public string AlbumArtistName { get; set; }
 		public TimeSpan Duration { get; set; }
 	}
@@ -58,6 +64,7 @@ namespace Selbevio.Data
 
 		public override ObjectType Type { get { return ObjectType.Album; } }
 		public string ArtistName { get; set; }
+		public ObjectKey ArtistKey { get; set; }
 		public DateTime ReleaseDate { get; set; }
 		public long Length { get; set; }
 		public ListModel<Track> Tracks { get; private set; }

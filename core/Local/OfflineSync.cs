@@ -18,6 +18,16 @@ namespace Selbevio.Local
 		public OfflineAudio Audio { get; private set; }
 		public OfflineSyncCoordinator Coordinator { get; private set; }
 
+		public virtual bool IsSynced (Source source)
+		{
+			return false;
+		}
+
+		public virtual void SetSynced (Source source, bool synced)
+		{
+			throw new NotImplementedException ();
+		}
+
 		protected virtual void OnSyncCoordinatorStateChanged (OfflineSyncCoordinator.SyncState oldstate, OfflineSyncCoordinator.SyncState newstate)
 		{
 		}

@@ -83,7 +83,13 @@ namespace Selbevio.UI
 
 		public static void Show (string title, string message, IDictionary<DialogButtonType, DialogButtonAttributes> buttons, bool canCancel)
 		{
-			Implementation?.Show (title, message, buttons, null, canCancel);
+			Show (title, message, buttons, null, canCancel);
+		}
+
+		public static void Show (string title, string message, IDictionary<DialogButtonType, DialogButtonAttributes> buttons,
+			IList<DialogInputField> inputFields, bool canCancel)
+		{
+			Implementation?.Show (title, message, buttons, inputFields, canCancel);
 		}
 
 		public static void ShowWebAlert (string title, string url, bool canCancel)

@@ -6,7 +6,7 @@ using Vernacular;
 namespace Selbevio.UI
 {
 	// The values are menu item ids, so none is 0.
-	public enum ContextMenuItemAction { AddToCollection = 1, RemoveFromCollection, AddToPlaylist, RemoveFromPlaylist, ArtistDetails, ViewAlbum, Share }
+	public enum ContextMenuItemAction { AddToCollection = 1, RemoveFromCollection, AddToPlaylist, RemoveFromPlaylist, ArtistDetails, ViewAlbum, Share, Play, Sync, RemoveSync }
 
 	// The context menu entries for a source, or for a track shown within tracksContext.
 	public class SourceContextMenuEntries : IEnumerable<KeyValuePair<ContextMenuItemAction, string>>
@@ -15,6 +15,8 @@ namespace Selbevio.UI
 
 		public SourceContextMenuEntries (Source item, Source tracksContext)
 		{
+			if (item.CanStream && !(item is Artist))
+				Add (ContextMenuItemAction.Play, Catalog.GetString ("Play"));
 			var state = item.GetCollectionState (tracksContext);
 			if (state == SourceCollectionState.Native)
 				Add (ContextMenuItemAction.RemoveFromCollection, Catalog.GetString ("Remove from Collection"));
@@ -29,6 +31,12 @@ namespace Selbevio.UI
 					Add (ContextMenuItemAction.RemoveFromPlaylist, Catalog.GetString ("Remove from this Playlist"));
 			}
 
+			if ((item is Album || item is Playlist) && Session.Implementation != null && Session.OfflineSync != null) {
+				if (Session.OfflineSync.IsSynced (item))
+					Add (ContextMenuItemAction.RemoveSync, Catalog.GetString ("Remove from Synced Music"));
+				else
+					Add (ContextMenuItemAction.Sync, Catalog.GetString ("Sync to Device"));
+			}
 			if (item is Track || item is Album)
 				Add (ContextMenuItemAction.ArtistDetails, Catalog.GetString ("Artist Details"));
 			if (item is Track && !(tracksContext is Album))

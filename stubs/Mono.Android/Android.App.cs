@@ -1,12 +1,14 @@
 // Stand-in for the Android platform: Android.App (application, activities, services, dialogs, notifications, manifest attributes).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Runtime;
+using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 
@@ -18,6 +20,7 @@ namespace Android.App
 		public Application () { current = this; }
 		public Application (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { current = this; }
 		public static Context Context => current;
+		internal static System.Reflection.Assembly AppAssembly { get; set; }
 		public virtual void OnCreate () { }
 		public virtual void OnTerminate () { }
 	}
@@ -26,7 +29,6 @@ namespace Android.App
 
 	public class Activity : ContextThemeWrapper
 	{
-		View content_view;
 		Window window;
 		MenuInflater menu_inflater;
 		ActionBar action_bar;
@@ -39,6 +41,43 @@ namespace Android.App
 		internal Result ResultCode;
 		internal Intent ResultData;
 		internal readonly List<View> ContextMenuViews = new List<View> ();
+		internal View ContentView;
+		internal int State, RequestCode = -1;
+		internal Menu OptionsMenu;
+
+		internal string TitleText {
+			get {
+				if (ActionBar == null)
+					return null;
+				var label = ActionBar.Title ?? GetType ().GetCustomAttributes (typeof (ActivityAttribute), false).Cast<ActivityAttribute> ().FirstOrDefault ()?.Label;
+				int id = label != null && label.StartsWith ("@string/") ? ResourceTable.IdOf ("string", label.Substring (8)) : 0;
+				return id == 0 ? label : Resources.GetString (id) ?? label;
+			}
+		}
+
+		// Brings the activity up or down its lifecycle: 0 gone, 1 created, 2 started, 3 resumed.
+		// A callback that throws is reported as a crash of the process, and the lifecycle goes on.
+		internal void MoveTo (int state)
+		{
+			int from = State;
+			while (State < state)
+				Host.Safe (++State == 1 ? () => OnCreate (null) : State == 2 ? OnStart : OnResume);
+			while (State > state)
+				Host.Safe (State-- == 3 ? OnPause : State == 1 ? OnStop : OnDestroy);
+			if (state == 3 && from < 3) {
+				OnPostResume ();
+				if (OptionsMenu == null)
+					InvalidateMenu ();
+			}
+		}
+
+		internal void NewIntent (Intent intent) => OnNewIntent (intent);
+		internal virtual void OnPostResume () { }
+		internal void InvalidateMenu ()
+		{
+			if (OptionsMenu != null || State == 3)
+				Handler.Main.Post (() => { if (State > 0) ActivityThread.CreateMenu (this); });
+		}
 
 		public Window Window => window ??= new Window (this);
 		public IWindowManager WindowManager => GetSystemService (WindowService).JavaCast<IWindowManager> ();
@@ -50,14 +89,18 @@ namespace Android.App
 
 		public bool RequestWindowFeature (WindowFeatures featureId) => Window.RequestFeature (featureId);
 		public void SetContentView (int layoutResID) => SetContentView (LayoutInflater.Inflate (layoutResID, null));
-		internal void SetContentView (View view) => content_view = view;
-		public View FindViewById (int id) => content_view?.FindViewById (id);
+		internal void SetContentView (View view) => ContentView = view;
+		public View FindViewById (int id) => ContentView?.FindViewById (id);
 		public T FindViewById<T> (int id) where T : View => FindViewById (id) as T;
 		public void SetResult (Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
-		public void Finish () => IsFinishing = true;
+		public void Finish ()
+		{
+			IsFinishing = true;
+			Handler.Main.Post (() => ActivityThread.Finish (this));
+		}
 		public void OverridePendingTransition (int enterAnim, int exitAnim) { }
 		public void RegisterForContextMenu (View view) { if (!ContextMenuViews.Contains (view)) ContextMenuViews.Add (view); }
-		public void OpenContextMenu (View view) => throw new NotImplementedException ("context menus are shown by the host");
+		public void OpenContextMenu (View view) => ActivityThread.OpenContextMenu (this, view);
 
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
 		protected virtual void OnStart () { }
@@ -68,7 +111,7 @@ namespace Android.App
 		protected virtual void OnNewIntent (Intent intent) { }
 		protected virtual void OnSaveInstanceState (Bundle outState) { }
 		public virtual void OnConfigurationChanged (Configuration newConfig) { }
-		public virtual bool OnSearchRequested () => throw new NotImplementedException ("the search box is shown by the host");
+		public virtual bool OnSearchRequested () => Host.OpenSearch ();
 		public virtual bool OnCreateOptionsMenu (IMenu menu) => true;
 		public virtual bool OnPrepareOptionsMenu (IMenu menu) => true;
 		public virtual bool OnOptionsItemSelected (IMenuItem item) => false;
@@ -86,12 +129,23 @@ namespace Android.App
 		protected Service () { }
 		protected Service (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 		internal Notification ForegroundNotification;
+		internal bool Started;
 		public virtual void OnCreate () { }
 		public virtual void OnDestroy () { }
 		public abstract IBinder OnBind (Intent intent);
 		public virtual StartCommandResult OnStartCommand (Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.StickyCompatibility;
-		public void StartForeground (int id, Notification notification) => ForegroundNotification = notification;
-		public void StopForeground (bool removeNotification) => ForegroundNotification = null;
+		int foreground_id;
+		public void StartForeground (int id, Notification notification)
+		{
+			ForegroundNotification = notification;
+			NotificationManager.Report (foreground_id = id, notification);
+		}
+		public void StopForeground (bool removeNotification)
+		{
+			ForegroundNotification = null;
+			if (removeNotification)
+				NotificationManager.Report (foreground_id, null);
+		}
 	}
 
 	[AttributeUsage (AttributeTargets.Class)]
@@ -142,8 +196,8 @@ namespace Android.App
 
 	public sealed class ActivityManager : Java.Lang.Object
 	{
-		internal readonly List<RunningAppProcessInfo> Processes = new List<RunningAppProcessInfo> ();
-		public IList<RunningAppProcessInfo> RunningAppProcesses => Processes;
+		public IList<RunningAppProcessInfo> RunningAppProcesses =>
+			((object[]) Host.Ask ("processes")).Cast<object[]> ().Select (p => new RunningAppProcessInfo { Pid = (int) p[0], ProcessName = (string) p[1] }).ToList ();
 		public int MemoryClass { get; internal set; } = 64;
 		public void GetMemoryInfo (MemoryInfo outInfo)
 		{
@@ -190,8 +244,16 @@ namespace Android.App
 	public sealed class NotificationManager : Java.Lang.Object
 	{
 		internal readonly Dictionary<int, Notification> Active = new Dictionary<int, Notification> ();
-		public void Notify (int id, Notification notification) => Active[id] = notification;
-		public void Cancel (int id) => Active.Remove (id);
+		public void Notify (int id, Notification notification) => Report (id, Active[id] = notification);
+		public void Cancel (int id)
+		{
+			Active.Remove (id);
+			Report (id, null);
+		}
+
+		internal static void Report (int id, Notification n) =>
+			Host.Ask ("notify", id, n == null ? null : string.Join (" ", new[] { n.TickerText?.ToString (), n.ContentTitle, n.ContentText, n.ContentView?.Describe () }.Where (t => !string.IsNullOrEmpty (t))),
+				Host.ToWire (n?.ContentIntent), n?.ContentView?.Clicks ());
 	}
 
 	[Flags]
@@ -262,8 +324,18 @@ namespace Android.App
 		public void SetCancelable (bool flag) => Cancelable = flag;
 		public void SetTitle (string title) => Title = title;
 		public void SetOnCancelListener (IDialogInterfaceOnCancelListener listener) => CancelListener = listener;
-		public void Show () => IsShowing = true;
-		public void Dismiss () => IsShowing = false;
+		static readonly List<Dialog> shown = new List<Dialog> ();
+		internal static Dialog[] Shown () { lock (shown) return shown.ToArray (); }
+		public void Show ()
+		{
+			IsShowing = true;
+			lock (shown) { shown.Remove (this); shown.Add (this); }
+		}
+		public void Dismiss ()
+		{
+			IsShowing = false;
+			lock (shown) shown.Remove (this);
+		}
 		public void Cancel ()
 		{
 			CancelListener?.OnCancel (this);
@@ -283,6 +355,7 @@ namespace Android.App
 		protected AlertDialog (Context context) : base (context) { }
 
 		public Button GetButton (int whichButton) => buttons.TryGetValue (whichButton, out var b) ? b : null;
+		internal IEnumerable<KeyValuePair<int, Button>> Buttons => buttons;
 		public void SetMessage (string message) => Message = message;
 
 		internal void SetButton (int which, string text, EventHandler<DialogClickEventArgs> handler)
@@ -352,5 +425,186 @@ namespace Android.App
 		}
 
 		internal void UpdateDate (int year, int monthOfYear, int dayOfMonth) { this.year = year; month = monthOfYear; day = dayOfMonth; }
+	}
+
+	// The activity side of the host: the task's back stack, lifecycle order, intent flags, results and menus.
+	static class ActivityThread
+	{
+		static readonly List<Activity> stack = new List<Activity> ();
+		internal static Activity Top => stack.LastOrDefault ();
+
+		internal static void Start (Intent intent, int requestCode)
+		{
+			var type = Host.AppType (intent.Component.ClassName);
+			var flags = intent.Flags;
+			var top = Top;
+			var gone = new List<Activity> ();
+			Activity reuse = null;
+			int i = stack.FindLastIndex (a => a.GetType () == type);
+			if (flags.HasFlag (ActivityFlags.ClearTop) && i >= 0) {
+				gone.AddRange (stack.Skip (i + 1).Reverse ());
+				if (flags.HasFlag (ActivityFlags.SingleTop))
+					reuse = stack[i];
+				else
+					gone.Add (stack[i]);
+			} else if (flags.HasFlag (ActivityFlags.SingleTop) && top?.GetType () == type)
+				reuse = top;
+			top?.MoveTo (Math.Min (top.State, 2));
+			stack.RemoveAll (gone.Contains);
+			if (reuse != null)
+				reuse.NewIntent (intent);
+			else {
+				var a = (Activity) Host.New (type);
+				a.AttachBaseContext (Host.Context);
+				a.Intent = intent;
+				a.RequestCode = requestCode;
+				stack.Add (a);
+				a.MoveTo (1);
+				if (a.IsFinishing) {
+					stack.Remove (a);
+					a.MoveTo (0);
+				}
+			}
+			Top?.MoveTo (3);
+			foreach (var g in gone)
+				g.MoveTo (0);
+			if (top != null && top != Top && stack.Contains (top)) {
+				top.MoveTo (1);
+				if (top.GetType ().GetCustomAttributes (typeof (ActivityAttribute), false).Cast<ActivityAttribute> ().Any (x => x.NoHistory)) {
+					stack.Remove (top);
+					top.MoveTo (0);
+				}
+			}
+		}
+
+		internal static void Finish (Activity a)
+		{
+			if (!stack.Contains (a))
+				return;
+			a.MoveTo (Math.Min (a.State, 2));
+			stack.Remove (a);
+			if (a.RequestCode >= 0)
+				Host.Ask ("result", a.RequestCode + " " + a.ResultCode + " " + string.Join (" ", a.ResultData?.Extras?.Map.Select (p => p.Key + "=" + p.Value) ?? new string[0]));
+			Top?.MoveTo (3);
+			a.MoveTo (0);
+		}
+
+		internal static void DestroyAll ()
+		{
+			while (Top is Activity a) {
+				stack.Remove (a);
+				Host.Safe (() => a.MoveTo (0));
+			}
+		}
+
+		static IEnumerable<Fragment> Fragments (Activity a) => (a as FragmentActivity)?.SupportFragmentManager.Added.Where (f => f.State > 0).ToList () ?? new List<Fragment> ();
+
+		internal static void CreateMenu (Activity a)
+		{
+			var menu = new Menu ();
+			a.OnCreateOptionsMenu (menu);
+			foreach (var f in Fragments (a).Where (f => f.HasOptionsMenu))
+				f.OnCreateOptionsMenu (menu, a.MenuInflater);
+			a.OptionsMenu = menu;
+		}
+
+		internal static Menu OptionsMenu (Activity a)
+		{
+			if (a == null)
+				throw new ArgumentException ("no activity is shown");
+			if (a.OptionsMenu == null)
+				CreateMenu (a);
+			a.OnPrepareOptionsMenu (a.OptionsMenu);
+			foreach (var f in Fragments (a).Where (f => f.HasOptionsMenu))
+				f.OnPrepareOptionsMenu (a.OptionsMenu);
+			return a.OptionsMenu;
+		}
+
+		internal static void Select (Activity a, MenuItem item, bool context)
+		{
+			if (context ? !a.OnContextItemSelected (item) : !a.OnOptionsItemSelected (item))
+				foreach (var f in Fragments (a).Where (f => context || f.HasOptionsMenu))
+					if (context ? f.OnContextItemSelected (item) : f.OnOptionsItemSelected (item))
+						break;
+		}
+
+		internal static bool HasContextMenu (Activity a, View v) => a.ContextMenuViews.Contains (v) || Fragments (a).Any (f => f.ContextMenuViews.Contains (v));
+
+		internal static void OpenContextMenu (Activity a, View v)
+		{
+			var menu = new Menu ();
+			var f = Fragments (a).FirstOrDefault (f => f.ContextMenuViews.Contains (v));
+			if (f != null)
+				f.OnCreateContextMenu (menu, v, null);
+			else if (a.ContextMenuViews.Contains (v))
+				a.OnCreateContextMenu (menu, v, null);
+			if (menu.Items.Count > 0)
+				Host.ShowMenu (menu, v);
+		}
+	}
+
+	// The service side of the host: started and bound services of this process.
+	static class ServiceThread
+	{
+		static readonly Dictionary<string, Service> running = new Dictionary<string, Service> ();
+		static readonly Dictionary<string, IBinder> binders = new Dictionary<string, IBinder> ();
+		static readonly List<(string Class, long Connection)> bindings = new List<(string, long)> ();
+		static int start_id;
+
+		internal static void Handle (string verb, object arg, long connection)
+		{
+			var intent = arg as Intent;
+			var cls = intent?.Component.ClassName ?? (string) arg;
+			switch (verb) {
+			case "start":
+				var s = Ensure (cls);
+				s.Started = true;
+				s.OnStartCommand (intent, 0, ++start_id);
+				break;
+			case "stop":
+				if (running.TryGetValue (cls, out s)) {
+					s.Started = false;
+					Check (cls);
+				}
+				break;
+			case "bind":
+				s = Ensure (cls);
+				if (!binders.TryGetValue (cls, out var b))
+					binders[cls] = b = s.OnBind (intent);
+				bindings.Add ((cls, connection));
+				Host.Ask ("connected", connection, cls, Host.ToWire (b));
+				break;
+			case "unbind":
+				bindings.RemoveAll (x => x.Connection == connection);
+				Check (cls);
+				break;
+			}
+		}
+
+		internal static void DestroyAll ()
+		{
+			foreach (var s in running.Values.ToList ())
+				Host.Safe (s.OnDestroy);
+			running.Clear ();
+		}
+
+		static Service Ensure (string cls)
+		{
+			if (!running.TryGetValue (cls, out var s)) {
+				running[cls] = s = (Service) Host.New (Host.AppType (cls));
+				s.AttachBaseContext (Host.Context);
+				s.OnCreate ();
+			}
+			return s;
+		}
+
+		static void Check (string cls)
+		{
+			if (running.TryGetValue (cls, out var s) && !s.Started && !bindings.Exists (x => x.Class == cls)) {
+				running.Remove (cls);
+				binders.Remove (cls);
+				s.OnDestroy ();
+			}
+		}
 	}
 }

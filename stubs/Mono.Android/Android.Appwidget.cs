@@ -28,8 +28,10 @@ namespace Android.Appwidget
 		public int[] GetAppWidgetIds (ComponentName provider) => Ids.TryGetValue (provider, out var ids) ? ids : new int[0];
 		public void UpdateAppWidget (int[] appWidgetIds, RemoteViews views)
 		{
-			foreach (var id in appWidgetIds)
+			foreach (var id in appWidgetIds) {
 				Views[id] = views;
+				Android.Runtime.Host.Ask ("widget", id, views.Describe (), views.Clicks ());
+			}
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Android platform: Android.Content.PM (the package manager, package and application info, configuration-change flags).
 using System;
+using System.Linq;
 
 namespace Android.Content.PM
 {
@@ -24,5 +25,14 @@ namespace Android.Content.PM
 	{
 		public abstract PackageInfo GetPackageInfo (string packageName, PackageInfoFlags flags);
 		public abstract Intent GetLaunchIntentForPackage (string packageName);
+	}
+
+	sealed class HostPackageManager : PackageManager
+	{
+		public override PackageInfo GetPackageInfo (string packageName, PackageInfoFlags flags) =>
+			new PackageInfo { PackageName = packageName, VersionName = App.Application.AppAssembly.GetName ().Version.ToString (3) };
+
+		public override Intent GetLaunchIntentForPackage (string packageName) =>
+			new Intent (Intent.ActionMain).SetComponent (new ComponentName (packageName, (string) Runtime.Host.Manifest.First (e => (bool) e["main"])["class"]));
 	}
 }

@@ -1,6 +1,8 @@
 // Stand-in for the Android platform: Android.Content (contexts, intents and filters, receivers, providers, preferences, dialogs).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using Android.OS;
 using Android.Runtime;
 
@@ -64,6 +66,169 @@ namespace Android.Content
 		public override bool StopService (Intent service) => B.StopService (service);
 		public override bool BindService (Intent service, IServiceConnection conn, Bind flags) => B.BindService (service, conn, flags);
 		public override void UnbindService (IServiceConnection conn) => B.UnbindService (conn);
+	}
+
+	// The process's own context (what ContextImpl is on a phone): files, preferences, system services, and the calls that the Device routes.
+	sealed class ContextImpl : Context
+	{
+		internal App.Application App;
+		readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object> ();
+		readonly Dictionary<string, SharedPreferences> prefs = new Dictionary<string, SharedPreferences> ();
+		readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)> ();
+		readonly Dictionary<long, (IServiceConnection Connection, string Class)> connections = new Dictionary<long, (IServiceConnection, string)> ();
+		long next_connection;
+		Res.Resources resources;
+
+		public override string PackageName => Host.Package;
+		public override PM.PackageManager PackageManager => (PM.PackageManager) Service ("package", () => new PM.HostPackageManager ());
+		public override PM.ApplicationInfo ApplicationInfo => new PM.ApplicationInfo { PackageName = Host.Package };
+		public override Res.Resources Resources => resources ??= new Res.Resources ();
+		public override Java.IO.File FilesDir => Dir ("files");
+		public override Java.IO.File GetDir (string name, FileCreationMode mode) => Dir ("app_" + name);
+
+		static Java.IO.File Dir (string name)
+		{
+			var f = new Java.IO.File (System.IO.Path.Combine (Host.DataDir, name));
+			f.Mkdirs ();
+			return f;
+		}
+
+		public override ISharedPreferences GetSharedPreferences (string name, FileCreationMode mode)
+		{
+			lock (prefs)
+				return prefs.TryGetValue (name, out var p) ? p : prefs[name] = new SharedPreferences (System.IO.Path.Combine (Dir ("shared_prefs").AbsolutePath, name + ".xml"));
+		}
+
+		Java.Lang.Object Service (string name, Func<Java.Lang.Object> create)
+		{
+			lock (services)
+				return services.TryGetValue (name, out var s) ? s : services[name] = create ();
+		}
+
+		public override Java.Lang.Object GetSystemService (string name) => Service (name, () => name switch {
+			ActivityService => new App.ActivityManager (),
+			AudioService => new Media.AudioManager (),
+			InputMethodService => new Views.InputMethods.InputMethodManager (),
+			NotificationService => new App.NotificationManager (),
+			PowerService => new PowerManager (),
+			SearchService => new App.SearchManager (),
+			TelephonyService => new Telephony.TelephonyManager (),
+			WifiService => new Net.Wifi.WifiManager (),
+			WindowService => new Views.WindowManager (new Views.Display (Resources.DisplayMetrics)),
+			"layout_inflater" => new Views.ResourceLayoutInflater ((Context) App ?? this),
+			_ => null
+		});
+
+		public override Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter)
+		{
+			lock (receivers)
+				receivers.Add ((receiver, filter));
+			return filter.Actions.Select (a => Host.FromWire (Host.Ask ("sticky", a))).OfType<Intent> ().FirstOrDefault ();
+		}
+
+		bool Registered (BroadcastReceiver r) { lock (receivers) return receivers.Exists (x => x.Receiver == r); }
+
+		public override void UnregisterReceiver (BroadcastReceiver receiver)
+		{
+			lock (receivers)
+				if (receivers.RemoveAll (r => r.Receiver == receiver) == 0)
+					throw new Java.Lang.IllegalArgumentException ("Receiver not registered: " + receiver);
+		}
+
+		public override void SendBroadcast (Intent intent) => Host.Ask ("broadcast", intent.ToWire ());
+		public override void StartActivity (Intent intent) => Host.Ask ("start-activity", intent.ToWire (), -1);
+
+		public override ComponentName StartService (Intent service) =>
+			Host.Ask ("service", "start", service.ToWire (), 0L) is string cls ? new ComponentName (Host.Package, cls) : null;
+
+		public override bool StopService (Intent service) => Host.Ask ("service", "stop", service.ToWire (), 0L) != null;
+
+		public override bool BindService (Intent service, IServiceConnection conn, Bind flags)
+		{
+			long id;
+			lock (connections)
+				id = Process.Pid * 1000000L + ++next_connection;
+			var cls = Host.Ask ("service", "bind", service.ToWire (), id) as string;
+			if (cls != null)
+				lock (connections)
+					connections[id] = (conn, cls);
+			return cls != null;
+		}
+
+		public override void UnbindService (IServiceConnection conn)
+		{
+			KeyValuePair<long, (IServiceConnection Connection, string Class)> c;
+			lock (connections) {
+				c = connections.FirstOrDefault (p => p.Value.Connection == conn);
+				if (c.Value.Class == null)
+					throw new Java.Lang.IllegalArgumentException ("Service not registered: " + conn);
+				connections.Remove (c.Key);
+			}
+			Host.Ask ("service", "unbind", c.Value.Class, c.Key);
+		}
+
+		internal void Connected (long id, string cls, IBinder binder)
+		{
+			(IServiceConnection Connection, string Class) c;
+			lock (connections)
+				if (!connections.TryGetValue (id, out c))
+					return;
+			if (binder != null)
+				c.Connection.OnServiceConnected (new ComponentName (Host.Package, cls), binder);
+		}
+
+		// A broadcast reaches the receivers registered in this process and those its manifest declares.
+		internal void Deliver (Intent intent)
+		{
+			if (intent.Component == null) {
+				(BroadcastReceiver Receiver, IntentFilter Filter)[] all;
+				lock (receivers)
+					all = receivers.ToArray ();
+				foreach (var r in all)
+					if (r.Filter.Matches (intent) && Registered (r.Receiver))
+						Receive (r.Receiver, intent);
+			}
+			foreach (var e in Host.Manifest)
+				if (e["kind"] as string == "receiver" && e["process"] as string == Host.ProcessName
+					&& (intent.Component != null ? intent.Component.ClassName == (string) e["class"] : ((string[]) e["actions"]).Contains (intent.Action)))
+					Receive ((BroadcastReceiver) Host.New (Host.AppType ((string) e["class"])), intent);
+		}
+
+		void Receive (BroadcastReceiver r, Intent intent) => Host.Safe (() => r.OnReceive (App, intent));
+	}
+
+	// Preferences in Android's XML file format, one file a name in the process's data folder.
+	sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences, ISharedPreferencesEditor
+	{
+		readonly string path;
+		readonly Dictionary<string, object> map = new Dictionary<string, object> ();
+
+		internal SharedPreferences (string path)
+		{
+			this.path = path;
+			if (System.IO.File.Exists (path))
+				foreach (var e in XDocument.Load (path).Root.Elements ()) {
+					var v = (string) e.Attribute ("value");
+					map[(string) e.Attribute ("name")] = e.Name.LocalName switch {
+						"boolean" => bool.Parse (v), "int" => int.Parse (v), "long" => long.Parse (v), _ => e.Value
+					};
+				}
+		}
+
+		T Get<T> (string key, T defValue) => map.TryGetValue (key, out var v) && v is T t ? t : defValue;
+		public bool Contains (string key) => map.ContainsKey (key);
+		public bool GetBoolean (string key, bool defValue) => Get (key, defValue);
+		public int GetInt (string key, int defValue) => Get (key, defValue);
+		public long GetLong (string key, long defValue) => Get (key, defValue);
+		public string GetString (string key, string defValue) => Get (key, defValue);
+		public ISharedPreferencesEditor Edit () => this;
+		public ISharedPreferencesEditor Clear () { map.Clear (); return this; }
+		public bool Commit ()
+		{
+			new XDocument (new XElement ("map", map.Select (p => p.Value is string s ? new XElement ("string", new XAttribute ("name", p.Key), s)
+				: new XElement (p.Value is bool ? "boolean" : p.Value is int ? "int" : "long", new XAttribute ("name", p.Key), new XAttribute ("value", p.Value))))).Save (path);
+			return true;
+		}
 	}
 
 	public enum FileCreationMode { Private = 0 }
@@ -143,6 +308,16 @@ namespace Android.Content
 		public bool GetBooleanExtra (string name, bool defaultValue) => extras?[name] is bool v ? v : defaultValue;
 
 		public static Intent CreateChooser (Intent target, string title) => new Intent (ActionChooser).PutExtra (ExtraIntent, target).PutExtra (ExtraTitle, title);
+
+		internal Dictionary<string, object> ToWire () => new Dictionary<string, object> {
+			["@intent"] = true, ["action"] = Action, ["data"] = Data?.ToString (), ["type"] = Type, ["flags"] = (int) Flags,
+			["component"] = Component?.ClassName, ["extras"] = Host.ToWire (extras)
+		};
+
+		internal static Intent FromWire (Dictionary<string, object> d) => new Intent ((string) d["action"]) {
+			Data = d["data"] is string data ? Net.Uri.Parse (data) : null, Type = (string) d["type"], Flags = (ActivityFlags) (int) d["flags"],
+			Component = d["component"] is string c ? new ComponentName (Host.Package, c) : null, extras = (Bundle) Host.FromWire (d["extras"])
+		};
 	}
 
 	public class IntentFilter : Java.Lang.Object
@@ -153,6 +328,7 @@ namespace Android.Content
 		internal readonly List<string> Schemes = new List<string> ();
 		public void AddAction (string action) => Actions.Add (action);
 		public void AddDataScheme (string scheme) => Schemes.Add (scheme);
+		internal bool Matches (Intent i) => Actions.Contains (i.Action) && (Schemes.Count == 0 || i.Data != null && Schemes.Any (s => i.Data.ToString ().StartsWith (s + ":")));
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object

@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: Android.Media (the media player, audio focus and media buttons, the lock-screen remote control client).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -97,8 +98,20 @@ namespace Android.Media
 
 		public void RegisterMediaButtonEventReceiver (ComponentName eventReceiver) => MediaButtonReceiver = eventReceiver;
 		public void UnregisterMediaButtonEventReceiver (ComponentName eventReceiver) { if (Equals (MediaButtonReceiver, eventReceiver)) MediaButtonReceiver = null; }
-		public void RegisterRemoteControlClient (RemoteControlClient rcClient) => RemoteControlClient = rcClient;
-		public void UnregisterRemoteControlClient (RemoteControlClient rcClient) { if (RemoteControlClient == rcClient) RemoteControlClient = null; }
+		public void RegisterRemoteControlClient (RemoteControlClient rcClient)
+		{
+			RemoteControlClient = rcClient;
+			rcClient.Registered = true;
+			rcClient.Report ();
+		}
+		public void UnregisterRemoteControlClient (RemoteControlClient rcClient)
+		{
+			if (RemoteControlClient != rcClient)
+				return;
+			RemoteControlClient = null;
+			rcClient.Registered = false;
+			Android.Runtime.Host.Ask ("lockscreen", null);
+		}
 	}
 
 	[Flags]
@@ -118,7 +131,17 @@ namespace Android.Media
 		internal RemoteControlPlayState PlaybackState;
 		internal readonly Dictionary<int, object> Metadata = new Dictionary<int, object> ();
 		public void SetTransportControlFlags (RemoteControlFlags transportControlFlags) => TransportControlFlags = transportControlFlags;
-		public void SetPlaybackState (RemoteControlPlayState state) => PlaybackState = state;
+		public void SetPlaybackState (RemoteControlPlayState state)
+		{
+			PlaybackState = state;
+			Report ();
+		}
+		internal bool Registered;
+		internal void Report ()
+		{
+			if (Registered)
+				Android.Runtime.Host.Ask ("lockscreen", string.Join (" ", new[] { PlaybackState.ToString () }.Concat (Metadata.Values.OfType<string> ().Select (v => "\"" + v + "\""))));
+		}
 		public MetadataEditor EditMetadata (bool startEmpty) => new MetadataEditor (this, startEmpty);
 
 		public class MetadataEditor : Java.Lang.Object
@@ -137,6 +160,7 @@ namespace Android.Media
 			{
 				client.Metadata.Clear ();
 				foreach (var p in values) client.Metadata[p.Key] = p.Value;
+				client.Report ();
 			}
 		}
 	}

@@ -1,6 +1,9 @@
 // Stand-in for the Android platform: Android.OS (bundles, handlers and messages, binders and parcels, build and device facts).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using Android.Runtime;
 
 namespace Android.OS
@@ -23,12 +26,17 @@ namespace Android.OS
 
 	public class Handler : Java.Lang.Object
 	{
-		public Handler () { }
-		public Handler (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { }
+		internal static Handler Main => main ??= new Handler (Looper.Main);
+		static Handler main;
+		readonly Looper looper;
+		public Handler () { looper = Looper.MyLooper () ?? Looper.Main; }
+		public Handler (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer) { looper = Looper.MyLooper () ?? Looper.Main; }
+		internal Handler (Looper looper) { this.looper = looper; }
 		public virtual void HandleMessage (Message msg) { }
 		public bool Post (Action action) => PostDelayed (action, 0);
 		public bool PostDelayed (Action action, long delayMillis) => Enqueue (new Message { Callback = action }, delayMillis);
 		internal bool SendMessage (Message msg) => Enqueue (msg, 0);
+		internal void RemoveCallbacks (Action action) => looper.Remove (this, action);
 		internal void DispatchMessage (Message msg)
 		{
 			if (msg.Callback != null)
@@ -39,7 +47,77 @@ namespace Android.OS
 		bool Enqueue (Message msg, long delayMillis)
 		{
 			msg.Target = this;
-			throw new NotImplementedException ("Handler needs the looper of the host");
+			return looper.Enqueue (msg, Looper.Now + Math.Max (0, delayMillis));
+		}
+	}
+
+	sealed class Looper
+	{
+		internal static Looper Main;
+		[ThreadStatic] static Looper mine;
+		readonly List<Message> queue = new List<Message> ();
+		bool quit, busy;
+
+		internal Looper (string name) => new System.Threading.Thread (Loop) { IsBackground = true, Name = name }.Start ();
+		internal static Looper MyLooper () => mine;
+		internal static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds ();
+
+		internal bool Enqueue (Message m, long when)
+		{
+			lock (queue) {
+				if (quit)
+					return false;
+				m.When = when;
+				queue.Insert (queue.FindLastIndex (x => x.When <= when) + 1, m);
+				Monitor.PulseAll (queue);
+			}
+			return true;
+		}
+
+		internal void Remove (Handler h, Action a) { lock (queue) queue.RemoveAll (m => m.Target == h && m.Callback == a); }
+		internal bool Idle { get { lock (queue) return quit || !busy && (queue.Count == 0 || queue[0].When > Now + 100); } }
+		internal void Quit () { lock (queue) { quit = true; Monitor.PulseAll (queue); } }
+
+		void Loop ()
+		{
+			mine = this;
+			while (true) {
+				Message m;
+				lock (queue) {
+					busy = false;
+					while (true) {
+						if (quit)
+							return;
+						long wait = queue.Count == 0 ? -1 : queue[0].When - Now;
+						if (wait <= 0 && queue.Count > 0)
+							break;
+						Monitor.Wait (queue, (int) Math.Min (wait, int.MaxValue));
+					}
+					m = queue[0];
+					queue.RemoveAt (0);
+					busy = true;
+				}
+				try {
+					m.Target.DispatchMessage (m);
+				} catch (Exception e) {
+					Host.Crash (e);
+				}
+			}
+		}
+
+		internal T Invoke<T> (Func<T> f)
+		{
+			if (mine == this)
+				return f ();
+			T result = default;
+			Exception error = null;
+			using var done = new ManualResetEventSlim ();
+			if (!new Handler (this).Post (() => { try { result = f (); } catch (Exception e) { error = e; } done.Set (); }))
+				throw new InvalidOperationException ("the process has quit");
+			done.Wait ();
+			if (error != null)
+				ExceptionDispatchInfo.Throw (error is TargetInvocationException t ? t.InnerException : error);
+			return result;
 		}
 	}
 
@@ -68,6 +146,7 @@ namespace Android.OS
 		{
 			public readonly Handler Handler;
 			public MessengerBinder (Handler handler) { Handler = handler; }
+			protected override bool OnTransact (int code, Parcel data, Parcel reply, int flags) => Handler.SendMessage (data.ReadMessage ());
 		}
 
 		public Messenger (Handler target) { Binder = new MessengerBinder (target); }
@@ -75,11 +154,16 @@ namespace Android.OS
 		public IBinder Binder { get; }
 		public void Send (Message message)
 		{
-			if (Binder is MessengerBinder local)
+			if (Binder is MessengerBinder local) {
 				local.Handler.SendMessage (message);
-			else
-				throw new NotImplementedException ("Messengers of another process need the host");
+				return;
+			}
+			var p = Parcel.Obtain ();
+			p.WriteMessage (message);
+			Binder.Transact (BinderConsts.FirstCallTransaction, p, null, 1);
 		}
+		public override bool Equals (object obj) => obj is Messenger m && m.Binder == Binder;
+		public override int GetHashCode () => Binder.GetHashCode ();
 	}
 
 	public interface IInterface : IJavaObject
@@ -115,6 +199,54 @@ namespace Android.OS
 		protected virtual bool OnTransact (int code, Parcel data, Parcel reply, int flags) => false;
 	}
 
+	sealed class RemoteBinder : Java.Lang.Object, IBinder
+	{
+		internal readonly long Id;
+		internal RemoteBinder (long id) { Id = id; }
+		public IInterface QueryLocalInterface (string descriptor) => null;
+		public bool Transact (int code, Parcel data, Parcel reply, int flags)
+		{
+			var r = Host.Ask ("transact", (IntPtr) Id, code, (data ?? Parcel.Obtain ()).ToWire (), flags) as object[];
+			if (r == null)
+				throw new RemoteException ("the process of binder " + Id + " is gone");
+			reply?.FromWire (r);
+			return true;
+		}
+	}
+
+	static class Binders
+	{
+		static readonly Dictionary<long, IBinder> by_id = new Dictionary<long, IBinder> ();
+		static readonly Dictionary<IBinder, long> ids = new Dictionary<IBinder, long> (ReferenceEqualityComparer.Instance);
+		static int next;
+		internal static long IdOf (IBinder b)
+		{
+			lock (by_id) {
+				if (b is RemoteBinder r)
+					return r.Id;
+				if (!ids.TryGetValue (b, out var id))
+					by_id[ids[b] = id = Process.Pid * 1000000L + ++next] = b;
+				return id;
+			}
+		}
+		internal static IBinder Get (long id)
+		{
+			lock (by_id) {
+				if (!by_id.TryGetValue (id, out var b))
+					by_id[id] = b = new RemoteBinder (id);
+				return b;
+			}
+		}
+		internal static object[] Transact (long id, int code, object[] data, int flags)
+		{
+			var reply = Parcel.Obtain ();
+			var p = Parcel.Obtain ();
+			p.FromWire (data);
+			Get (id).Transact (code, p, reply, flags);
+			return reply.ToWire ();
+		}
+	}
+
 	public sealed class Parcel : Java.Lang.Object
 	{
 		readonly List<object> values = new List<object> ();
@@ -123,11 +255,18 @@ namespace Android.OS
 		public static Parcel Obtain () => new Parcel ();
 		public void Recycle () { values.Clear (); position = 0; }
 		internal void Rewind () => position = 0;
+		internal object[] ToWire () => values.ConvertAll (Host.ToWire).ToArray ();
+		internal void FromWire (object[] wire) { Recycle (); foreach (var v in wire) values.Add (Host.FromWire (v)); }
 		object Read () => position < values.Count ? values[position++] : null;
 		public void WriteString (string val) => values.Add (val);
 		public string ReadString () => Read () as string;
 		public void WriteInt (int val) => values.Add (val);
 		public int ReadInt () => Read () is int i ? i : 0;
+		internal void WriteMessage (Message m) => values.AddRange (new object[] { m.What, m.Arg1, m.Arg2, m.When, m.PeekData (), m.ReplyTo?.Binder });
+		internal Message ReadMessage () => new Message {
+			What = ReadInt (), Arg1 = ReadInt (), Arg2 = ReadInt (), When = Read () is long w ? w : 0, Data = Read () as Bundle,
+			ReplyTo = Read () is IBinder b ? new Messenger (b) : null
+		};
 		public void WriteInterfaceToken (string interfaceName) => WriteString (interfaceName);
 		public void EnforceInterface (string interfaceName)
 		{

@@ -14,6 +14,8 @@ namespace Android.Support.V4.App
 	public class Fragment : Java.Lang.Object
 	{
 		internal readonly List<View> ContextMenuViews = new List<View> ();
+		internal int State;
+		internal ViewGroup Container;
 		public Fragment () { }
 		protected Fragment (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
@@ -53,63 +55,112 @@ namespace Android.Support.V4.App
 		public FragmentActivity () { }
 		protected FragmentActivity (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 		public FragmentManager SupportFragmentManager => fragments ??= new FragmentManager (this);
-		internal bool OptionsMenuInvalid;
-		public void SupportInvalidateOptionsMenu () => OptionsMenuInvalid = true;
+		public void SupportInvalidateOptionsMenu () => InvalidateMenu ();
+
+		protected override void OnStart ()
+		{
+			base.OnStart ();
+			SupportFragmentManager.MoveTo (3);
+		}
+
+		internal override void OnPostResume () => SupportFragmentManager.MoveTo (4);
+
+		protected override void OnPause ()
+		{
+			base.OnPause ();
+			fragments?.MoveTo (3);
+		}
+
+		protected override void OnStop ()
+		{
+			base.OnStop ();
+			fragments?.MoveTo (2);
+		}
+
+		protected override void OnDestroy ()
+		{
+			base.OnDestroy ();
+			fragments?.MoveTo (0);
+		}
 	}
 
+	// Fragment states: 0 gone, 1 created, 2 view created, 3 started, 4 resumed.
 	public class FragmentManager : Java.Lang.Object
 	{
 		internal readonly FragmentActivity Activity;
 		internal readonly List<Fragment> Added = new List<Fragment> ();
-		internal readonly List<List<(Fragment Removed, Fragment Added)>> BackStack = new List<List<(Fragment, Fragment)>> ();
-		int next_commit;
+		readonly List<FragmentTransaction> pending = new List<FragmentTransaction> ();
+		int state, next_commit;
 
 		internal FragmentManager (FragmentActivity activity) { Activity = activity; }
 
-		public int BackStackEntryCount => BackStack.Count;
+		public int BackStackEntryCount => 0;
 		public FragmentTransaction BeginTransaction () => new FragmentTransaction (this);
 		public Fragment FindFragmentById (int id) => Added.FindLast (f => f.Id == id);
+		public void PopBackStack () { }
 
-		public void PopBackStack ()
+		internal void MoveTo (int to)
 		{
-			if (BackStack.Count == 0)
-				return;
-			var ops = BackStack[BackStack.Count - 1];
-			BackStack.RemoveAt (BackStack.Count - 1);
-			for (int i = ops.Count - 1; i >= 0; i--) {
-				if (ops[i].Added != null)
-					Detach (ops[i].Added);
-				if (ops[i].Removed != null)
-					Attach (ops[i].Removed, ops[i].Removed.Id, ops[i].Removed.Tag);
+			state = to;
+			Execute ();
+			foreach (var f in Added.ToArray ())
+				Move (f, to);
+		}
+
+		void Execute ()
+		{
+			while (pending.Count > 0) {
+				var t = pending[0];
+				pending.RemoveAt (0);
+				foreach (var op in t.Ops) {
+					foreach (var old in Added.FindAll (f => f.Id == op.ContainerId)) {
+						Move (old, 0);
+						Added.Remove (old);
+					}
+					var f = op.Fragment;
+					f.Id = op.ContainerId; f.Tag = op.Tag; f.FragmentManager = this; f.Activity = Activity;
+					Added.Add (f);
+					Move (f, state);
+				}
 			}
 		}
 
-		void Attach (Fragment f, int containerId, string tag)
+		void Move (Fragment f, int to)
 		{
-			f.Id = containerId; f.Tag = tag; f.FragmentManager = this; f.Activity = Activity;
-			Added.Add (f);
-		}
-
-		void Detach (Fragment f)
-		{
-			Added.Remove (f);
-			f.FragmentManager = null; f.Activity = null;
+			while (f.State < to)
+				Android.Runtime.Host.Safe (++f.State switch {
+					1 => () => f.OnCreate (null),
+					2 => () => {
+						f.Container = Activity.FindViewById (f.Id) as ViewGroup;
+						f.View = f.OnCreateView (Activity.LayoutInflater, f.Container, null);
+						if (f.View != null)
+							f.Container?.AddView (f.View);
+					},
+					3 => f.OnStart,
+					_ => f.OnResume
+				});
+			while (f.State > to)
+				Android.Runtime.Host.Safe (f.State-- switch {
+					4 => f.OnPause,
+					3 => f.OnStop,
+					2 => () => {
+						f.OnDestroyView ();
+						if (f.View != null)
+							f.Container?.RemoveView (f.View);
+						f.View = null;
+					},
+					_ => () => {
+						f.OnDestroy ();
+						f.Activity = null;
+						f.FragmentManager = null;
+					}
+				});
 		}
 
 		internal int Commit (FragmentTransaction t)
 		{
-			var ops = new List<(Fragment, Fragment)> ();
-			foreach (var op in t.Ops) {
-				if (op.Replace)
-					foreach (var old in Added.FindAll (f => f.Id == op.ContainerId)) {
-						Detach (old);
-						ops.Add ((old, null));
-					}
-				Attach (op.Fragment, op.ContainerId, op.Tag);
-				ops.Add ((null, op.Fragment));
-			}
-			if (t.AddToBackStack)
-				BackStack.Add (ops);
+			pending.Add (t);
+			Android.OS.Handler.Main.Post (Execute);
 			return next_commit++;
 		}
 	}
@@ -117,14 +168,13 @@ namespace Android.Support.V4.App
 	public class FragmentTransaction : Java.Lang.Object
 	{
 		internal readonly FragmentManager Manager;
-		internal readonly List<(bool Replace, int ContainerId, Fragment Fragment, string Tag)> Ops = new List<(bool, int, Fragment, string)> ();
-		internal bool AddToBackStack;
+		internal readonly List<(int ContainerId, Fragment Fragment, string Tag)> Ops = new List<(int, Fragment, string)> ();
 		bool committed;
 		internal FragmentTransaction (FragmentManager manager) { Manager = manager; }
 
 		public FragmentTransaction Replace (int containerViewId, Fragment fragment, string tag)
 		{
-			Ops.Add ((true, containerViewId, fragment, tag));
+			Ops.Add ((containerViewId, fragment, tag));
 			return this;
 		}
 

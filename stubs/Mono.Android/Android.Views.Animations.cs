@@ -1,4 +1,4 @@
-// Stand-in for the Android platform: Android.Views.Animations (animations, which end at once; interpolators).
+// Stand-in for the Android platform: Android.Views.Animations (animations, which end at once and load as blank placeholders; interpolators).
 using System;
 using Android.Content;
 using Android.Runtime;
@@ -54,6 +54,7 @@ namespace Android.Views.Animations
 
 	public static class AnimationUtils
 	{
-		public static Animation LoadAnimation (Context context, int id) => throw new NotImplementedException ("animation XML is read by the host");
+		sealed class Loaded : Animation { }
+		public static Animation LoadAnimation (Context context, int id) => new Loaded ();
 	}
 }

@@ -22,6 +22,9 @@ namespace Android.Views
 		public ContextThemeWrapper (Context @base, int themeResId) : base (@base) { ThemeResId = themeResId; }
 		protected ContextThemeWrapper (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 		internal int ThemeResId;
+		LayoutInflater inflater;
+		public override Java.Lang.Object GetSystemService (string name) =>
+			name == "layout_inflater" ? inflater ??= ((LayoutInflater) base.GetSystemService (name)).CloneInContext (this) : base.GetSystemService (name);
 	}
 
 	public interface IViewParent : IJavaObject
@@ -99,9 +102,12 @@ namespace Android.Views
 		public void SetBackgroundResource (int resid) { BackgroundResource = resid; Background = null; }
 		public void StartAnimation (Animation animation) { Animation = animation; animation?.Start (); }
 		public void ClearAnimation () { Animation?.Cancel (); Animation = null; }
-		public bool Post (Action action) => Handler.Post (action);
-		public bool RemoveCallbacks (Action action) => throw new NotImplementedException ("view callbacks run on the host's looper");
-		internal Handler Handler => throw new NotImplementedException ("view callbacks run on the host's looper");
+		public bool Post (Action action) => Handler.Main.Post (action);
+		public bool RemoveCallbacks (Action action)
+		{
+			Handler.Main.RemoveCallbacks (action);
+			return true;
+		}
 
 		public bool PerformClick ()
 		{
@@ -223,11 +229,10 @@ namespace Android.Views
 		public abstract LayoutInflater CloneInContext (Context newContext);
 	}
 
-	public class MenuInflater : Java.Lang.Object
+	public partial class MenuInflater : Java.Lang.Object
 	{
 		public MenuInflater (Context context) { Context = context; }
 		internal Context Context { get; }
-		public virtual void Inflate (int menuRes, IMenu menu) => throw new NotImplementedException ("menu XML is read by the host");
 	}
 
 	public interface IMenuItem : IJavaObject
@@ -258,7 +263,7 @@ namespace Android.Views
 	{
 		public int GroupId, Order;
 		public string Title;
-		public bool Visible = true, Checked;
+		public bool Visible = true, Checked, Checkable;
 		public int ItemId { get; set; }
 		public View ActionView { get; set; }
 		public IMenuItem SetVisible (bool visible) { Visible = visible; return this; }
@@ -325,6 +330,12 @@ namespace Android.Views
 	public interface IWindowManager : IJavaObject
 	{
 		Display DefaultDisplay { get; }
+	}
+
+	sealed class WindowManager : Java.Lang.Object, IWindowManager
+	{
+		internal WindowManager (Display display) { DefaultDisplay = display; }
+		public Display DefaultDisplay { get; }
 	}
 
 	public sealed class Display : Java.Lang.Object

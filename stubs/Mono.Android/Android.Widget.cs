@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: Android.Widget (text, buttons, images, progress, layouts, flippers, lists and adapters, toasts, remote views).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Database;
@@ -337,13 +338,12 @@ namespace Android.Widget
 
 	public class Toast : Java.Lang.Object
 	{
-		internal static readonly List<Toast> Shown = new List<Toast> ();
 		Toast (Context context, string text, ToastLength duration) { Context = context; Text = text; Duration = duration; }
 		internal Context Context;
 		internal string Text;
 		internal ToastLength Duration;
 		public static Toast MakeText (Context context, string text, ToastLength duration) => new Toast (context, text, duration);
-		public void Show () { lock (Shown) Shown.Add (this); }
+		public void Show () => Android.Runtime.Host.Ask ("toast", Text);
 	}
 
 	public class RemoteViews : Java.Lang.Object
@@ -359,6 +359,18 @@ namespace Android.Widget
 		public void SetImageViewBitmap (int viewId, Bitmap bitmap) => Add (viewId, "ImageBitmap", bitmap);
 		public void SetOnClickPendingIntent (int viewId, PendingIntent pendingIntent) => Add (viewId, "Click", pendingIntent);
 		public void SetProgressBar (int viewId, int max, int progress, bool indeterminate) => Add (viewId, "Progress", (max, progress, indeterminate));
+
+		static string Name (int id) => Content.Res.ResourceTable.NameOf (id) ?? "#" + id;
+
+		internal string Describe () => string.Join (" ", Actions.GroupBy (a => (a.ViewId, a.Method)).Select (g => g.Last ()).Select (a => a.Value switch {
+			string s => Name (a.ViewId) + " \"" + s + "\"",
+			ViewStates v when v != ViewStates.Visible => Name (a.ViewId) + " hidden",
+			ValueTuple<int, int, bool> p => Name (a.ViewId) + " " + p.Item2 + "/" + p.Item1,
+			_ => null
+		}).Where (t => t != null));
+
+		internal Dictionary<string, object> Clicks () => Actions.Where (a => a.Method == "Click").GroupBy (a => a.ViewId)
+			.ToDictionary (g => Name (g.Key), g => Android.Runtime.Host.ToWire (g.Last ().Value));
 	}
 
 	public interface IAdapter : IJavaObject

@@ -1,4 +1,10 @@
 using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using Hyena;
 using Selbevio.Data.Models;
 using Selbevio.Net;
 
@@ -10,9 +16,15 @@ namespace Selbevio.Data.API
 		public SelbevioError Error { get; set; }
 	}
 
-	public class WebService
+	// The music service's client: one HTTP call a method (POST api/{method}, JSON in and out), a
+	// partial file per area; results and errors reach the callback on a pool thread.
+	public partial class WebService
 	{
 		public const string ServiceAddressSetting = "ServiceAddress";
+		public const string NetworkError = "NetworkError";
+		public const string NotAuthenticated = "NotAuthenticated";
+
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds (30) };
 
 		readonly SessionImplementationBase session;
 
@@ -30,19 +42,61 @@ namespace Selbevio.Data.API
 			set { session.Settings.Set (ServiceAddressSetting, value == null ? null : value.ToString ()); }
 		}
 
-		public void GetSource (string key, Action<SelbevioResult<Source>> done)
+		// Calls method with args (any object System.Text.Json writes, or null) and hands done what
+		// read makes of the answer's "result", or the service's or the network's error.
+		void Call<T> (string method, object args, Func<JsonElement, T> read, Action<SelbevioResult<T>> done)
 		{
-			throw new NotImplementedException ();
+			var address = ServiceAddress;
+			var token = session.Token;
+			ThreadPool.QueueUserWorkItem (_ => {
+				SelbevioResult<T> result;
+				try {
+					result = new SelbevioResult<T> (read (Send (address, token, method, args)));
+				} catch (ServiceException e) {
+					result = new SelbevioResult<T> (e.Error);
+				} catch (Exception e) {
+					Log.Warning ("WebService", "{0} failed: {1}", method, e.Message);
+					result = new SelbevioResult<T> (new SelbevioError (NetworkError, e.Message, e));
+				}
+				if (result.Error != null && result.Error.Code == NotAuthenticated && token != null)
+					session.OnSessionRefused (token);
+				if (done != null)
+					done (result);
+			});
 		}
 
-		public SearchSuggestionList SearchSuggestions (Action<SearchSuggestionList> done, string query, string[] types, int? limit)
+		static JsonElement Send (Uri address, string token, string method, object args)
 		{
-			throw new NotImplementedException ();
+			if (address == null)
+				throw new InvalidOperationException ("No service address is set");
+			var text = address.ToString ();
+			var request = new HttpRequestMessage (HttpMethod.Post, (text.EndsWith ("/") ? text : text + "/") + "api/" + method) {
+				Content = new StringContent (JsonSerializer.Serialize (args ?? new object ()), Encoding.UTF8, "application/json")
+			};
+			if (token != null)
+				request.Headers.TryAddWithoutValidation ("Authorization", "Token " + token);
+			using (var response = http.Send (request))
+			using (var reader = new StreamReader (response.Content.ReadAsStream ())) {
+				JsonElement root, error;
+				try {
+					root = JsonDocument.Parse (reader.ReadToEnd ()).RootElement;
+				} catch (JsonException) {
+					throw new HttpRequestException ("HTTP " + (int)response.StatusCode);
+				}
+				if (root.TryGetProperty ("error", out error))
+					throw new ServiceException (new SelbevioError (error.Str ("code"), error.Str ("message")));
+				return root.GetProperty ("result");
+			}
 		}
 
-		public void SubmitLog (string appName, string subject, string report, Action<SelbevioResult<bool>> done)
+		class ServiceException : Exception
 		{
-			throw new NotImplementedException ();
+			public ServiceException (SelbevioError error) : base (error.Message)
+			{
+				Error = error;
+			}
+
+			public SelbevioError Error { get; private set; }
 		}
 	}
 }

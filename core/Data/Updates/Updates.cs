@@ -24,6 +24,8 @@ namespace Selbevio.Data.Updates
 	public class AddTrackToPlaylistUpdate : Update
 	{
 		public Playlist Playlist { get; set; }
+		// Holds the playlist's owner, whom the row looks up through ModelFactory.
+		public User PlaylistOwner { get; set; }
 	}
 
 	public class ReviewedItemUpdate : Update
@@ -40,5 +42,6 @@ namespace Selbevio.Data.Updates
 	public class UpdateSet
 	{
 		public IEnumerable<Update> Updates { get; set; }
+		public User User { get; set; }
 	}
 }

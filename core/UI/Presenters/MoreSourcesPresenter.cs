@@ -5,6 +5,7 @@ using Selbevio.UI.Views;
 
 namespace Selbevio.UI.Presenters
 {
+	// The other albums and playlists that hold the item's tracks; a tap opens one.
 	public class MoreSourcesPresenter : ListModelPresenter<IMoreSourcesView, Source>
 	{
 		readonly ObjectKey key;
@@ -14,11 +15,23 @@ namespace Selbevio.UI.Presenters
 		{
 			this.key = key;
 			this.type = type;
+			Load (ListLoadType.Reload, 0);
 		}
 
 		protected override void Fetch (int offset, int count, Action<IEnumerable<Source>> loaded, Action<string> failed)
 		{
-			throw new NotImplementedException ();
+			Session.WebService.GetMoreSources (key, type, result => {
+				if (result.IsSuccess)
+					loaded (result.Result);
+				else
+					failed (result.Error.Message);
+			});
+		}
+
+		protected override void OnItemActivated (object sender, int index, Source item)
+		{
+			if (item != null)
+				NavigationManager.Navigate (item, null);
 		}
 	}
 }

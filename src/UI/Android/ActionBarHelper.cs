@@ -142,6 +142,8 @@ namespace Selbevio.UI.Android
         public static string GetScopeTitle(ScopeAction action)
         {
             switch (action) {
+                case ScopeAction.TopCharts:
+                    return Vernacular.Catalog.GetString("Top Charts");
                 case (ScopeAction.ByAll):
                     return Vernacular.Catalog.GetString("All Songs");
                 case (ScopeAction.ByAllPlaylists):

@@ -199,7 +199,8 @@ namespace Selbevio.UI.Android.Adapters
 			}
 
 			if (user_subject != null) {
-				view.AppendPossessiveUserToUpdate (user_subject, post_update_string);
+				view.AppendUserToUpdate (model.Owner);
+				view.AppendPossessiveUserToUpdate (user_subject, " " + post_update_string);
 			}
 
 			// Set the actual update view stuff:

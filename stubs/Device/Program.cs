@@ -1,0 +1,27 @@
+// Stand-in for the phone: the Device program, which boots the app and reads one command a line, printing the screen after each.
+using System;
+
+namespace Device
+{
+	static class Program
+	{
+		static int Main (string[] args)
+		{
+			string server = null, data = null;
+			for (int i = 0; i < args.Length; i += 2)
+				if (args[i] == "--server" && i + 1 < args.Length)
+					server = args[i + 1];
+				else if (args[i] == "--data" && i + 1 < args.Length)
+					data = args[i + 1];
+				else {
+					Console.Error.WriteLine ("usage: Device [--server URL] [--data DIR]");
+					return 2;
+				}
+			using var phone = new Phone (server, data);
+			Console.Write (phone.Run ("screen"));
+			for (string line; (line = Console.ReadLine ()) != null && line.Trim () != "quit";)
+				Console.Write (phone.Run (line));
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using Device;
+using ServiceStandIn;
+
+namespace Selbevio.Tests
+{
+	// The service stand-in on a free loopback port and the app booted on the Device pointed at it,
+	// driven with the commands a person types.
+	public sealed class App : IDisposable
+	{
+		public readonly MusicServer Server = new MusicServer ();
+		public readonly Phone Phone;
+
+		public App ()
+		{
+			Server.Start ();
+			Phone = new Phone (Server.BaseUrl);
+		}
+
+		// Runs the commands in turn and returns the screen after the last.
+		public string Run (params string[] commands)
+		{
+			return commands.Select (Phone.Run).Last ();
+		}
+
+		public string SignIn (string email = "ann@example.com", string password = "secret1")
+		{
+			return Run ("tap sign_in_button", "type SignIn_Email " + email, "type SignIn_Password " + password, "tap SignIn_Button");
+		}
+
+		public void Dispose ()
+		{
+			Phone.Dispose ();
+			Server.Stop ();
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using System.Linq;
+using Xunit;
+
+namespace Selbevio.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void BootsOnTheIntroScreenAndOpensSignIn ()
+		{
+			using var app = new App ();
+			var screen = app.Run ("screen");
+			Assert.Contains ("activity IntroActivity", screen);
+			Assert.Contains ("Intro_TrySelbevioButton Button \"Try Selbevio for Free\"", screen);
+			Assert.Contains ("dev_server_options Button \"Server: " + app.Server.BaseUrl + "\"", screen);
+
+			Assert.Contains ("activity SignInActivity", app.Run ("tap sign_in_button"));
+			Assert.Contains ("activity IntroActivity", app.Run ("back"));
+		}
+
+		[Fact]
+		public void PlayerServiceStartsTheRemoteProcess ()
+		{
+			using var app = new App ();
+			Assert.DoesNotContain (app.Phone.Processes, p => p.EndsWith (":remote"));
+			app.Run ("intent service -n PlayerService");
+			Assert.Contains (app.Phone.Processes, p => p.EndsWith (":remote"));
+		}
+	}
+}
