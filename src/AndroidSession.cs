@@ -28,7 +28,7 @@ namespace Selbevio
 			settings = new AndroidSettings (context, background);
 			OfflineSync = new AndroidOfflineSync ();
 			if (!background) {
-				UpdateMonitor = new AndroidUpdateMonitor (context);
+				UpdateMonitor = new AndroidUpdateMonitor (context) { AppVersion = Application.Instance.AppVersion };
 				context.RegisterReceiver (new SaveSettingReceiver (settings), new IntentFilter (ActionSaveSetting));
 			}
 			Restore ();

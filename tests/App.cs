@@ -1,7 +1,10 @@
 using System;
-using System.Linq;
 using Device;
 using ServiceStandIn;
+using Xunit;
+
+// One phone at a time: the Device waits for the whole .NET process to be idle.
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 namespace Selbevio.Tests
 {
@@ -21,7 +24,10 @@ namespace Selbevio.Tests
 		// Runs the commands in turn and returns the screen after the last.
 		public string Run (params string[] commands)
 		{
-			return commands.Select (Phone.Run).Last ();
+			string screen = null;
+			foreach (var command in commands)
+				screen = Phone.Run (command);
+			return screen;
 		}
 
 		public string SignIn (string email = "ann@example.com", string password = "secret1")

@@ -257,14 +257,18 @@ namespace Device
 			["@intent"] = true, ["action"] = action, ["data"] = null, ["type"] = null, ["flags"] = flags, ["component"] = component, ["extras"] = null
 		};
 
-		// The manifest entry that an intent names (by class, short class name or activity name) or whose filter takes its action.
+		// The manifest entry that an intent names (by class, short class name or activity name) or whose filter takes its action and data.
 		Entry Resolve (string kind, Entry intent)
 		{
 			var c = intent["component"] as string;
 			return manifest.FirstOrDefault (e => (string) e["kind"] == kind && (c != null
 				? (string) e["class"] == c || e["name"] as string == c || ((string) e["class"]).EndsWith ("." + c)
-				: ((string[]) e["actions"]).Contains (intent["action"] as string)));
+				: ((string[][]) e["filters"]).Any (f => f.Skip (2).Contains (intent["action"] as string) && Takes (f[0], f[1], intent["data"] as string))));
 		}
+
+		// A filter's data (scheme, path prefix) takes the intent's data; a filter without a scheme takes only intents without data.
+		static bool Takes (string scheme, string prefix, string data) => data == null ? scheme == null
+			: scheme != null && System.Uri.TryCreate (data, UriKind.Absolute, out var u) && u.Scheme == scheme && u.AbsolutePath.StartsWith (prefix ?? "");
 
 		void StartActivity (Entry intent, int requestCode)
 		{

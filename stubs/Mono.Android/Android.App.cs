@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: Android.App (application, activities, services, dialogs, notifications, manifest attributes).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Android.Content;
 using Android.Content.PM;
@@ -183,6 +184,8 @@ namespace Android.App
 		public IntentFilterAttribute (string[] actions) { Actions = actions; }
 		public string[] Actions { get; }
 		public string[] Categories { get; set; }
+		public string DataScheme { get; set; }
+		public string DataPathPrefix { get; set; }
 	}
 
 	[AttributeUsage (AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
@@ -416,15 +419,18 @@ namespace Android.App
 			public DateTime Date => new DateTime (Year, MonthOfYear + 1, DayOfMonth);
 		}
 
-		int year, month, day;
-
+		// The picker is shown as one text field holding the date as yyyy-MM-dd, which the Device's "type 0 DATE" sets.
 		public DatePickerDialog (Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base (context)
 		{
+			View = new EditText (context);
 			UpdateDate (year, monthOfYear, dayOfMonth);
-			SetButton ((int) DialogButtonType.Positive, "Set", (s, e) => callBack?.Invoke (this, new DateSetEventArgs (this.year, month, day)));
+			SetButton ((int) DialogButtonType.Positive, "Set", (s, e) => {
+				var d = DateTime.ParseExact (((EditText) View).Text, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+				callBack?.Invoke (this, new DateSetEventArgs (d.Year, d.Month - 1, d.Day));
+			});
 		}
 
-		internal void UpdateDate (int year, int monthOfYear, int dayOfMonth) { this.year = year; month = monthOfYear; day = dayOfMonth; }
+		internal void UpdateDate (int year, int monthOfYear, int dayOfMonth) => ((EditText) View).Text = new DateTime (year, monthOfYear + 1, dayOfMonth).ToString ("yyyy-MM-dd", CultureInfo.InvariantCulture);
 	}
 
 	// The activity side of the host: the task's back stack, lifecycle order, intent flags, results and menus.

@@ -25,6 +25,19 @@ namespace Android.Net
 			}
 		}
 
+		public string GetQueryParameter (string key)
+		{
+			int q = text.IndexOf ('?');
+			if (q < 0)
+				return null;
+			foreach (var p in text.Substring (q + 1).Split ('#')[0].Split ('&')) {
+				var kv = p.Split ('=', 2);
+				if (System.Uri.UnescapeDataString (kv[0]) == key)
+					return kv.Length > 1 ? System.Uri.UnescapeDataString (kv[1].Replace ('+', ' ')) : "";
+			}
+			return null;
+		}
+
 		public override string ToString () => text;
 		public override bool Equals (object obj) => obj is Uri u && u.text == text;
 		public override int GetHashCode () => text.GetHashCode ();

@@ -98,6 +98,7 @@ namespace Android.Runtime
 					["kind"] = kind, ["class"] = t.FullName, ["name"] = act?.Name, ["main"] = act?.MainLauncher == true,
 					["process"] = process == null ? Package : process.StartsWith (":") ? Package + process : process,
 					["actions"] = t.GetCustomAttributes<IntentFilterAttribute> ().SelectMany (f => f.Actions).ToArray (),
+					["filters"] = t.GetCustomAttributes<IntentFilterAttribute> ().Select (f => new[] { f.DataScheme, f.DataPathPrefix }.Concat (f.Actions).ToArray ()).ToArray (),
 					["authorities"] = t.GetCustomAttribute<ContentProviderAttribute> ()?.Authorities
 				};
 				foreach (var m in t.GetCustomAttributes<MetaDataAttribute> ())
@@ -289,7 +290,8 @@ namespace Android.Runtime
 				Texts (child, texts);
 		}
 
-		static IEnumerable<View> ShownViews (View v) => Shown (v) ? new[] { v }.Concat (Children (v).SelectMany (ShownViews)) : Enumerable.Empty<View> ();
+		// The shown views under v, with the header and footer views of a shown list.
+		static IEnumerable<View> ShownViews (View v) => Shown (v) ? new[] { v }.Concat (Children (v).Concat ((v as ListView)?.HeadersAndFooters ?? Enumerable.Empty<View> ()).SelectMany (ShownViews)) : Enumerable.Empty<View> ();
 
 		static IEnumerable<View> Screens ()
 		{

@@ -516,6 +516,7 @@ namespace Android.Widget
 		}
 		public void AddHeaderView (View v) { headers.Add (v); if (adapter != null && !(adapter is HeaderViewListAdapter)) Adapter = adapter; }
 		public void AddFooterView (View v) { footers.Add (v); if (adapter != null && !(adapter is HeaderViewListAdapter)) Adapter = adapter; }
+		internal IEnumerable<View> HeadersAndFooters => adapter == null ? Enumerable.Empty<View> () : headers.Concat (footers);
 	}
 
 	public class GridView : AbsListView

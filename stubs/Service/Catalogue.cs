@@ -73,6 +73,7 @@ namespace ServiceStandIn
 		public List<PlaylistItem> Playlists { get; set; } = new List<PlaylistItem> ();
 		public List<Account> Users { get; set; } = new List<Account> ();
 		public List<AppKey> AppKeys { get; set; } = new List<AppKey> ();
+		public List<Release> Releases { get; set; } = new List<Release> ();
 	}
 
 	public partial class MusicServer

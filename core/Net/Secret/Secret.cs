@@ -15,37 +15,6 @@ namespace Selbevio.Net.Secret
 		public SessionStatus NewStatus { get; private set; }
 	}
 
-	public class UpdateAvailableEventArgs : EventArgs
-	{
-		public UpdateAvailableEventArgs (string version, bool required, string[] marketplaceIdentifiers)
-		{
-			Version = version;
-			IsRequired = required;
-			MarketplaceIdentifiers = marketplaceIdentifiers;
-		}
-
-		public string Version { get; private set; }
-		public bool IsRequired { get; private set; }
-		public string[] MarketplaceIdentifiers { get; private set; }
-	}
-
-	public abstract class UpdateMonitor
-	{
-		protected UpdateMonitor (string packageName)
-		{
-			PackageName = packageName;
-		}
-
-		public string PackageName { get; private set; }
-
-		public void CheckCachedVersionInfoForUpdate ()
-		{
-			throw new NotImplementedException ();
-		}
-
-		protected abstract void InstallLatestVersion (UpdateAvailableEventArgs args);
-	}
-
 	public class SelbevioOAuth1Service
 	{
 		public OAuth1aCredentials Credentials { get; set; }
