@@ -25,5 +25,23 @@ namespace Selbevio.Tests
 			Assert.Contains ("activity SignInActivity", screen);
 			Assert.Contains ("Your authentication has expired, please log in again.", screen);
 		}
+	
+		[Fact]
+		public void SignUpThroughTheMailedLinkEndsSignedIn ()
+		{
+			using var app = new App ();
+			app.Run ("tap Intro_TrySelbevioButton", "type SignUp_Email dora@example.com");
+			Assert.Contains ("We just sent a message to dora@example.com", app.Run ("tap SignUp_VerifyButton"));
+
+			var link = Assert.Single (app.Server.Messages).Link;
+			var screen = app.Run ("intent activity -a android.intent.action.VIEW -d " + link,
+				"type SignUpRegistration_FirstName Dora", "type SignUpRegistration_LastName Example",
+				"type SignUpRegistration_Password secret4", "type SignUpRegistration_Confirm secret4",
+				"type SignUpRegistration_Location Berlin", "type SignUpRegistration_Username dora",
+				"tap SignUpRegistration_GenderButton", "dialog Female",
+				"tap SignUpRegistration_BirthdateButton", "type 0 1990-05-17", "dialog Set");
+			Assert.DoesNotContain ("SignUpRegistration_SaveButton Button \"Save\" disabled", screen);
+			Assert.Contains ("activity SpringboardActivity", app.Run ("tap SignUpRegistration_SaveButton"));
+		}
 	}
 }

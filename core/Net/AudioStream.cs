@@ -1,13 +1,19 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Text.Json;
+using System.Threading;
+using Hyena;
 using Selbevio.Data;
 using Selbevio.Player;
 
 namespace Selbevio.Net
 {
+	// A track's audio, filled by its download while it is read.
 	public class AudioStream : Stream
 	{
+		readonly MemoryStream buffer = new MemoryStream ();
 		public AudioStream (ObjectKey playbackKey, bool isHighQuality, bool isManualPlay)
 		{
 			PlaybackKey = playbackKey;
@@ -69,9 +75,45 @@ namespace Selbevio.Net
 		public override long Length { get { return TotalLength; } }
 		public override long Position { get; set; }
 
-		public override int Read (byte[] buffer, int offset, int count)
+		// What has arrived so far past Position; 0 while the download has not caught up.
+		public override int Read (byte[] dest, int offset, int count)
 		{
-			throw new NotImplementedException ();
+			lock (buffer) {
+				if (IsDisposed || Position >= buffer.Length)
+					return 0;
+				buffer.Position = Position;
+				int read = buffer.Read (dest, offset, count);
+				Position += read;
+				return read;
+			}
+		}
+
+		internal void Fill (HttpResponseMessage response)
+		{
+			StatusCode = response.StatusCode;
+			TotalLength = response.Content.Headers.ContentLength ?? -1;
+			var range = response.Content.Headers.ContentRange;
+			ContentRange = range == null ? null : range.ToString ();
+			OnReady ();
+			var chunk = new byte [16384];
+			using (var input = response.Content.ReadAsStream ()) {
+				int read;
+				while (!IsDisposed && (read = input.Read (chunk, 0, chunk.Length)) > 0) {
+					lock (buffer) {
+						buffer.Position = buffer.Length;
+						buffer.Write (chunk, 0, read);
+						BytesBuffered = buffer.Length;
+					}
+					OnDownloadProgress ();
+				}
+			}
+			if (!IsDisposed)
+				OnFullyLoaded ();
+		}
+
+		internal void Fail (TrackPlaybackInfoError error, Exception e)
+		{
+			OnError (error, e);
 		}
 
 		public override long Seek (long offset, SeekOrigin origin) { throw new NotSupportedException (); }
@@ -91,11 +133,83 @@ namespace Selbevio.Net
 		}
 	}
 
+	// Loads tracks' audio from the service with one stream token, taken on the first load and again after
+	// the service refused it.
 	public class AudioStreamManager
 	{
+		static readonly HttpClient http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+		readonly object sync = new object ();
+		string stream_token;
+
 		public AudioStream Load (ObjectKey playbackKey, bool isHighQuality, bool isManualPlay, string rangeRequest)
 		{
-			throw new NotImplementedException ();
+			var stream = new AudioStream (playbackKey, isHighQuality, isManualPlay);
+			ThreadPool.QueueUserWorkItem (_ => Fetch (stream, rangeRequest));
+			return stream;
+		}
+
+		void Fetch (AudioStream stream, string range)
+		{
+			var error = TrackPlaybackInfoError.NetworkError;
+			try {
+				string token = StreamToken (out error);
+				if (token == null || stream.IsDisposed) {
+					stream.Fail (stream.IsDisposed ? TrackPlaybackInfoError.Cancelled : error, null);
+					return;
+				}
+				var request = new HttpRequestMessage (HttpMethod.Get, Session.WebService.GetAudioUri (token, stream.PlaybackKey, stream.IsHighQuality));
+				if (range != null)
+					request.Headers.TryAddWithoutValidation ("Range", range);
+				using (var response = http.Send (request, HttpCompletionOption.ResponseHeadersRead)) {
+					if (response.IsSuccessStatusCode) {
+						stream.Fill (response);
+						return;
+					}
+					JsonElement e;
+					string code = null;
+					try {
+						if (JsonDocument.Parse (response.Content.ReadAsStream ()).RootElement.TryGetProperty ("error", out e))
+							code = e.GetProperty ("code").GetString ();
+					} catch (JsonException) {
+					}
+					error = ToError (code);
+					stream.Fail (error, new HttpRequestException (code ?? ("HTTP " + (int)response.StatusCode)));
+				}
+			} catch (Exception e) {
+				Log.Warning ("AudioStreamManager", "Loading {0} failed: {1}", stream.PlaybackKey, e.Message);
+				stream.Fail (stream.IsDisposed ? TrackPlaybackInfoError.Cancelled : TrackPlaybackInfoError.NetworkError, e);
+			}
+		}
+
+		string StreamToken (out TrackPlaybackInfoError error)
+		{
+			error = TrackPlaybackInfoError.NetworkError;
+			lock (sync) {
+				if (stream_token != null)
+					return stream_token;
+				SelbevioResult<string> result = null;
+				using (var done = new ManualResetEventSlim ()) {
+					Session.WebService.GetStreamToken (r => { result = r; done.Set (); });
+					done.Wait ();
+				}
+				if (!result.IsSuccess)
+					error = ToError (result.Error.Code);
+				return stream_token = result.Result;
+			}
+		}
+
+		// A refused token is dropped, so that the next load takes a new one.
+		TrackPlaybackInfoError ToError (string code)
+		{
+			TrackPlaybackInfoError error;
+			if (code == "NotAuthenticated")
+				error = TrackPlaybackInfoError.TokenExpired;
+			else if (code == null || !Enum.TryParse (code, out error))
+				error = TrackPlaybackInfoError.StreamError;
+			if (error == TrackPlaybackInfoError.TokenExpired || error == TrackPlaybackInfoError.PlayingElsewhere || error == TrackPlaybackInfoError.AbortDueToInterrupt)
+				lock (sync)
+					stream_token = null;
+			return error;
 		}
 
 		public void Unload (AudioStream stream)

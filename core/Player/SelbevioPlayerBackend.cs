@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Hyena;
 using Selbevio.Data;
 using Selbevio.Ipc;
@@ -17,8 +18,11 @@ namespace Selbevio.Player
 
 		readonly PlaySequence sequence = new PlaySequence ();
 		readonly AudioStreamManager stream_manager = new AudioStreamManager ();
+		static readonly TimeSpan PlayedEnough = TimeSpan.FromSeconds (30);
+
 		AudioStream next_stream;
 		int pause_timeout_serial;
+		PlaybackKey reported_key;
 
 		protected SelbevioPlayerBackend ()
 		{
@@ -221,6 +225,17 @@ namespace Selbevio.Player
 		protected void NotifyTrackEnded ()
 		{
 			EventReporter.TrackEnded ();
+			ReportPlay ();
+		}
+
+		// A track counts as played once it ended, or when left after playing a while; each play once.
+		void ReportPlay ()
+		{
+			var key = EventReporter.CurrentKey;
+			if (key == PlaybackKey.Empty || key == reported_key || Session.Implementation == null)
+				return;
+			reported_key = key;
+			Session.WebService.ReportPlay (key.ObjectKey, CurrentSourceKey, null);
 		}
 
 		// Moves to the next track of the sequence and plays it; at the end of the sequence, ends the source.
@@ -241,17 +256,40 @@ namespace Selbevio.Player
 				OnEndOfSource ();
 				return;
 			}
+			if (EventReporter.PlayedTime >= PlayedEnough)
+				ReportPlay ();
 			TransitionTrack (manual);
 			OnCurrentTrackChanged ();
 
 			var stream = next_stream;
 			next_stream = null;
-			if (stream == null || stream.IsDisposed || stream.PlaybackKey != track.ObjectKey) {
+			if (stream == null || !stream.IsReady || stream.IsDisposed || stream.PlaybackKey != track.ObjectKey) {
 				Unload (stream);
 				stream = stream_manager.Load (track.ObjectKey, IsHighQuality, manual, null);
 			}
 			SetCurrentStream (stream);
-			LoadStreamForPlayback ();
+			// The player is given the stream once its length is known (the proxy serves that many bytes).
+			if (!stream.IsReady && !IsPaused)
+				OnStatusChanged (PlayerStatus.Loading);
+			WhenReady (stream, s => {
+				if (s == CurrentStream)
+					LoadStreamForPlayback ();
+			});
+		}
+
+		static void WhenReady (AudioStream stream, Action<AudioStream> action)
+		{
+			int once = 0;
+			Action<AudioStream> ready = null;
+			ready = s => {
+				if (Interlocked.Exchange (ref once, 1) != 0)
+					return;
+				s.Ready -= ready;
+				ThreadAssist.ProxyToMain (() => action (s));
+			};
+			stream.Ready += ready;
+			if (stream.IsReady)
+				ready (stream);
 		}
 
 		protected void PreloadNextTrack ()
@@ -262,16 +300,11 @@ namespace Selbevio.Player
 			if (next_stream != null && next_stream.PlaybackKey == key.ObjectKey)
 				return;
 			Unload (next_stream);
-			var stream = next_stream = stream_manager.Load (key.ObjectKey, IsHighQuality, false, null);
-			Action<AudioStream> ready = null;
-			ready = s => ThreadAssist.ProxyToMain (() => {
-				s.Ready -= ready;
+			next_stream = stream_manager.Load (key.ObjectKey, IsHighQuality, false, null);
+			WhenReady (next_stream, s => {
 				if (s == next_stream)
 					OnPrebufferStreamReady (s);
 			});
-			stream.Ready += ready;
-			if (stream.IsReady)
-				ready (stream);
 		}
 
 		protected void SendStreamDownloadProgress (PlaybackKey key, double progress, bool fullyLoaded)
@@ -311,7 +344,10 @@ namespace Selbevio.Player
 				if (stream != CurrentStream)
 					return;
 				var key = CurrentPlaybackKey;
-				bool stop = IsPaused || NextTrackKey == PlaybackKey.Empty;
+				// Errors of the account's stream (taken elsewhere, expired) stop; a track's own error moves on.
+				bool stop = IsPaused || NextTrackKey == PlaybackKey.Empty || error == TrackPlaybackInfoError.TokenExpired
+					|| error == TrackPlaybackInfoError.PlayingElsewhere || error == TrackPlaybackInfoError.AbortDueToInterrupt
+					|| error == TrackPlaybackInfoError.PermissionDenied;
 				Log.Error (TAG, e, "Stream error {0} for {1}", error, key);
 				NotifyError (new TrackPlaybackErrorMessage {
 					TrackKey = key, PlaybackInfoError = error, Message = e == null ? error.ToString () : e.Message, StopPlayback = stop

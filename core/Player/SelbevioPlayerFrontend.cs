@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Selbevio.Data;
 using Selbevio.Ipc;
 using Selbevio.Net.Secret;
@@ -53,7 +54,9 @@ namespace Selbevio.Player
 	public abstract class BaseSelbevioPlayerFrontend : ISelbevioPlayerFrontend
 	{
 		const int MaxPending = 32;
+		static readonly TimeSpan GorillaInterval = TimeSpan.FromSeconds (2);
 
+		readonly List<Timer> gorillas = new List<Timer> ();
 		readonly List<Message> pending = new List<Message> ();
 		readonly PlaySequence sequence = new PlaySequence ();
 		bool connected;
@@ -151,14 +154,18 @@ namespace Selbevio.Player
 			Load (source, 0);
 		}
 
+		// A source whose tracks are not at hand (a playlist, an artist) has them fetched first.
 		public void Load (Source source, int index)
 		{
-			IEnumerable<Track> tracks = null;
 			if (source is Track)
-				tracks = new[] { (Track)source };
-			else if (source is Album)
-				tracks = ((Album)source).Tracks;
-			Load (source, tracks, index);
+				Load (source, new[] { (Track)source }, index);
+			else if (source is Album && ((Album)source).Tracks.Count > 0 || source == null || Session.Implementation == null)
+				Load (source, source is Album ? ((Album)source).Tracks : null, index);
+			else
+				Session.WebService.GetSourcePage (source.ObjectKey, result => {
+					if (result.IsSuccess)
+						Load (source, result.Result.Tracks, index);
+				});
 		}
 
 		public void Load (Source source, IEnumerable<Track> tracks, int index)
@@ -170,9 +177,23 @@ namespace Selbevio.Player
 			});
 		}
 
+		// A developer's stress test: each gorilla hits a random player control every two seconds.
 		public void AddGorilla ()
 		{
-			throw new NotImplementedException ();
+			var random = new Random ();
+			lock (gorillas)
+				gorillas.Add (new Timer (_ => {
+					int pick;
+					lock (random)
+						pick = random.Next (5);
+					switch (pick) {
+					case 0: SkipNext (); break;
+					case 1: SkipPrevious (); break;
+					case 2: TogglePlay (); break;
+					case 3: SeekTo ((int)(Duration.TotalMilliseconds * random.NextDouble ())); break;
+					default: Shuffle = !Shuffle; break;
+					}
+				}, null, GorillaInterval, GorillaInterval));
 		}
 
 		public virtual void Close ()
@@ -181,6 +202,11 @@ namespace Selbevio.Player
 
 		public void Dispose ()
 		{
+			lock (gorillas) {
+				foreach (var gorilla in gorillas)
+					gorilla.Dispose ();
+				gorillas.Clear ();
+			}
 			if (Session.Implementation != null)
 				Session.SessionStatusChanged -= OnSessionStatusChanged;
 			var bus = MessageBus;
