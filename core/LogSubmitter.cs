@@ -45,7 +45,7 @@ namespace Selbevio
 
 		public void SubmitCrashLog (string message, string stack)
 		{
-			SubmitLog ("Crash: " + message, message + Environment.NewLine + stack, null);
+			SubmitLog ("Crash: " + (message ?? "").Split ('\n')[0].Trim (), message + Environment.NewLine + stack, null);
 		}
 
 		public void SubmitWtfLog (string subject, string message, Action<bool> done)

@@ -6,18 +6,17 @@ using System.Text;
 
 namespace Selbevio
 {
-	// Two generations of names reach these settings: the migrated store (Never/WiFiOrCellular/WiFiOnly,
-	// Disabled/WiFiAndCellular/WiFiOnly) and the settings screen (Off/All/FavoritesAndPlaylists,
-	// Never/Always/WhileSyncing); names meaning the same choice share a value.
+	// One set of choices for the stored value, the migrated old stores and the settings screen
+	// (its menus and strings are Always, Wi-Fi Only, Never); the screen's other names join them.
 	public enum AutoSyncSetting
 	{
-		Never = 0, WiFiOrCellular = 1, WiFiOnly = 2, All = 3, FavoritesAndPlaylists = 4,
+		Never = 0, WiFiOrCellular = 1, WiFiOnly = 2,
 		Off = Never
 	}
 
 	public enum HighQualityStreamSetting
 	{
-		Disabled = 0, WiFiAndCellular = 1, WiFiOnly = 2, WhileSyncing = 3,
+		Disabled = 0, WiFiAndCellular = 1, WiFiOnly = 2,
 		Never = Disabled, Always = WiFiAndCellular
 	}
 

@@ -15,7 +15,7 @@ namespace Selbevio
 
 		public void ShowSyrafenGiftCardDialog ()
 		{
-			throw new NotImplementedException ();
+			Selbevio.UI.NavigationManager.Navigate (typeof (Selbevio.UI.Views.ISettingsView), new System.Collections.Generic.Dictionary<string, string> { { "show_redeem_dialog", "true" } });
 		}
 	}
 }

@@ -1149,15 +1149,6 @@ namespace Selbevio
 			// aapt resource value: 0x7f0c0037
 			public const int metadata_container = 2131492919;
 
-			// aapt resource value: 0x7f0c00d7
-			public const int mnu_auto_sync_all = 2131493079;
-			
-			// aapt resource value: 0x7f0c00d8
-			public const int mnu_auto_sync_favorites_and_playlists = 2131493080;
-			
-			// aapt resource value: 0x7f0c00d9
-			public const int mnu_high_quality_while_syncing = 2131493081;
-			
 			// aapt resource value: 0x7f0c0024
 			public const int more_by_artist_button = 2131492900;
 			

@@ -95,10 +95,8 @@ namespace Selbevio.Localization
 		public static string GetAutoSyncStatusString (AutoSyncSetting setting)
 		{
 			switch (setting) {
-				case AutoSyncSetting.All: return Catalog.GetString ("All music");
-				case AutoSyncSetting.FavoritesAndPlaylists: return Catalog.GetString ("Favorites and playlists");
-				case AutoSyncSetting.WiFiOrCellular: return Catalog.GetString ("Wi-Fi or cellular");
-				case AutoSyncSetting.WiFiOnly: return Catalog.GetString ("Wi-Fi only");
+				case AutoSyncSetting.WiFiOrCellular: return Catalog.GetString ("Always");
+				case AutoSyncSetting.WiFiOnly: return Catalog.GetString ("Wi-Fi Only");
 				default: return Catalog.GetString ("Never");
 			}
 		}
@@ -107,8 +105,7 @@ namespace Selbevio.Localization
 		{
 			switch (setting) {
 				case HighQualityStreamSetting.Always: return Catalog.GetString ("Always");
-				case HighQualityStreamSetting.WhileSyncing: return Catalog.GetString ("While syncing");
-				case HighQualityStreamSetting.WiFiOnly: return Catalog.GetString ("Wi-Fi only");
+				case HighQualityStreamSetting.WiFiOnly: return Catalog.GetString ("Wi-Fi Only");
 				default: return Catalog.GetString ("Never");
 			}
 		}

@@ -263,7 +263,8 @@ namespace Selbevio.Player
 
 			var stream = next_stream;
 			next_stream = null;
-			if (stream == null || !stream.IsReady || stream.IsDisposed || stream.PlaybackKey != track.ObjectKey) {
+			// A prebuffered stream is kept for the player that read it, which only an automatic transition keeps.
+			if (manual || stream == null || !stream.IsReady || stream.IsDisposed || stream.PlaybackKey != track.ObjectKey) {
 				Unload (stream);
 				stream = stream_manager.Load (track.ObjectKey, IsHighQuality, manual, null);
 			}

@@ -291,7 +291,10 @@ namespace Selbevio.Player
 				sequence.Restore (seq.SourceKey, tracks, seq.Order, seq.Index, seq.Shuffle, seq.RepeatMode);
 				Raise (PlaySequenceChanged);
 			} else if (message is TrackPlaybackErrorMessage) {
-				HandleTrackPlaybackErrorMessage ((TrackPlaybackErrorMessage)message);
+				// The player process tells of an expired token or an interruption itself (a notification).
+				var error = ((TrackPlaybackErrorMessage)message).PlaybackInfoError;
+				if (error != TrackPlaybackInfoError.TokenExpired && error != TrackPlaybackInfoError.AbortDueToInterrupt)
+					HandleTrackPlaybackErrorMessage ((TrackPlaybackErrorMessage)message);
 			}
 		}
 

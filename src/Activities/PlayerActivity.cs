@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content.PM;
+using Android.OS;
 using Android.Views;
 
 namespace Selbevio.Activities
@@ -9,5 +10,11 @@ namespace Selbevio.Activities
     [Activity (Label = "@string/now_playing", Theme = PartnerTheme.App.PlayerTheme, ConfigurationChanges = ConfigChanges.KeyboardHidden | ConfigChanges.Keyboard | ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize, WindowSoftInputMode = SoftInput.AdjustPan)]
     public class PlayerActivity : BaseFragmentActivity<PlayerFragment>
     {
+        protected override void OnCreate (Bundle savedInstanceState)
+        {
+            base.OnCreate (savedInstanceState);
+            IsPlayerMode = true;
+            IsFooterEnabled = false;
+        }
     }
 }

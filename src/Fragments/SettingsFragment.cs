@@ -176,11 +176,11 @@ namespace Selbevio.Fragments
             int resource = Resource.Id.auto_sync_option_never;
             switch (setting)
             {
-                case AutoSyncSetting.All:
-                    resource = Resource.Id.mnu_auto_sync_all;
+                case AutoSyncSetting.WiFiOrCellular:
+                    resource = Resource.Id.auto_sync_option_always;
                     break;
-                case AutoSyncSetting.FavoritesAndPlaylists:
-                    resource = Resource.Id.mnu_auto_sync_favorites_and_playlists;
+                case AutoSyncSetting.WiFiOnly:
+                    resource = Resource.Id.auto_sync_option_wifi_only;
                     break;
                 case AutoSyncSetting.Off:
                     resource = Resource.Id.auto_sync_option_never;
@@ -202,8 +202,8 @@ namespace Selbevio.Fragments
                 case HighQualityStreamSetting.Always:
                     resource = Resource.Id.high_quality_stream_option_always;
                     break;
-                case HighQualityStreamSetting.WhileSyncing:
-                    resource = Resource.Id.mnu_high_quality_while_syncing;
+                case HighQualityStreamSetting.WiFiOnly:
+                    resource = Resource.Id.high_quality_stream_option_wifi_only;
                     break;
                 case HighQualityStreamSetting.Never:
                     resource = Resource.Id.high_quality_stream_option_disabled;
@@ -266,17 +266,17 @@ namespace Selbevio.Fragments
                 case Resource.Id.high_quality_stream_option_disabled:
                     hqSetting = HighQualityStreamSetting.Never;
                     break;
-                case Resource.Id.mnu_high_quality_while_syncing:
-                    hqSetting = HighQualityStreamSetting.WhileSyncing;
+                case Resource.Id.high_quality_stream_option_wifi_only:
+                    hqSetting = HighQualityStreamSetting.WiFiOnly;
                     break;
-                case Resource.Id.mnu_auto_sync_all:
-                    autoSyncSetting = AutoSyncSetting.All;
+                case Resource.Id.auto_sync_option_always:
+                    autoSyncSetting = AutoSyncSetting.WiFiOrCellular;
                     break;
                 case Resource.Id.auto_sync_option_never:
                     autoSyncSetting = AutoSyncSetting.Off;
                     break;
-                case Resource.Id.mnu_auto_sync_favorites_and_playlists:
-                    autoSyncSetting = AutoSyncSetting.FavoritesAndPlaylists;
+                case Resource.Id.auto_sync_option_wifi_only:
+                    autoSyncSetting = AutoSyncSetting.WiFiOnly;
                     break;
                 default:
                     // Any item id outside the six known ones throws instead of being ignored.

@@ -68,9 +68,26 @@ namespace Device
 		Entry[] manifest;
 		int pending;
 		bool disposed;
+		IntPtr bound;
 
 		public string DataDir { get; }
 		public string[] Processes => Procs ().Select (p => p.Name).ToArray ();
+
+		// The action of each broadcast sent, as another app would receive it.
+		public event Action<string> Broadcasting;
+
+		// Binds a service by its action as another app would: its binder, whose calls go to the service's process (the stub's AsInterface gives a Proxy over it).
+		public Android.OS.IBinder Bind (string action)
+		{
+			var intent = Intent (action, null);
+			var cls = Resolve ("service", intent)?["class"] as string ?? throw new ArgumentException ("no service takes " + action);
+			bound = IntPtr.Zero;
+			Post (() => Service ("bind", cls, intent, -1));
+			WaitIdle ();
+			var host = typeof (Android.OS.IBinder).Assembly.GetType ("Android.Runtime.Host", true);
+			host.GetField ("Device", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, (Func<string, object[], object>) ((op, a) => Ask (null, op, a)));
+			return (Android.OS.IBinder) host.GetMethod ("FromWire", BindingFlags.Static | BindingFlags.NonPublic).Invoke (null, new object[] { bound });
+		}
 
 		// Boots the app as the launcher would: the server address (if given) is set before the app starts.
 		public Phone (string server = null, string dataDir = null)
@@ -171,13 +188,14 @@ namespace Device
 			}
 		}
 
-		// Idle: nothing routed is waiting, no process's main thread has work due, no HTTP request is waiting, the thread pool has no queued work.
+		// Idle: nothing routed is waiting, no process's main thread has work due, no HTTP request is waiting, the thread pool has no queued work and finished none since the last look.
 		void WaitIdle ()
 		{
-			var end = Environment.TickCount64 + 10000;
-			for (int calm = 0; calm < 3 && Environment.TickCount64 < end;) {
+			var end = Environment.TickCount64 + 30000;
+			for (long calm = 0, done = -1; calm < 3 && Environment.TickCount64 < end;) {
 				Thread.Sleep (20);
-				calm = Volatile.Read (ref pending) == 0 && Volatile.Read (ref http) == 0 && ThreadPool.PendingWorkItemCount == 0 && Procs ().All (p => (bool) p.Call ("idle", null)) ? calm + 1 : 0;
+				calm = Volatile.Read (ref pending) == 0 && Volatile.Read (ref http) == 0 && ThreadPool.PendingWorkItemCount == 0 && ThreadPool.CompletedWorkItemCount == done && Procs ().All (p => (bool) p.Call ("idle", null)) ? calm + 1 : 0;
+				done = ThreadPool.CompletedWorkItemCount;
 			}
 		}
 
@@ -220,6 +238,8 @@ namespace Device
 					Post (() => Service ((string) a[0], cls, a[1], (long) a[2]));
 				return cls;
 			case "connected":
+				if ((long) a[0] < 0)
+					bound = (IntPtr) a[2];
 				Post (() => ByPid ((long) a[0] / 1000000)?.Call ("connected", a));
 				return null;
 			case "transact":
@@ -296,6 +316,7 @@ namespace Device
 			if (intent["component"] != null)
 				intent["component"] = Resolve ("receiver", intent)?["class"] ?? intent["component"];
 			var c = intent["component"] as string;
+			Broadcasting?.Invoke (intent["action"] as string);
 			foreach (var e in manifest.Where (e => (string) e["kind"] == "receiver"
 				&& (c != null ? (string) e["class"] == c : ((string[]) e["actions"]).Contains (intent["action"] as string))).ToList ())
 				Process ((string) e["process"]);

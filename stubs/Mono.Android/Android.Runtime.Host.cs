@@ -145,6 +145,7 @@ namespace Android.Runtime
 				e = t.InnerException;
 			Util.Log.WriteLine (Util.LogPriority.Error, "AndroidRuntime", "FATAL EXCEPTION in " + ProcessName + ": " + e);
 			Ask ("crash", ProcessName + ": " + e.GetType ().Name + " in " + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name + ": " + e.Message);
+			try { Java.Lang.Thread.DefaultUncaughtExceptionHandler?.UncaughtException (null, e as Java.Lang.Throwable ?? new Java.Lang.Throwable (e.ToString ())); } catch (Exception) { }
 		}
 
 		internal static Type AppType (string className) => Application.AppAssembly.GetType (className, true);
@@ -158,7 +159,7 @@ namespace Android.Runtime
 			Java.Lang.Integer i => (int) Convert.ChangeType (i, typeof (int)),
 			Bundle b => b.Map.ToDictionary (p => p.Key, p => ToWire (p.Value)),
 			Intent i => i.ToWire (),
-			PendingIntent p => new Entry { ["@pending"] = (int) p.Target, ["intent"] = p.Intent.ToWire () },
+			PendingIntent p => new Entry { ["@pending"] = (int) p.Target, ["intent"] = p.Intent?.ToWire () },
 			IBinder b => (IntPtr) Binders.IdOf (b),
 			_ => throw new NotSupportedException (v.GetType () + " cannot cross processes")
 		};
@@ -269,7 +270,9 @@ namespace Android.Runtime
 			if (v is CompoundButton c)
 				state.Add (c.Checked ? "checked" : "unchecked");
 			if (v is ProgressBar p && (p.Progress > 0 || v is SeekBar))
-				state.Add (p.Progress + "/" + p.Max);
+				state.Add (p.Progress + "/" + p.Max + (p.SecondaryProgress > 0 ? " buffered " + p.SecondaryProgress : ""));
+			if (v is ImageButton b && b.ImageDrawable is PlaceholderDrawable d)
+				state.Add ("@" + Name (d.ResourceId));
 			if (!v.Enabled)
 				state.Add ("disabled");
 			var name = Name (v.Id);
@@ -284,6 +287,8 @@ namespace Android.Runtime
 				return;
 			if (v is TextView t && t.Text.Length > 0)
 				texts.Add (t.Text);
+			if (v is ImageView i && i.SourceResource != 0 && i.ImageResource == i.SourceResource)
+				texts.Add ("@" + Name (i.ImageResource));
 			if (v is CompoundButton c)
 				texts.Add (c.Checked ? "[x]" : "[ ]");
 			foreach (var child in Children (v))
@@ -325,6 +330,10 @@ namespace Android.Runtime
 				case "type":
 					var edits = dialog is AlertDialog ad ? ShownViews (ad.View).OfType<EditText> ().ToList () : null;
 					var field = int.TryParse (arg, out var k) && edits != null ? edits[k] : Find (arg);
+					if (field is SeekBar bar && int.TryParse (w.Length > 2 ? w[2] : "", out var to)) {
+						bar.Drag (to);
+						return null;
+					}
 					if (field is not TextView text)
 						return arg + " takes no text";
 					text.Text = w.Length > 2 ? w[2] : "";

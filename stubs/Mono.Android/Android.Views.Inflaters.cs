@@ -99,6 +99,8 @@ namespace Android.Views
 				v.Enabled = s != "false";
 			if ((s = a["text"]) != null && v is TextView text)
 				text.Text = Context.Resources.Text (s);
+			if ((s = a["src"]) != null && v is ImageView image)
+				image.SetImageResource (image.SourceResource = ResourceTable.Ref (s));
 			if ((s = a["checked"]) != null && v is CompoundButton button)
 				button.Checked = s == "true";
 			if (v is ViewAnimator animator) {

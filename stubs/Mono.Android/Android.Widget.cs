@@ -124,7 +124,7 @@ namespace Android.Widget
 		public ImageView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		internal Bitmap ImageBitmap;
 		internal Drawable ImageDrawable;
-		internal int ImageResource, ImageLevel;
+		internal int ImageResource, ImageLevel, SourceResource;
 		public void SetImageBitmap (Bitmap bm) { ImageBitmap = bm; ImageDrawable = null; ImageResource = 0; }
 		public void SetImageDrawable (Drawable drawable) { ImageDrawable = drawable; ImageBitmap = null; ImageResource = 0; }
 		public void SetImageResource (int resId) { ImageResource = resId; ImageBitmap = null; ImageDrawable = null; }

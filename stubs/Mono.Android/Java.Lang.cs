@@ -1,5 +1,6 @@
-// Stand-in for the Android platform: the Java.Lang part of the binding (objects, strings, exceptions, threads, runtime).
+// Stand-in for the Android platform: the Java.Lang part of the binding (objects, strings, exceptions, threads, runtime, logcat).
 using System;
+using System.Linq;
 using Android.Runtime;
 
 namespace Java.Lang
@@ -127,6 +128,20 @@ namespace Java.Lang
 		public static Runtime GetRuntime () => runtime;
 		public long TotalMemory () => GC.GetTotalMemory (false);
 		public long MaxMemory () => GC.GetGCMemoryInfo ().TotalAvailableMemoryBytes;
-		public Process Exec (string[] cmdarray) => throw new NotImplementedException ();
+		public Process Exec (string[] cmdarray) => cmdarray[0] == "logcat" ? new Logcat (cmdarray) : throw new Exception ("Cannot run program \"" + cmdarray[0] + "\"");
+	}
+
+	// logcat -d: the lines this process logged, kept by the filter specs after -s (TAG:LEVEL, * for all levels).
+	sealed class Logcat : Process
+	{
+		readonly string text;
+		internal Logcat (string[] args)
+		{
+			var specs = args.SkipWhile (a => a != "-s").Skip (1).SelectMany (a => a.Split (' ', StringSplitOptions.RemoveEmptyEntries)).Select (a => (a + ":V").Split (':')).ToList ();
+			lock (Android.Util.Log.Lines)
+				text = string.Concat (Android.Util.Log.Lines.Where (l => !args.Contains ("-s") || specs.Any (f => f[0] == l.Tag && (int) l.Priority >= "  VDIWEF".IndexOf (f[1].Replace ("*", "V")[0])))
+					.Select (l => l.Line + "\n"));
+		}
+		public override System.IO.Stream InputStream => new System.IO.MemoryStream (System.Text.Encoding.UTF8.GetBytes (text));
 	}
 }

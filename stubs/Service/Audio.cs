@@ -14,17 +14,17 @@ namespace ServiceStandIn
 			public string LostTo;
 		}
 
-		readonly Dictionary<string, StreamGrant> grants = new Dictionary<string, StreamGrant> ();
+		readonly Dictionary<string, StreamGrant> stream_grants = new Dictionary<string, StreamGrant> ();
 
 		[Api]
 		object GetStreamToken (Request r)
 		{
 			var user = r.NeedUser ();
-			foreach (var g in grants.Values)
+			foreach (var g in stream_grants.Values)
 				if (g.User == user && g.LostTo == null)
 					g.LostTo = g.Session == r.Token ? "AbortDueToInterrupt" : "PlayingElsewhere";
 			var token = NewSecret (24);
-			grants [token] = new StreamGrant { User = user, Session = r.Token };
+			stream_grants [token] = new StreamGrant { User = user, Session = r.Token };
 			return token;
 		}
 
@@ -33,7 +33,7 @@ namespace ServiceStandIn
 		object GetAudio (Request r)
 		{
 			StreamGrant grant;
-			if (!grants.TryGetValue (r.Need ("streamToken"), out grant) || FindSession (grant.Session) == null)
+			if (!stream_grants.TryGetValue (r.Need ("streamToken"), out grant) || FindSession (grant.Session) == null)
 				throw new ApiError ("TokenExpired", "The stream token has expired.");
 			if (grant.LostTo != null)
 				throw new ApiError (grant.LostTo, "The stream was taken by another player.");

@@ -48,9 +48,13 @@ namespace Selbevio.Data.API
 		{
 			var address = ServiceAddress;
 			var token = session.Token;
+			// A session in offline mode makes no network calls (signing in, without a session, still can).
+			var offline = token != null && session.ManualOffline;
 			ThreadPool.QueueUserWorkItem (_ => {
 				SelbevioResult<T> result;
 				try {
+					if (offline)
+						throw new ServiceException (new SelbevioError (NetworkError, Vernacular.Catalog.GetString ("A network connection is needed. Go online?")));
 					result = new SelbevioResult<T> (read (Send (address, token, method, args)));
 				} catch (ServiceException e) {
 					result = new SelbevioResult<T> (e.Error);

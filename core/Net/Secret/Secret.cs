@@ -19,14 +19,19 @@ namespace Selbevio.Net.Secret
 	{
 		public OAuth1aCredentials Credentials { get; set; }
 
+		// Exchanges the user's e-mail address and password for a token of the app (Credentials).
 		public void Authenticate (string email, string password, Action<bool> done)
 		{
-			throw new NotImplementedException ();
+			Session.WebService.GetOAuthToken (Credentials.ClientId, Credentials.ClientSecret, email ?? "", password, result => {
+				if (result.IsSuccess)
+					Credentials = result.Result;
+				done (result.IsSuccess);
+			});
 		}
 
 		public void GetPlaybackToken (Action<SelbevioResult<string>> done)
 		{
-			throw new NotImplementedException ();
+			Session.WebService.GetPlaybackToken (Credentials, done);
 		}
 	}
 }

@@ -1,0 +1,28 @@
+using Xunit;
+
+namespace Selbevio.Tests
+{
+	public class DiscoveryTests
+	{
+		[Fact]
+		public void NewPlaylistFromATrackShowsUnderPlaylists ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("search Mira", "row 1", "row 2");
+			Assert.Contains ("[2] #3 \"Add to Playlist\"", app.Run ("longrow 1"));
+			Assert.Contains ("[1] New Playlist...", app.Run ("pick 2"));
+			app.Run ("row 1", "type 0 Barn Songs", "dialog positive", "menu menuitem_home");
+			Assert.Contains ("[2] Barn Songs | 1 song", app.Run ("tap playlists_item"));
+		}
+
+		[Fact]
+		public void NewReleasesAndTopChartsComeFromTheCatalogue ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			Assert.Contains ("[0] Feathers in the Gears | Copper Owls", app.Run ("tap new_releases_item"));
+			Assert.Contains ("activity TopChartsActivity", app.Run ("back", "tap top_charts_item"));
+		}
+	}
+}
