@@ -15,10 +15,11 @@ namespace Selbevio.Tests
 		public readonly MusicServer Server = new MusicServer ();
 		public readonly Phone Phone;
 
-		public App ()
+		public App (string dataDir = null, Action<MusicServer> prepare = null)
 		{
 			Server.Start ();
-			Phone = new Phone (Server.BaseUrl);
+			prepare?.Invoke (Server);
+			Phone = new Phone (Server.BaseUrl, dataDir);
 		}
 
 		// Runs the commands in turn and returns the screen after the last.

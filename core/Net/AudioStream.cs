@@ -121,9 +121,13 @@ namespace Selbevio.Net
 		public override void Write (byte[] buffer, int offset, int count) { throw new NotSupportedException (); }
 		public override void Flush () { }
 
+		// A reader still waiting for data (the proxy) is woken.
 		protected override void Dispose (bool disposing)
 		{
-			IsDisposed = true;
+			if (!IsDisposed) {
+				IsDisposed = true;
+				OnError (TrackPlaybackInfoError.Cancelled, null);
+			}
 			base.Dispose (disposing);
 		}
 
@@ -152,6 +156,12 @@ namespace Selbevio.Net
 		{
 			var error = TrackPlaybackInfoError.NetworkError;
 			try {
+				var file = Selbevio.Local.OfflineAudio.FindFile (stream.PlaybackKey);
+				if (file != null) {
+					using (var synced = Selbevio.Local.OfflineAudio.FileResponse (file, range))
+						stream.Fill (synced);
+					return;
+				}
 				string token = StreamToken (out error);
 				if (token == null || stream.IsDisposed) {
 					stream.Fail (stream.IsDisposed ? TrackPlaybackInfoError.Cancelled : error, null);

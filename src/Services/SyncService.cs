@@ -157,6 +157,7 @@ namespace Selbevio.Services
 				case OfflineSyncCoordinator.SyncState.PausedByUser:
 				case OfflineSyncCoordinator.SyncState.PausedBySystem:
 				case OfflineSyncCoordinator.SyncState.Cancelled:
+				case OfflineSyncCoordinator.SyncState.Done:
 					// Only the deferred callback passes true, so locks are never released directly
 					// from an event.
 					if (unlockImmediately) {

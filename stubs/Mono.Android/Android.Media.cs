@@ -126,14 +126,17 @@ namespace Android.Media
 							ok = Prepared (gen, done);
 					}
 					int p = total_bytes > 0 ? (int) (data.Count * 100 / total_bytes) : -1;
-					if (p > percent && ok)
-						Callback (gen, () => BufferingUpdateListener?.OnBufferingUpdate (this, percent = p));
+					if (p > percent && ok) {
+						percent = p;
+						Callback (gen, () => BufferingUpdateListener?.OnBufferingUpdate (this, p));
+					}
 				}
-				lock (sync)
-					loaded = true;
 			} catch (Exception e) {
 				Android.Util.Log.WriteLine (Android.Util.LogPriority.Warn, "MediaPlayer", "reading " + DataSource + ": " + e.Message);
 			}
+			lock (sync)
+				if (gen == generation)
+					loaded = true;
 			if (!ok && gen == generation) {
 				lock (sync)
 					phase = Phase.Error;

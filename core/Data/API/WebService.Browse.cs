@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using System.Threading;
 using Selbevio.Data.Models;
 using Selbevio.Net;
 
@@ -66,6 +67,12 @@ namespace Selbevio.Data.API
 		// A source with its tracks (an artist's, the most played first).
 		public void GetSourcePage (string key, Action<SelbevioResult<SourcePage>> done)
 		{
+			// Offline, a synced source's page comes from the device.
+			var synced = session.ManualOffline && session.OfflineSync != null ? session.OfflineSync.GetPage (key) : null;
+			if (synced != null) {
+				ThreadPool.QueueUserWorkItem (_ => done (new SelbevioResult<SourcePage> (synced)));
+				return;
+			}
 			Call ("GetSource", new { key }, e => {
 				var source = ModelReader.Source (e);
 				return new SourcePage { Source = source, Tracks = source is Album ? ((Album)source).Tracks

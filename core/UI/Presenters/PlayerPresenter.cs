@@ -82,7 +82,7 @@ namespace Selbevio.UI.Presenters
 			View.SetDownloadProgress ((int)Math.Round (SelbevioPlayerFrontend.DownloadProgress * 100));
 			if (seeking)
 				return;
-			View.SetPosition (FormatTime (position), "-" + FormatTime (duration - position),
+			View.SetPosition (FormatTime (position), "-" + FormatTime (TimeSpan.FromSeconds (Math.Ceiling ((duration - position).TotalSeconds))),
 				duration > TimeSpan.Zero ? Math.Min (1, position.TotalMilliseconds / duration.TotalMilliseconds) : 0);
 		}
 

@@ -1,0 +1,28 @@
+using Xunit;
+
+namespace Selbevio.Tests
+{
+	public class PlaybackTests
+	{
+		[Fact]
+		public void AlbumPlaysAdvancesAndIsControlledFromNowPlaying ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			var screen = app.Run ("menu elite_tools_play_13_gross_farts", "wait 1500");
+			Assert.Contains ("activity PlayerActivity", screen);
+			Assert.Contains ("TrackText TextView \"First Rumble\"", screen);
+			Assert.Contains ("nowPlaying_playButton ImageButton @player_pause", screen);
+
+			Assert.Contains ("TrackText TextView \"Low Brass\"", app.Run ("wait 4000"));
+			Assert.Contains ("nowPlaying_playButton ImageButton @player_play", app.Run ("tap nowPlaying_playButton"));
+			Assert.Contains ("shuffle ImageButton @player_shuffle_on", app.Run ("tap shuffle"));
+			Assert.Contains ("repeat_mode ImageButton @player_repeat_all", app.Run ("tap repeat_mode"));
+
+			screen = app.Run ("tap collapse_player", "tap queue_item");
+			Assert.Contains ("activity QueueActivity", screen);
+			Assert.Contains ("[0] Low Brass", screen);
+			Assert.Contains ("now_playing_primary_text TextView", screen);
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Selbevio.Tests
+{
+	public class SettingsTests
+	{
+		[Fact]
+		public void ChoicesAreStoredAndOfflineModeReachesTheLists ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("menu menuitem_settings", "tap streaming_options_button", "pick 1", "tap auto_sync_options_button", "pick 0", "back");
+			var screen = app.Run ("menu menuitem_settings");
+			Assert.Contains ("stream_quality_status TextView \"Wi-Fi Only\"", screen);
+			Assert.Contains ("auto_sync_status TextView \"Always\"", screen);
+
+			Assert.Contains ("connection_status TextView \"Offline\"", app.Run ("tap toggle_connection_button"));
+			Assert.Contains ("go_online_button", app.Run ("back", "tap collection_item"));
+		}
+
+		[Fact]
+		public void SubscribingIsRefusedUntilTheServiceMarksTheUser ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			Assert.Contains ("You have not been subscribed.", app.Run ("menu menuitem_settings", "tap subscribe_button"));
+			Assert.Contains ("account_type TextView \"Account / Trial Expired\"", app.Run ("dialog positive"));
+
+			app.Server.SetSubscribed ("ann@example.com", true);
+			Assert.Contains ("account_type TextView \"Selbevio Unlimited\"", app.Run ("back", "menu menuitem_settings"));
+		}
+
+		[Fact]
+		public void SubmittedLogReachesTheService ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			var screen = app.Run ("menu menuitem_settings", "tap submit_log_button", "type 0 Music stops", "dialog positive");
+			Assert.Contains ("Thank you for helping us troubleshoot", screen);
+			var report = Assert.Single (app.Server.Reports);
+			Assert.Contains ("Android Log:", report.Report);
+		}
+
+		[Fact]
+		public void OldPreferencesMoveIntoTheSettingsOnce ()
+		{
+			var dir = Path.Combine (Path.GetTempPath (), "selbevio-migration-" + Path.GetRandomFileName ());
+			Directory.CreateDirectory (Path.Combine (dir, "shared_prefs"));
+			File.WriteAllText (Path.Combine (dir, "shared_prefs", "com.selbevio.astromech.settings.xml"),
+				"<map><string name=\"Email\">ann@example.com</string><int name=\"EnableAutoSyncing\" value=\"2\" />"
+				+ "<int name=\"EnableHighQualityStreams\" value=\"1\" /></map>");
+			try {
+				using (var app = new App (dir)) {
+					Assert.Contains ("SignIn_Email EditText \"ann@example.com\"", app.Run ("tap sign_in_button"));
+					var screen = app.Run ("type SignIn_Password secret1", "tap SignIn_Button", "menu menuitem_settings");
+					Assert.Contains ("auto_sync_status TextView \"Wi-Fi Only\"", screen);
+					Assert.Contains ("stream_quality_status TextView \"Always\"", screen);
+					app.Run ("tap streaming_options_button", "pick 2");
+				}
+				using (var app = new App (dir))
+					Assert.Contains ("stream_quality_status TextView \"Never\"", app.Run ("menu menuitem_settings"));
+			} finally {
+				Directory.Delete (dir, true);
+			}
+		}
+	}
+}
