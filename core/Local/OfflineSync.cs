@@ -624,7 +624,9 @@ namespace Selbevio.Local
 						request.Headers.TryAddWithoutValidation ("Authorization", "Token " + token);
 					using (var response = http.Send (request, HttpCompletionOption.ResponseHeadersRead)) {
 						var type = response.Content.Headers.ContentType;
-						again = (int)response.StatusCode >= 500;
+						again = (int)response.StatusCode >= 500 || response.StatusCode == HttpStatusCode.Unauthorized;
+						if (response.StatusCode == HttpStatusCode.Unauthorized)
+							Session.Implementation.OnSessionRefused (token);
 						if (response.IsSuccessStatusCode && type != null && type.MediaType.StartsWith ("audio/")) {
 							part = path + ".part";
 							using (var file = File.Create (part))
