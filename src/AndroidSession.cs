@@ -27,6 +27,7 @@ namespace Selbevio
 			background = process != null && process.IsPlayerService;
 			settings = new AndroidSettings (context, background);
 			OfflineSync = new AndroidOfflineSync ();
+			Images.Decoder = (data, width, height) => Android.Graphics.BitmapFactory.DecodeByteArray (data, 0, data.Length);
 			if (!background) {
 				UpdateMonitor = new AndroidUpdateMonitor (context) { AppVersion = Application.Instance.AppVersion };
 				context.RegisterReceiver (new SaveSettingReceiver (settings), new IntentFilter (ActionSaveSetting));

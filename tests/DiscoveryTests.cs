@@ -22,7 +22,8 @@ namespace Selbevio.Tests
 			using var app = new App ();
 			app.SignIn ();
 			Assert.Contains ("[0] Feathers in the Gears | Copper Owls", app.Run ("tap new_releases_item"));
-			Assert.Contains ("activity TopChartsActivity", app.Run ("back", "tap top_charts_item"));
+			Assert.Contains ("[0] Top Charts *", app.Run ("back", "tap top_charts_item"));
+			Assert.Contains ("[0] First Rumble | Explicit | The Paper Lanterns", app.Run ("scope 3"));
 		}
 	}
 }

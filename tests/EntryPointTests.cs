@@ -27,7 +27,7 @@ namespace Selbevio.Tests
 		{
 			using var app = new App ();
 			var seen = new List<string> ();
-			app.Phone.Broadcasting += action => { lock (seen) seen.Add (action); };
+			app.Phone.Broadcasting += (action, extras) => { lock (seen) seen.Add (action); };
 			var api = ISelbevioServiceStub.AsInterface (app.Phone.Bind ("com.selbevio.android.api.services.ISelbevioService"));
 			Assert.Null (api.GetUsername ());
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Selbevio.Tests
@@ -23,6 +24,18 @@ namespace Selbevio.Tests
 			Assert.Contains ("activity QueueActivity", screen);
 			Assert.Contains ("[0] Low Brass", screen);
 			Assert.Contains ("now_playing_primary_text TextView", screen);
+		}
+	
+		[Fact]
+		public void TrackThatMayNotStreamIsSkippedWithANotice ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			Assert.Contains ("TrackText TextView \"Tide Clock\"", app.Run ("menu elite_tools_play_billy_madison", "wait 1000"));
+			// A toast is shown once, on the screen printed after it came: every screen is kept.
+			var screens = string.Concat (new[] { "tap nowPlaying_nextButton", "wait 300", "tap nowPlaying_nextButton", "wait 300", "tap nowPlaying_nextButton" }.Select (c => app.Run (c)));
+			Assert.Contains ("toast: Not allowed to play Lighthouse Keeper", screens);
+			Assert.Contains ("TrackText TextView \"Carrier Wave\"", app.Run ("wait 1000"));
 		}
 	}
 }

@@ -273,6 +273,7 @@ namespace Selbevio.Services
 
         private void OnPlayerEndOfSource (object sender, EventArgs e)
         {
+            last_notification_key = default;
             ClearNotification (true, true);
         }
 

@@ -73,8 +73,8 @@ namespace Device
 		public string DataDir { get; }
 		public string[] Processes => Procs ().Select (p => p.Name).ToArray ();
 
-		// The action of each broadcast sent, as another app would receive it.
-		public event Action<string> Broadcasting;
+		// The action (and the extras) of each broadcast sent, as another app would receive it.
+		public event Action<string, IReadOnlyDictionary<string, object>> Broadcasting;
 
 		// Binds a service by its action as another app would: its binder, whose calls go to the service's process (the stub's AsInterface gives a Proxy over it).
 		public Android.OS.IBinder Bind (string action)
@@ -130,9 +130,20 @@ namespace Device
 					error = Intent (Regex.Matches (arg, "\"([^\"]*)\"|(\\S+)").Select (m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToList ());
 					break;
 				case "key":
+					if (!Enum.TryParse<Android.Views.Keycode> (arg.ToUpperInvariant ().Replace ("KEYCODE_", "").Replace ("_", ""), true, out var code) || !Enum.IsDefined (code)) {
+						error = "unknown key " + arg;
+						break;
+					}
 					var key = Intent ("android.intent.action.MEDIA_BUTTON", null);
-					key["extras"] = new Entry { ["android.intent.extra.KEY_EVENT"] = new Entry { ["@key"] = arg } };
+					key["extras"] = new Entry { ["android.intent.extra.KEY_EVENT"] = new Entry { ["@key"] = code.ToString () } };
 					Post (() => Broadcast (key));
+					break;
+				case "focus":
+					var change = arg switch { "loss" => -1, "duck" => -3, "gain" => 1, _ => 0 };
+					if (change == 0)
+						error = "focus loss|duck|gain";
+					else
+						Post (() => { foreach (var p in Procs ()) p.Call ("focus", new object[] { change }); });
 					break;
 				case "widget":
 					error = Tap (widgets, arg);
@@ -316,7 +327,7 @@ namespace Device
 			if (intent["component"] != null)
 				intent["component"] = Resolve ("receiver", intent)?["class"] ?? intent["component"];
 			var c = intent["component"] as string;
-			Broadcasting?.Invoke (intent["action"] as string);
+			Broadcasting?.Invoke (intent["action"] as string, intent["extras"] as Entry ?? new Entry ());
 			foreach (var e in manifest.Where (e => (string) e["kind"] == "receiver"
 				&& (c != null ? (string) e["class"] == c : ((string[]) e["actions"]).Contains (intent["action"] as string))).ToList ())
 				Process ((string) e["process"]);

@@ -298,7 +298,7 @@ namespace Android.App
 		internal bool HomeButtonEnabled, UseLogo;
 		internal ISpinnerAdapter NavigationAdapter;
 		internal IOnNavigationListener NavigationListener;
-		int selected;
+		internal int Selected;
 
 		public string Title { get; set; }
 		public ActionBarNavigationMode NavigationMode { get; set; }
@@ -309,7 +309,7 @@ namespace Android.App
 		public void SetListNavigationCallbacks (ISpinnerAdapter adapter, IOnNavigationListener callback) { NavigationAdapter = adapter; NavigationListener = callback; }
 		public void SetSelectedNavigationItem (int position)
 		{
-			selected = position;
+			Selected = position;
 			NavigationListener?.OnNavigationItemSelected (position, NavigationAdapter?.GetItemId (position) ?? position);
 		}
 	}

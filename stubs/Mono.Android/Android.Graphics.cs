@@ -17,6 +17,13 @@ namespace Android.Graphics
 		public static Bitmap CreateScaledBitmap (Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap (dstWidth, dstHeight);
 	}
 
+	public static class BitmapFactory
+	{
+		// Only the size of a PNG is read: the pixels are never drawn here.
+		public static Bitmap DecodeByteArray (byte[] data, int offset, int length) => length > 24 && data[offset + 1] == 'P' && data[offset + 2] == 'N' && data[offset + 3] == 'G'
+			? new Bitmap (System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian (data.AsSpan (offset + 16)), System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian (data.AsSpan (offset + 20))) : null;
+	}
+
 	public class RectF : Java.Lang.Object
 	{
 		public RectF (float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }

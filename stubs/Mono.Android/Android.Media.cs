@@ -60,7 +60,12 @@ namespace Android.Media
 
 		public void SetDataSource (string path) => DataSource = path;
 		public void SetAudioStreamType (Stream streamtype) => StreamType = streamtype;
-		public void SetVolume (float leftVolume, float rightVolume) { LeftVolume = leftVolume; RightVolume = rightVolume; }
+		public void SetVolume (float leftVolume, float rightVolume)
+		{
+			if (leftVolume != LeftVolume || rightVolume != RightVolume)
+				Android.Runtime.Host.Ask ("volume", Math.Round (leftVolume * 100) + "%");
+			LeftVolume = leftVolume; RightVolume = rightVolume;
+		}
 
 		public virtual void Prepare ()
 		{

@@ -21,8 +21,14 @@ namespace Android.Net.Wifi
 			bool counted = true;
 			int count;
 			public void SetReferenceCounted (bool refCounted) => counted = refCounted;
-			public void Acquire () { count = counted ? count + 1 : 1; }
-			public void Release () { if (count > 0) count = counted ? count - 1 : 0; }
+			public void Acquire () => Set (counted ? count + 1 : 1);
+			public void Release () { if (count > 0) Set (counted ? count - 1 : 0); }
+			void Set (int n)
+			{
+				if (n > 0 != count > 0)
+					Android.Runtime.Host.Ask ("wifi lock", n > 0 ? "held" : "released");
+				count = n;
+			}
 			public bool IsHeld => count > 0;
 		}
 	}

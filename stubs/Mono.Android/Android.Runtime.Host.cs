@@ -50,6 +50,9 @@ namespace Android.Runtime
 			case "broadcast":
 				Post (() => Context.Deliver ((Intent) FromWire (a[0])));
 				return null;
+			case "focus":
+				Post (() => (Context.GetSystemService (Content.Context.AudioService) as Media.AudioManager).FocusStack.LastOrDefault ()?.OnAudioFocusChange ((Media.AudioFocus) (int) a[0]));
+				return null;
 			case "transact":
 				return Binders.Transact ((long) (IntPtr) a[0], (int) a[1], (object[]) a[2], (int) a[3]);
 			case "command":
@@ -198,6 +201,15 @@ namespace Android.Runtime
 				sb.Append ("activity ").Append (a.GetType ().Name);
 				var title = a.TitleText;
 				sb.AppendLine (title == null ? "" : " " + Q (title));
+				var bar = a.ActionBar;
+				if (bar?.NavigationMode == ActionBarNavigationMode.List && bar.NavigationAdapter != null) {
+					sb.AppendLine ("  scope");
+					for (int i = 0; i < bar.NavigationAdapter.Count; i++) {
+						var texts = new List<string> ();
+						Texts (bar.NavigationAdapter.GetView (i, null, null), texts);
+						sb.AppendLine ($"    [{i}] {texts.LastOrDefault ()}{(i == bar.Selected ? " *" : "")}");
+					}
+				}
 				Dump (sb, a.ContentView, 1);
 			}
 			foreach (var d in Dialog.Shown ()) {
@@ -341,7 +353,10 @@ namespace Android.Runtime
 				case "row":
 				case "longrow":
 					var list = Screens ().OfType<AbsListView> ().FirstOrDefault (l => l.Adapter != null) ?? throw new ArgumentException ("no list is shown");
-					var row = list.Adapter.GetView (int.Parse (arg), null, list);
+					int at = int.Parse (arg);
+					var row = at >= 0 && at < list.Adapter.Count ? list.Adapter.GetView (at, null, list) : throw new ArgumentException ("no row " + arg);
+					if (w[0] == "row" && w.Length > 2)
+						return TapIn (row, w[2]);
 					if (w[0] == "row")
 						return row.PerformClick () ? null : "row " + arg + " does nothing when tapped";
 					if (row.PerformLongClick ())
@@ -372,6 +387,12 @@ namespace Android.Runtime
 						return null;
 					}
 					return "nothing to pick from";
+				case "scope":
+					var nav = a?.ActionBar;
+					if (nav?.NavigationMode != ActionBarNavigationMode.List || nav.NavigationAdapter == null)
+						return "no scope is shown";
+					nav.SetSelectedNavigationItem (int.Parse (arg));
+					return null;
 				case "dialog":
 					if (dialog is not AlertDialog alert)
 						return "no dialog is shown";
@@ -402,6 +423,21 @@ namespace Android.Runtime
 				Crash (e);
 				return null;
 			}
+		}
+
+		// A view of a row (by its id name) or a link of a row's text (by the linked words) is tapped.
+		static string TapIn (View row, string what)
+		{
+			int id = ResourceTable.IdOf ("id", what);
+			var v = ShownViews (row).FirstOrDefault (x => id != 0 && x.Id == id);
+			if (v != null)
+				return v.PerformClick () ? null : what + " does nothing when tapped";
+			foreach (var t in ShownViews (row).OfType<TextView> ().Where (t => t.MovementMethod is Text.Method.LinkMovementMethod && t.text is Text.SpannableString))
+				foreach (var span in ((Text.SpannableString) t.text).Spans.Where (p => p.What is Text.Style.ClickableSpan && t.Text.Substring (p.Start, p.End - p.Start) == what)) {
+					((Text.Style.ClickableSpan) span.What).OnClick (t);
+					return null;
+				}
+			return "the row has no view or link " + what;
 		}
 
 		static string suggest_text;

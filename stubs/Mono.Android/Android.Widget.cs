@@ -30,7 +30,7 @@ namespace Android.Widget
 			public KeyEvent Event { get; }
 		}
 
-		ICharSequence text = new Java.Lang.String ("");
+		internal ICharSequence text = new Java.Lang.String ("");
 
 		public TextView (Context context) : base (context) { }
 		public TextView (Context context, IAttributeSet attrs) : base (context, attrs) { }
@@ -366,6 +366,8 @@ namespace Android.Widget
 			string s => Name (a.ViewId) + " \"" + s + "\"",
 			ViewStates v when v != ViewStates.Visible => Name (a.ViewId) + " hidden",
 			ValueTuple<int, int, bool> p => Name (a.ViewId) + " " + p.Item2 + "/" + p.Item1,
+			int r => Name (a.ViewId) + " " + Name (r),
+			Bitmap b => Name (a.ViewId) + " " + b.Width + "x" + b.Height,
 			_ => null
 		}).Where (t => t != null));
 

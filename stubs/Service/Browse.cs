@@ -81,12 +81,13 @@ namespace ServiceStandIn
 			}).ToList ();
 		}
 
+		// The artist's albums, newest first, with their tracks (the artist page counts them).
 		[Api]
 		object GetArtistAlbums (Request r)
 		{
 			r.NeedUser ();
 			var artist = Need<ArtistItem> (r.Need ("key"));
-			return new { albums = Data.Albums.Where (a => a.Artist == artist.Key).OrderByDescending (a => a.Released, StringComparer.Ordinal).Select (a => ToJson (a)).ToList () };
+			return new { albums = Data.Albums.Where (a => a.Artist == artist.Key).OrderByDescending (a => a.Released, StringComparer.Ordinal).Select (a => ToJson (a, true)).ToList () };
 		}
 
 		// The artist's tracks, the most played first ("offset", "count"), and how many there are.
