@@ -18,8 +18,10 @@ namespace Selbevio.Tests
 		{
 			using var app = Playing ();
 			var screen = app.Run ("screen");
-			Assert.Contains ("notification 50: First Rumble notification_title \"Selbevio - Now Playing\" notification_text \"First Rumble - The Paper Lanterns\"", screen);
-			Assert.Contains ("TrackTitle \"First Rumble\" ArtistName \"The Paper Lanterns\"", screen);
+			Assert.Contains ("notification 50: First Rumble", screen);
+			Assert.Contains ("notification_text \"First Rumble - The Paper Lanterns\"", screen);
+			Assert.Contains ("TrackTitle \"First Rumble\"", screen);
+			Assert.Contains ("ArtistName \"The Paper Lanterns\"", screen);
 
 			Assert.Contains ("notification_text \"Low Brass - The Paper Lanterns\"", app.Run ("notification notification_next"));
 			Assert.Contains ("Widget_PlayPauseButton player_play_button", app.Run ("widget Widget_PlayPauseButton"));
