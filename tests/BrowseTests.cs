@@ -20,5 +20,16 @@ namespace Selbevio.Tests
 			app.Run ("pick 1", "menu menuitem_home");
 			Assert.Contains ("[2] Mira Vale | 1 album", app.Run ("tap collection_item"));
 		}
+
+		[Fact]
+		public void ListsShowTheirEmptyAndOfflineStates ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			Assert.Contains ("empty_primary TextView \"No results for \"zzzz\"\"", app.Run ("search zzzz"));
+			app.Run ("menu menuitem_settings", "tap toggle_connection_button", "back", "back");
+			Assert.Contains ("go_online_button", app.Run ("tap playlists_item"));
+			Assert.Contains ("[1] Road Trip Mix", app.Run ("tap go_online_button"));
+		}
 	}
 }
