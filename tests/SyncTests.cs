@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Selbevio.Tests
@@ -17,6 +19,28 @@ namespace Selbevio.Tests
 			var screen = app.Run ("row 1", "wait 500");
 			Assert.Contains ("TrackText TextView \"First Rumble\"", screen);
 			Assert.Contains ("nowPlaying_playButton ImageButton @player_pause", screen);
+		}
+
+		[Fact]
+		public void OldAppFilesAreTakenOverInsteadOfDownloaded ()
+		{
+			var dir = Path.Combine (Path.GetTempPath (), "selbevio-oldapp-" + Path.GetRandomFileName ());
+			var old = Directory.CreateDirectory (Path.Combine (dir, "sdcard", "selbevio", "audio")).FullName;
+			// The first track's audio as the previous app kept it: silent MPEG frames.
+			File.WriteAllBytes (Path.Combine (old, "3203091.1"), Enumerable.Range (0, 417 * 300).Select (i => (byte) (i % 417 == 0 ? 0xFF : i % 417 == 1 ? 0xFB : i % 417 == 2 ? 0x90 : 0)).ToArray ());
+			try {
+				using var app = new App (dir);
+				app.SignIn ();
+				app.Run ("search Thirteen", "longrow 1", "pick 2", "menu menuitem_sync");
+				var screens = app.Run ("tap sync_button") + app.Run ("wait 500");
+				Assert.Contains ("Updating Synced Music", screens);
+				Assert.Contains ("header_secondary TextView \"Synced 4 songs\"", screens);
+				Assert.DoesNotContain ("t3203091", app.Server.SyncedTracks.Values.Single ());
+				Assert.Equal (3, app.Server.SyncedTracks.Values.Single ().Count);
+				Assert.False (Directory.Exists (Path.Combine (dir, "sdcard", "selbevio")));
+			} finally {
+				Directory.Delete (dir, true);
+			}
 		}
 	}
 }
