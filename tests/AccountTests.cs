@@ -27,6 +27,17 @@ namespace Selbevio.Tests
 		}
 	
 		[Fact]
+		public void SessionEndedByTheServiceSignsOutWithTheReason ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Server.EndSessions ("ann@example.com");
+			var screen = app.Run ("tap collection_item");
+			Assert.Contains ("activity SignInActivity", screen);
+			Assert.Contains ("Your authentication has expired, please log in again.", screen);
+		}
+
+		[Fact]
 		public void SignUpThroughTheMailedLinkEndsSignedIn ()
 		{
 			using var app = new App ();
