@@ -26,5 +26,15 @@ namespace Selbevio.Tests
 			app.Run ("intent service -n PlayerService");
 			Assert.Contains (app.Phone.Processes, p => p.EndsWith (":remote"));
 		}
+
+		[Fact]
+		public void SignedInOptionsMenuShowsTheDeviceInfo ()
+		{
+			using var app = new App ();
+			Assert.DoesNotContain ("menuitem_home", app.Run ("menu"));
+			app.SignIn ();
+			Assert.Contains ("[4] elite_tools_device_info \"Device Info\"", app.Run ("menu"));
+			Assert.Contains ("dialog \"Android Device Info\"", app.Run ("menu elite_tools_device_info"));
+		}
 	}
 }
