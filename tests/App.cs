@@ -31,6 +31,16 @@ namespace Selbevio.Tests
 			return screen;
 		}
 
+		// The screen once it shows the text: the app works on its own time (playback, downloads), so
+		// this looks again every fifth of a second, for ten seconds at most.
+		public string WaitFor (string text)
+		{
+			var screen = Run ("screen");
+			for (int i = 0; i < 50 && !screen.Contains (text); i++)
+				screen = Run ("wait 200");
+			return screen;
+		}
+
 		public string SignIn (string email = "ann@example.com", string password = "secret1")
 		{
 			return Run ("tap sign_in_button", "type SignIn_Email " + email, "type SignIn_Password " + password, "tap SignIn_Button");

@@ -31,7 +31,9 @@ namespace Selbevio.Tests
 		{
 			using var app = new App ();
 			app.SignIn ();
-			app.Run ("menu elite_tools_play_13_gross_farts", "wait 6000", "tap collapse_player");
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			app.WaitFor ("\"Low Brass\"");
+			app.Run ("tap collapse_player");
 			Assert.Contains ("[0] Thirteen Small Noises", app.Run ("tap history_item"));
 			Assert.Contains ("[0] Thirteen Small Noises", app.Run ("back", "tap heavy_rotation_item"));
 			Assert.Contains ("Harbour Lights | Mira Vale | Similar to The Paper Lanterns", app.Run ("back", "tap recommended_item"));

@@ -9,7 +9,8 @@ namespace Selbevio.Tests
 		{
 			var app = new App ();
 			app.SignIn ();
-			app.Run ("menu elite_tools_play_13_gross_farts", "wait 1000");
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			app.WaitFor ("notification 50:");
 			return app;
 		}
 
@@ -52,7 +53,8 @@ namespace Selbevio.Tests
 					lock (heard) heard.Add (action + " " + extras["track"] + " " + extras["isPlaying"]);
 			};
 			app.SignIn ();
-			app.Run ("menu elite_tools_play_13_gross_farts", "wait 1000");
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			app.WaitFor ("notification 50:");
 			lock (heard) {
 				Assert.Contains ("com.selbevio.android.metachanged First Rumble False", heard);
 				Assert.Contains ("com.selbevio.android.playstatechanged First Rumble True", heard);

@@ -10,12 +10,13 @@ namespace Selbevio.Tests
 		{
 			using var app = new App ();
 			app.SignIn ();
-			var screen = app.Run ("menu elite_tools_play_13_gross_farts", "wait 1500");
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			var screen = app.WaitFor ("@player_pause");
 			Assert.Contains ("activity PlayerActivity", screen);
 			Assert.Contains ("TrackText TextView \"First Rumble\"", screen);
 			Assert.Contains ("nowPlaying_playButton ImageButton @player_pause", screen);
 
-			Assert.Contains ("TrackText TextView \"Low Brass\"", app.Run ("wait 4000"));
+			Assert.Contains ("TrackText TextView \"Low Brass\"", app.WaitFor ("\"Low Brass\""));
 			Assert.Contains ("nowPlaying_playButton ImageButton @player_play", app.Run ("tap nowPlaying_playButton"));
 			Assert.Contains ("shuffle ImageButton @player_shuffle_on", app.Run ("tap shuffle"));
 			Assert.Contains ("repeat_mode ImageButton @player_repeat_all", app.Run ("tap repeat_mode"));
@@ -31,11 +32,12 @@ namespace Selbevio.Tests
 		{
 			using var app = new App ();
 			app.SignIn ();
-			Assert.Contains ("TrackText TextView \"Tide Clock\"", app.Run ("menu elite_tools_play_billy_madison", "wait 1000"));
+			app.Run ("menu elite_tools_play_billy_madison");
+			Assert.Contains ("TrackText TextView \"Tide Clock\"", app.WaitFor ("@player_pause"));
 			// A toast is shown once, on the screen printed after it came: every screen is kept.
 			var screens = string.Concat (new[] { "tap nowPlaying_nextButton", "wait 300", "tap nowPlaying_nextButton", "wait 300", "tap nowPlaying_nextButton" }.Select (c => app.Run (c)));
 			Assert.Contains ("toast: Not allowed to play Lighthouse Keeper", screens);
-			Assert.Contains ("TrackText TextView \"Carrier Wave\"", app.Run ("wait 1000"));
+			Assert.Contains ("TrackText TextView \"Carrier Wave\"", app.WaitFor ("\"Carrier Wave\""));
 		}
 	}
 }

@@ -13,10 +13,12 @@ namespace Selbevio.Tests
 			app.SignIn ();
 			Assert.Contains ("[2] #9 \"Sync to Device\"", app.Run ("search Thirteen", "longrow 1"));
 			Assert.Contains ("header_secondary TextView \"Waiting to sync 4 songs\"", app.Run ("pick 2", "menu menuitem_sync"));
-			Assert.Contains ("header_secondary TextView \"Synced 4 songs\"", app.Run ("tap sync_button", "wait 500"));
+			app.Run ("tap sync_button");
+			Assert.Contains ("header_secondary TextView \"Synced 4 songs\"", app.WaitFor ("Synced 4 songs"));
 
 			app.Run ("menu menuitem_settings", "tap toggle_connection_button", "menu menuitem_sync", "row 0");
-			var screen = app.Run ("row 1", "wait 500");
+			app.Run ("row 1");
+			var screen = app.WaitFor ("@player_pause");
 			Assert.Contains ("TrackText TextView \"First Rumble\"", screen);
 			Assert.Contains ("nowPlaying_playButton ImageButton @player_pause", screen);
 		}
@@ -32,9 +34,8 @@ namespace Selbevio.Tests
 				using var app = new App (dir);
 				app.SignIn ();
 				app.Run ("search Thirteen", "longrow 1", "pick 2", "menu menuitem_sync");
-				var screens = app.Run ("tap sync_button") + app.Run ("wait 500");
-				Assert.Contains ("Updating Synced Music", screens);
-				Assert.Contains ("header_secondary TextView \"Synced 4 songs\"", screens);
+				Assert.Contains ("Updating Synced Music", app.Run ("tap sync_button"));
+				Assert.Contains ("header_secondary TextView \"Synced 4 songs\"", app.WaitFor ("Synced 4 songs"));
 				Assert.DoesNotContain ("t3203091", app.Server.SyncedTracks.Values.Single ());
 				Assert.Equal (3, app.Server.SyncedTracks.Values.Single ().Count);
 				Assert.False (Directory.Exists (Path.Combine (dir, "sdcard", "selbevio")));
