@@ -41,7 +41,8 @@ namespace Selbevio.Tests
 		public void SignUpThroughTheMailedLinkEndsSignedIn ()
 		{
 			using var app = new App ();
-			app.Run ("tap Intro_TrySelbevioButton", "type SignUp_Email dora@example.com");
+			Assert.Contains ("SignUp_VerifyButton Button \"Verify\" disabled", app.Run ("tap Intro_TrySelbevioButton", "type SignUp_Email dora@example"));
+			Assert.DoesNotContain ("\"Verify\" disabled", app.Run ("type SignUp_Email dora@example.com"));
 			Assert.Contains ("We just sent a message to dora@example.com", app.Run ("tap SignUp_VerifyButton"));
 
 			var link = Assert.Single (app.Server.Messages).Link;
