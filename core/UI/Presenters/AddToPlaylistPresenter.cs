@@ -25,19 +25,10 @@ namespace Selbevio.UI.Presenters
 
 		protected override void Load (ListLoadType type, int index)
 		{
-			if (IsLoading || type == ListLoadType.Append)
-				return;
-			IsLoading = true;
-			ShowLoading ();
-			Session.WebService.GetPlaylistGroups (null, result => OnMain (() => {
-				IsLoading = false;
-				if (!result.IsSuccess) {
-					ShowError (result.Error.Message, true, Session.ManualOffline);
-					return;
-				}
-				View.SetPlaylists (result.Result.Groups.Where (g => g.Involvement != PlaylistInvolvement.Subscribed && g.Playlists.Count > 0).ToList ());
+			LoadWhole<(User Owner, List<PlaylistGroup> Groups)> (type, done => Session.WebService.GetPlaylistGroups (null, done), answer => {
+				View.SetPlaylists (answer.Groups.Where (g => g.Involvement != PlaylistInvolvement.Subscribed && g.Playlists.Count > 0).ToList ());
 				ShowList ();
-			}));
+			});
 		}
 
 		protected override void OnItemActivated (object sender, int index, Playlist item)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Selbevio.Data;
 using Selbevio.Data.Models;
@@ -21,19 +22,10 @@ namespace Selbevio.UI.Presenters
 
 		protected override void Load (ListLoadType type, int index)
 		{
-			if (IsLoading || type == ListLoadType.Append)
-				return;
-			IsLoading = true;
-			ShowLoading ();
-			Session.WebService.GetPlaylistGroups (user_key, result => OnMain (() => {
-				IsLoading = false;
-				if (!result.IsSuccess) {
-					ShowError (result.Error.Message, true, Session.ManualOffline);
-					return;
-				}
-				var user = result.Result.Owner;
+			LoadWhole<(User Owner, List<PlaylistGroup> Groups)> (type, done => Session.WebService.GetPlaylistGroups (user_key, done), answer => {
+				var user = answer.Owner;
 				bool mine = Session.CurrentUser != null && user.ObjectKey == Session.CurrentUser.ObjectKey;
-				var groups = result.Result.Groups.Where (g => g.Playlists.Count > 0).ToList ();
+				var groups = answer.Groups.Where (g => g.Playlists.Count > 0).ToList ();
 				if (groups.Count == 0) {
 					ShowEmpty (mine ? Catalog.GetGenderString (user, "You don't have any playlists.", null)
 						: Catalog.Format (Catalog.GetGenderString (user, "{0} doesn't have any playlists.", "{0} is the name of a user"), user.Name),
@@ -43,7 +35,7 @@ namespace Selbevio.UI.Presenters
 				View.SetPlaylists (groups, mine ? Catalog.GetString ("Yours")
 					: Catalog.Format (Catalog.GetGenderString (user, "{0}'s Playlists", "{0} is the name of a user"), user.Name));
 				ShowList ();
-			}));
+			});
 		}
 
 		protected override void OnItemActivated (object sender, int index, Playlist item)

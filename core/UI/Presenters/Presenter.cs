@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Hyena;
 using Selbevio.Data;
 using Selbevio.Data.Models;
+using Selbevio.Net;
 using Selbevio.UI.Views;
 
 namespace Selbevio.UI.Presenters
@@ -92,6 +93,23 @@ namespace Selbevio.UI.Presenters
 				menu.ShowMenu (track, index, userData);
 			else if (source != null)
 				menu.ShowMenu (source, userData);
+		}
+
+		// A list loaded whole (no paging): the loading pane, then the answer handed to shown on the main
+		// thread, or the error pane.
+		protected void LoadWhole<TResult> (ListLoadType type, Action<Action<SelbevioResult<TResult>>> call, Action<TResult> shown)
+		{
+			if (IsLoading || type == ListLoadType.Append)
+				return;
+			IsLoading = true;
+			ShowLoading ();
+			call (result => OnMain (() => {
+				IsLoading = false;
+				if (result.IsSuccess)
+					shown (result.Result);
+				else
+					ShowError (result.Error.Message, true, Session.ManualOffline);
+			}));
 		}
 
 		protected void ShowLoading ()
