@@ -1,3 +1,4 @@
+using System;
 using Android.Content;
 using Android.Telephony;
 using Selbevio.MobileCarrier;
@@ -13,10 +14,19 @@ namespace Selbevio
 			this.context = context;
 		}
 
+		TelephonyManager Telephony {
+			get { return context.GetSystemService (Context.TelephonyService) as TelephonyManager; }
+		}
+
 		public override string CarrierMccMnc {
+			get { return Telephony == null ? null : Telephony.NetworkOperator; }
+		}
+
+		// The carrier is told by the name of the network the phone is on.
+		public override MobileCarrierType MobileCarrierType {
 			get {
-				var telephony = context.GetSystemService (Context.TelephonyService) as TelephonyManager;
-				return telephony == null ? null : telephony.NetworkOperator;
+				var name = Telephony == null ? null : Telephony.NetworkOperatorName;
+				return String.Equals (name, MobileCarrierType.SYRAFEN.ToString (), StringComparison.OrdinalIgnoreCase) ? MobileCarrierType.SYRAFEN : MobileCarrierType.None;
 			}
 		}
 	}

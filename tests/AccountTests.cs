@@ -45,13 +45,7 @@ namespace Selbevio.Tests
 			Assert.DoesNotContain ("\"Verify\" disabled", app.Run ("type SignUp_Email dora@example.com"));
 			Assert.Contains ("We just sent a message to dora@example.com", app.Run ("tap SignUp_VerifyButton"));
 
-			var link = Assert.Single (app.Server.Messages).Link;
-			var screen = app.Run ("intent activity -a android.intent.action.VIEW -d " + link,
-				"type SignUpRegistration_FirstName Dora", "type SignUpRegistration_LastName Example",
-				"type SignUpRegistration_Password secret4", "type SignUpRegistration_Confirm secret4",
-				"type SignUpRegistration_Location Berlin", "type SignUpRegistration_Username dora",
-				"tap SignUpRegistration_GenderButton", "dialog Female",
-				"tap SignUpRegistration_BirthdateButton", "type 0 1990-05-17", "dialog Set");
+			var screen = app.Register ();
 			Assert.DoesNotContain ("SignUpRegistration_SaveButton Button \"Save\" disabled", screen);
 			Assert.Contains ("activity SpringboardActivity", app.Run ("tap SignUpRegistration_SaveButton"));
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Device;
 using ServiceStandIn;
 using Xunit;
@@ -44,6 +45,18 @@ namespace Selbevio.Tests
 		public string SignIn (string email = "ann@example.com", string password = "secret1")
 		{
 			return Run ("tap sign_in_button", "type SignIn_Email " + email, "type SignIn_Password " + password, "tap SignIn_Button");
+		}
+
+		// Fills in the registration form that the last sign-up mail's link opens, up to Save.
+		public string Register ()
+		{
+			var link = Server.Messages.Last ().Link;
+			return Run ("intent activity -a android.intent.action.VIEW -d " + link,
+				"type SignUpRegistration_FirstName Dora", "type SignUpRegistration_LastName Example",
+				"type SignUpRegistration_Password secret4", "type SignUpRegistration_Confirm secret4",
+				"type SignUpRegistration_Location Berlin", "type SignUpRegistration_Username dora",
+				"tap SignUpRegistration_GenderButton", "dialog Female",
+				"tap SignUpRegistration_BirthdateButton", "type 0 1990-05-17", "dialog Set");
 		}
 
 		public void Dispose ()

@@ -33,6 +33,25 @@ namespace Selbevio.Tests
 		}
 
 		[Fact]
+		public void CarrierSignUpOffersTheGiftCardAndItsTrialIsRefused ()
+		{
+			using var app = new App ();
+			app.Phone.OperatorName = "SYRAFEN";
+			app.Phone.OperatorMccMnc = "00101";
+			app.Run ("tap Intro_TrySelbevioButton", "type SignUp_Email dora@example.com", "tap SignUp_VerifyButton");
+			var screen = app.Register ();
+			Assert.Contains ("SignUpRegistration_GiftCardRadioButton RadioButton", screen);
+			screen = app.Run ("tap SignUpRegistration_GiftCardRadioButton", "tap SignUpRegistration_SaveButton");
+			Assert.Contains ("You can redeem your gift card now.", screen);
+
+			screen = app.Run ("dialog negative");
+			Assert.Contains ("subscribe_button Button \"Start Trial\"", screen);
+			Assert.Contains ("subscription_fine_print TextView \"Try free for 30 days.", screen);
+			Assert.Contains ("can't be billed for a trial", app.Run ("tap subscribe_button"));
+			Assert.Contains (app.Server.Log, line => line.Contains ("billing refused a carrier trial (00101) for dora@example.com"));
+		}
+
+		[Fact]
 		public void SubmittedLogReachesTheService ()
 		{
 			using var app = new App ();

@@ -71,6 +71,9 @@ namespace Device
 		IntPtr bound;
 
 		public string DataDir { get; }
+		// The network the phone is on: its operator's name and MCC+MNC.
+		public string OperatorName { get; set; } = "";
+		public string OperatorMccMnc { get; set; } = "";
 		public string[] Processes => Procs ().Select (p => p.Name).ToArray ();
 
 		// The action (and the extras) of each broadcast sent, as another app would receive it.
@@ -263,6 +266,8 @@ namespace Device
 				return null;
 			case "sticky":
 				return a[0] as string == "android.intent.action.BATTERY_CHANGED" ? battery : null;
+			case "operator":
+				return new[] { OperatorName, OperatorMccMnc };
 			case "lockscreen":
 				lock (news)
 					lockscreen = (string) a[0];

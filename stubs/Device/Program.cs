@@ -7,17 +7,21 @@ namespace Device
 	{
 		static int Main (string[] args)
 		{
-			string server = null, data = null;
+			string server = null, data = null, name = "", mccmnc = "";
 			for (int i = 0; i < args.Length; i += 2)
 				if (args[i] == "--server" && i + 1 < args.Length)
 					server = args[i + 1];
 				else if (args[i] == "--data" && i + 1 < args.Length)
 					data = args[i + 1];
+				else if (args[i] == "--operator" && i + 1 < args.Length)
+					name = args[i + 1];
+				else if (args[i] == "--mccmnc" && i + 1 < args.Length)
+					mccmnc = args[i + 1];
 				else {
-					Console.Error.WriteLine ("usage: Device [--server URL] [--data DIR]");
+					Console.Error.WriteLine ("usage: Device [--server URL] [--data DIR] [--operator NAME] [--mccmnc CODE]");
 					return 2;
 				}
-			using var phone = new Phone (server, data);
+			using var phone = new Phone (server, data) { OperatorName = name, OperatorMccMnc = mccmnc };
 			Console.Write (phone.Run ("screen"));
 			for (string line; (line = Console.ReadLine ()) != null && line.Trim () != "quit";)
 				Console.Write (phone.Run (line));

@@ -19,7 +19,10 @@ namespace Android.Telephony
 	public sealed class TelephonyManager : Java.Lang.Object
 	{
 		internal readonly List<PhoneStateListener> CallStateListeners = new List<PhoneStateListener> ();
-		public string NetworkOperator { get; internal set; } = "";
+		// The network the phone is on, as the Device was told it: its operator's name and its MCC+MNC.
+		public string NetworkOperatorName => Operator ()[0];
+		public string NetworkOperator => Operator ()[1];
+		static string[] Operator () => Android.Runtime.Host.Ask ("operator") as string[] ?? new[] { "", "" };
 		public void Listen (PhoneStateListener listener, PhoneStateListenerFlags events)
 		{
 			CallStateListeners.Remove (listener);
