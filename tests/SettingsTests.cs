@@ -32,23 +32,34 @@ namespace Selbevio.Tests
 			Assert.Contains ("account_type TextView \"Selbevio Unlimited\"", app.Run ("back", "menu menuitem_settings"));
 		}
 
-		[Fact]
-		public void CarrierSignUpOffersTheGiftCardAndItsTrialIsRefused ()
+		// Signs a new user up on the SYRAFEN network, with that carrier's option of the registration form.
+		static string CarrierSignUp (App app, string option)
 		{
-			using var app = new App ();
 			app.Phone.OperatorName = "SYRAFEN";
 			app.Phone.OperatorMccMnc = "00101";
 			app.Run ("tap Intro_TrySelbevioButton", "type SignUp_Email dora@example.com", "tap SignUp_VerifyButton");
-			var screen = app.Register ();
-			Assert.Contains ("SignUpRegistration_GiftCardRadioButton RadioButton", screen);
-			screen = app.Run ("tap SignUpRegistration_GiftCardRadioButton", "tap SignUpRegistration_SaveButton");
-			Assert.Contains ("You can redeem your gift card now.", screen);
+			Assert.Contains ("SignUpRegistration_TryFreeRadioButton RadioButton", app.Register ());
+			return app.Run ("tap " + option, "tap SignUpRegistration_SaveButton");
+		}
 
-			screen = app.Run ("dialog negative");
+		[Fact]
+		public void CarrierTrialIsRefusedAtSignUpAndInTheSettings ()
+		{
+			using var app = new App ();
+			Assert.Contains ("can't be billed for a trial", CarrierSignUp (app, "SignUpRegistration_TryFreeRadioButton"));
+
+			var screen = app.Run ("dialog negative", "menu menuitem_settings");
 			Assert.Contains ("subscribe_button Button \"Start Trial\"", screen);
 			Assert.Contains ("subscription_fine_print TextView \"Try free for 30 days.", screen);
 			Assert.Contains ("can't be billed for a trial", app.Run ("tap subscribe_button"));
-			Assert.Contains (app.Server.Log, line => line.Contains ("billing refused a carrier trial (00101) for dora@example.com"));
+			Assert.Equal (2, app.Server.Log.Count (line => line.Contains ("billing refused a carrier trial (00101) for dora@example.com")));
+		}
+
+		[Fact]
+		public void CarrierGiftCardChoiceOpensTheRedeemDialog ()
+		{
+			using var app = new App ();
+			Assert.Contains ("You can redeem your gift card now.", CarrierSignUp (app, "SignUpRegistration_GiftCardRadioButton"));
 		}
 
 		[Fact]

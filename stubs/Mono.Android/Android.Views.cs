@@ -109,7 +109,7 @@ namespace Android.Views
 			return true;
 		}
 
-		public bool PerformClick ()
+		public virtual bool PerformClick ()
 		{
 			if (click_listener != null)
 				click_listener.OnClick (this);

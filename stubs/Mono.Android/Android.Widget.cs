@@ -115,6 +115,18 @@ namespace Android.Widget
 	{
 		public RadioButton (Context context) : base (context) { }
 		public RadioButton (Context context, IAttributeSet attrs) : base (context, attrs) { }
+
+		// A tap checks the button and unchecks the others of its group.
+		public override bool PerformClick ()
+		{
+			if (Parent is RadioGroup group)
+				for (int i = 0; i < group.ChildCount; i++)
+					if (group.GetChildAt (i) is RadioButton other && other != this)
+						other.Checked = false;
+			Checked = true;
+			base.PerformClick ();
+			return true;
+		}
 	}
 
 	public class ImageView : View

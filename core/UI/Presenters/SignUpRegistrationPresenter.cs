@@ -89,10 +89,32 @@ namespace Selbevio.UI.Presenters
 						Failed (signin.Error);
 						return;
 					}
-					View.OnAuthenticationFinished (true);
-					View.DoInitialNavigation (extras);
-					View.OnSessionReady ();
+					if (carrier_options && View.SelectedSyrafenSignupOption == SyrafenSignupOptions.Subscribe)
+						StartCarrierTrial (extras);
+					else
+						Finished (extras);
 				}));
+			}));
+		}
+
+		void Finished (Dictionary<string, string> extras)
+		{
+			View.OnAuthenticationFinished (true);
+			View.DoInitialNavigation (extras);
+			View.OnSessionReady ();
+		}
+
+		// The new account's carrier trial; the springboard shows why it failed, and holds the
+		// subscription nag back until that error is dismissed.
+		void StartCarrierTrial (Dictionary<string, string> extras)
+		{
+			var carrier = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
+			Session.WebService.StartCarrierTrial (carrier == null ? null : carrier.CarrierMccMnc, result => OnMain (() => {
+				if (!result.IsSuccess) {
+					Session.SubscriptionMonitor.SuppressNagEvents = true;
+					extras ["show_error_dialog"] = result.Error.Message;
+				}
+				Finished (extras);
 			}));
 		}
 	}
