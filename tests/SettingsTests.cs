@@ -20,16 +20,33 @@ namespace Selbevio.Tests
 			Assert.Contains ("go_online_button", app.Run ("back", "tap collection_item"));
 		}
 
-		[Fact]
-		public void SubscribingIsRefusedUntilTheServiceMarksTheUser ()
+		// A data folder whose old preferences file holds these entries, as the app's earlier version left it.
+		static string OldPreferences (string entries)
 		{
-			using var app = new App ();
-			app.SignIn ();
-			Assert.Contains ("You have not been subscribed.", app.Run ("menu menuitem_settings", "tap subscribe_button"));
-			Assert.Contains ("account_type TextView \"Account / Trial Expired\"", app.Run ("dialog positive"));
+			var dir = Path.Combine (Path.GetTempPath (), "selbevio-migration-" + Path.GetRandomFileName ());
+			Directory.CreateDirectory (Path.Combine (dir, "shared_prefs"));
+			File.WriteAllText (Path.Combine (dir, "shared_prefs", "com.selbevio.astromech.settings.xml"), "<map>" + entries + "</map>");
+			return dir;
+		}
 
-			app.Server.SetSubscribed ("ann@example.com", true);
-			Assert.Contains ("account_type TextView \"Selbevio Unlimited\"", app.Run ("back", "menu menuitem_settings"));
+		[Fact]
+		public void SubscribingIsRefusedAndTheNagStopsOnceTheServiceMarksTheUser ()
+		{
+			var dir = OldPreferences ("<boolean name=\"AcceptedEula\" value=\"true\" />");
+			try {
+				using var app = new App (dir);
+				Assert.Contains ("A subscription is required to listen.", app.SignIn ());
+				Assert.Contains ("You have not been subscribed.", app.Run ("dialog positive", "tap subscribe_button"));
+				Assert.Contains ("account_type TextView \"Account / Trial Expired\"", app.Run ("dialog positive"));
+
+				app.Server.SetSubscribed ("ann@example.com", true);
+				Assert.Contains ("account_type TextView \"Selbevio Unlimited\"", app.Run ("back", "menu menuitem_settings"));
+				var screen = app.Run ("back", "menu", "menu deauthL", "type SignIn_Password secret1", "tap SignIn_Button");
+				Assert.Contains ("activity SpringboardActivity", screen);
+				Assert.DoesNotContain ("A subscription is required", screen);
+			} finally {
+				Directory.Delete (dir, true);
+			}
 		}
 
 		// Signs a new user up on the SYRAFEN network, with that carrier's option of the registration form.
@@ -76,11 +93,8 @@ namespace Selbevio.Tests
 		[Fact]
 		public void OldPreferencesMoveIntoTheSettingsOnce ()
 		{
-			var dir = Path.Combine (Path.GetTempPath (), "selbevio-migration-" + Path.GetRandomFileName ());
-			Directory.CreateDirectory (Path.Combine (dir, "shared_prefs"));
-			File.WriteAllText (Path.Combine (dir, "shared_prefs", "com.selbevio.astromech.settings.xml"),
-				"<map><string name=\"Email\">ann@example.com</string><int name=\"EnableAutoSyncing\" value=\"2\" />"
-				+ "<int name=\"EnableHighQualityStreams\" value=\"1\" /></map>");
+			var dir = OldPreferences ("<string name=\"Email\">ann@example.com</string><int name=\"EnableAutoSyncing\" value=\"2\" />"
+				+ "<int name=\"EnableHighQualityStreams\" value=\"1\" />");
 			try {
 				using (var app = new App (dir)) {
 					Assert.Contains ("SignIn_Email EditText \"ann@example.com\"", app.Run ("tap sign_in_button"));
