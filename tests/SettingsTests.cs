@@ -1,5 +1,7 @@
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace Selbevio.Tests
@@ -21,11 +23,11 @@ namespace Selbevio.Tests
 		}
 
 		// A data folder whose old preferences file holds these entries, as the app's earlier version left it.
-		static string OldPreferences (string entries)
+		static string OldPreferences (string entries, string name = "com.selbevio.astromech.settings")
 		{
 			var dir = Path.Combine (Path.GetTempPath (), "selbevio-migration-" + Path.GetRandomFileName ());
 			Directory.CreateDirectory (Path.Combine (dir, "shared_prefs"));
-			File.WriteAllText (Path.Combine (dir, "shared_prefs", "com.selbevio.astromech.settings.xml"), "<map>" + entries + "</map>");
+			File.WriteAllText (Path.Combine (dir, "shared_prefs", name + ".xml"), "<map>" + entries + "</map>");
 			return dir;
 		}
 
@@ -107,6 +109,35 @@ namespace Selbevio.Tests
 					Assert.Contains ("stream_quality_status TextView \"Never\"", app.Run ("menu menuitem_settings"));
 			} finally {
 				Directory.Delete (dir, true);
+			}
+		}
+	
+		[Fact]
+		public void OlderStoresMoveWhenNoNewerOneIsLeft ()
+		{
+			// The BSON file of the version before: a document of one string, the e-mail.
+			var store = IsolatedStorageFile.GetUserStoreForDomain ();
+			using (var bson = new BinaryWriter (new IsolatedStorageFileStream ("selbevio.txt", FileMode.Create, store))) {
+				var email = Encoding.UTF8.GetBytes ("bob@example.com\0");
+				bson.Write (4 + 1 + 6 + 4 + email.Length + 1);
+				bson.Write ((byte) 2);
+				bson.Write (Encoding.UTF8.GetBytes ("Email\0"));
+				bson.Write (email.Length);
+				bson.Write (email);
+				bson.Write ((byte) 0);
+			}
+			const string first_version = "<string name=\"userName\">ann@example.com</string><string name=\"password\">secret1</string>";
+			var dir = OldPreferences (first_version, "com.selbevio.android.settings");
+			var first_only = OldPreferences (first_version, "com.selbevio.android.settings");
+			try {
+				using (var app = new App (dir))
+					Assert.Contains ("SignIn_Email EditText \"bob@example.com\"", app.Run ("tap sign_in_button"));
+				Assert.False (store.FileExists ("selbevio.txt"));
+				using (var app = new App (first_only))
+					Assert.Contains ("SignIn_Email EditText \"ann@example.com\"", app.Run ("tap sign_in_button"));
+			} finally {
+				Directory.Delete (dir, true);
+				Directory.Delete (first_only, true);
 			}
 		}
 	}
