@@ -19,13 +19,17 @@ namespace Selbevio
 		}
 
 		public override string CarrierMccMnc {
-			get { return Telephony == null ? null : Telephony.NetworkOperator; }
+			get {
+				var telephony = Telephony;
+				return telephony == null ? null : telephony.NetworkOperator;
+			}
 		}
 
 		// The carrier is told by the name of the network the phone is on.
 		public override MobileCarrierType MobileCarrierType {
 			get {
-				var name = Telephony == null ? null : Telephony.NetworkOperatorName;
+				var telephony = Telephony;
+				var name = telephony == null ? null : telephony.NetworkOperatorName;
 				return String.Equals (name, MobileCarrierType.SYRAFEN.ToString (), StringComparison.OrdinalIgnoreCase) ? MobileCarrierType.SYRAFEN : MobileCarrierType.None;
 			}
 		}

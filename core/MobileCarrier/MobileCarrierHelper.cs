@@ -21,5 +21,12 @@ namespace Selbevio.MobileCarrier
 				return impl == null ? MobileCarrierType.None : impl.MobileCarrierType;
 			}
 		}
+
+		public static string CarrierMccMnc {
+			get {
+				var impl = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
+				return impl == null ? null : impl.CarrierMccMnc;
+			}
+		}
 	}
 }

@@ -86,9 +86,8 @@ namespace Selbevio.UI.Presenters
 		void OnSubscribeActivated (object sender, EventArgs args)
 		{
 			if (IsCarrier) {
-				var carrier = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
 				View.OnStartMobileTrialStarted ();
-				Session.WebService.StartCarrierTrial (carrier == null ? null : carrier.CarrierMccMnc, result => OnMain (() => {
+				Session.WebService.StartCarrierTrial (MobileCarrierHelper.CarrierMccMnc, result => OnMain (() => {
 					View.OnStartMobileTrialFinished (result.IsSuccess, result.IsSuccess ? null : result.Error.Message);
 					if (result.IsSuccess)
 						OnRefreshNeeded (this, EventArgs.Empty);

@@ -108,8 +108,7 @@ namespace Selbevio.UI.Presenters
 		// subscription nag back until that error is dismissed.
 		void StartCarrierTrial (Dictionary<string, string> extras)
 		{
-			var carrier = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
-			Session.WebService.StartCarrierTrial (carrier == null ? null : carrier.CarrierMccMnc, result => OnMain (() => {
+			Session.WebService.StartCarrierTrial (MobileCarrierHelper.CarrierMccMnc, result => OnMain (() => {
 				if (!result.IsSuccess) {
 					Session.SubscriptionMonitor.SuppressNagEvents = true;
 					extras ["show_error_dialog"] = result.Error.Message;
