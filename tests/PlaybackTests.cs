@@ -25,6 +25,20 @@ namespace Selbevio.Tests
 			Assert.Contains ("activity QueueActivity", screen);
 			Assert.Contains ("[0] Low Brass", screen);
 			Assert.Contains ("now_playing_primary_text TextView", screen);
+			// The next track is fetched while the prebuffered one plays, not once it ended.
+			Assert.Contains ("audio of Whoopee for ann@example.com", app.Server.Log);
+		}
+
+		[Fact]
+		public void AnotherUserPlaysAfterSignOut ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			app.WaitFor ("@player_pause");
+			app.Run ("tap nowPlaying_playButton", "back", "menu", "menu deauthL", "type SignIn_Email bob@example.com", "type SignIn_Password secret2", "tap SignIn_Button");
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			Assert.Contains ("nowPlaying_CurrentTime TextView \"0:01\"", app.WaitFor ("\"0:01\""));
 		}
 	
 		[Fact]

@@ -137,18 +137,19 @@ namespace Selbevio.Net
 		}
 	}
 
-	// Loads tracks' audio from the service with one stream token, taken on the first load and again after
-	// the service refused it.
+	// Loads tracks' audio from the service with one stream token, taken on the first load of a session and
+	// again after the service refused it.
 	public class AudioStreamManager
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 		readonly object sync = new object ();
-		string stream_token;
+		string stream_token, stream_session;
 
 		public AudioStream Load (ObjectKey playbackKey, bool isHighQuality, bool isManualPlay, string rangeRequest)
 		{
 			var stream = new AudioStream (playbackKey, isHighQuality, isManualPlay);
-			ThreadPool.QueueUserWorkItem (_ => Fetch (stream, rangeRequest));
+			// Its own thread: the proxy's pool threads wait for the stream, so it must not wait for the pool.
+			new Thread (() => Fetch (stream, rangeRequest)) { IsBackground = true }.Start ();
 			return stream;
 		}
 
@@ -195,13 +196,12 @@ namespace Selbevio.Net
 		{
 			error = TrackPlaybackInfoError.NetworkError;
 			lock (sync) {
-				if (stream_token != null)
+				// A stream token belongs to the session that took it.
+				var session = Session.Implementation.Token;
+				if (stream_token != null && stream_session == session)
 					return stream_token;
-				SelbevioResult<string> result = null;
-				using (var done = new ManualResetEventSlim ()) {
-					Session.WebService.GetStreamToken (r => { result = r; done.Set (); });
-					done.Wait ();
-				}
+				stream_session = session;
+				var result = Session.WebService.GetStreamToken ();
 				if (!result.IsSuccess)
 					error = ToError (result.Error.Code);
 				return stream_token = result.Result;

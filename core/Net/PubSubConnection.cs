@@ -27,9 +27,12 @@ namespace Selbevio.Net
 
 		public string UserTopic { get; set; }
 
+		// The topic that the connection listens on.
+		public string Topic { get; private set; }
+
 		public void SubscribeToTopic (string topic)
 		{
-			throw new NotImplementedException ();
+			Topic = topic;
 		}
 	}
 }

@@ -335,6 +335,9 @@ namespace Selbevio.Player
 				stream.DownloadProgress += OnStreamProgress;
 				stream.FullyLoaded += OnStreamProgress;
 				stream.Error += OnStreamError;
+				// A stream that finished loading before it became current (a prebuffered one) counts as loaded.
+				if (stream.IsFullyLoaded)
+					OnStreamProgress (stream);
 			}
 		}
 

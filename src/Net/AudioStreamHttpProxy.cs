@@ -119,10 +119,10 @@ namespace Selbevio.Net {
 
                 uri_prefix = new Uri (prefix);
 
-                // Start blocks until the listen loop is running on a pool thread, so requests are
-                // not accepted before the loop exists.
+                // Start blocks until the listen loop is running on a thread of its own (it never
+                // ends, so it must not hold a pool thread), so requests are not accepted before the loop exists.
                 using (var signal = new ManualResetEvent (false)) {
-                    ThreadPool.QueueUserWorkItem (ListenThread, signal);
+                    new Thread (ListenThread) { IsBackground = true }.Start (signal);
                     signal.WaitOne ();
                 }
             }

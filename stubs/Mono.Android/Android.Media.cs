@@ -71,7 +71,7 @@ namespace Android.Media
 		{
 			using var done = new System.Threading.ManualResetEventSlim ();
 			int gen = Begin ();
-			System.Threading.ThreadPool.QueueUserWorkItem (_ => Load (gen, done));
+			Reader (() => Load (gen, done));
 			done.Wait ();
 			lock (sync)
 				if (phase != Phase.Prepared)
@@ -81,8 +81,11 @@ namespace Android.Media
 		public virtual void PrepareAsync ()
 		{
 			int gen = Begin ();
-			System.Threading.ThreadPool.QueueUserWorkItem (_ => Load (gen, null));
+			Reader (() => Load (gen, null));
 		}
+
+		// The media server reads each source on a thread of its own, as long as the source lasts.
+		static void Reader (Action load) => new System.Threading.Thread (() => load ()) { IsBackground = true }.Start ();
 
 		int Begin ()
 		{

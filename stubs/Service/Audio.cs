@@ -40,6 +40,7 @@ namespace ServiceStandIn
 			var track = Need<TrackItem> (r.Need ("trackKey"));
 			if (!track.Streamable)
 				throw new ApiError ("NotAllowed", "This track may not be streamed.");
+			Write ("audio of " + track.Name + (r.Bool ("hq") ? " (high quality)" : "") + " for " + grant.User.Email);
 			return new RawReply ("audio/mpeg", Silence (track.Seconds, r.Bool ("hq") ? 320 : 128));
 		}
 

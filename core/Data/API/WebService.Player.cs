@@ -5,9 +5,9 @@ namespace Selbevio.Data.API
 {
 	public partial class WebService
 	{
-		public void GetStreamToken (Action<SelbevioResult<string>> done)
+		public SelbevioResult<string> GetStreamToken ()
 		{
-			Call ("GetStreamToken", null, e => e.GetString (), done);
+			return Prepare ("GetStreamToken", null, e => e.GetString ()) ();
 		}
 
 		// The address of a track's audio for a stream token (read with a plain GET).

@@ -46,11 +46,22 @@ namespace Selbevio.Data.API
 		// read makes of the answer's "result", or the service's or the network's error.
 		void Call<T> (string method, object args, Func<JsonElement, T> read, Action<SelbevioResult<T>> done)
 		{
+			var run = Prepare (method, args, read);
+			ThreadPool.QueueUserWorkItem (_ => {
+				var result = run ();
+				if (done != null)
+					done (result);
+			});
+		}
+
+		// The call with this moment's address and session, to run on any thread (one that may wait for it).
+		Func<SelbevioResult<T>> Prepare<T> (string method, object args, Func<JsonElement, T> read)
+		{
 			var address = ServiceAddress;
 			var token = session.Token;
 			// A session in offline mode makes no network calls (signing in, without a session, still can).
 			var offline = token != null && session.ManualOffline;
-			ThreadPool.QueueUserWorkItem (_ => {
+			return () => {
 				SelbevioResult<T> result;
 				try {
 					if (offline)
@@ -64,9 +75,8 @@ namespace Selbevio.Data.API
 				}
 				if (result.Error != null && result.Error.Code == NotAuthenticated && token != null)
 					session.OnSessionRefused (token);
-				if (done != null)
-					done (result);
-			});
+				return result;
+			};
 		}
 
 		static JsonElement Send (Uri address, string token, string method, object args)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
 using System.Threading;
 using Hyena;
@@ -24,7 +25,12 @@ namespace Selbevio.Net.Client
 					lock (cache)
 						cache.TryGetValue (uri, out data);
 					if (data == null) {
-						data = http.GetByteArrayAsync (uri).Result;
+						// Read on this thread: a pool thread must not wait for work queued on the pool.
+						using (var response = http.Send (new HttpRequestMessage (HttpMethod.Get, uri)).EnsureSuccessStatusCode ())
+						using (var bytes = new MemoryStream ()) {
+							response.Content.ReadAsStream ().CopyTo (bytes);
+							data = bytes.ToArray ();
+						}
 						lock (cache)
 							cache [uri] = data;
 					}
