@@ -22,6 +22,17 @@ namespace Selbevio.Tests
 		}
 
 		[Fact]
+		public void ScrollingToTheEndOfAListAppendsItsNextPage ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("search e");
+			Assert.DoesNotContain ("Dial Tone", app.Run ("row 12"));
+			Assert.Contains ("[10] Dial Tone", app.Run ("scroll"));
+			Assert.DoesNotContain ("[11]", app.Run ("scroll"));
+		}
+
+		[Fact]
 		public void ListsShowTheirEmptyAndOfflineStates ()
 		{
 			using var app = new App ();

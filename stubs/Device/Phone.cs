@@ -10,6 +10,7 @@ using System.Runtime.Loader;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using com.selbevio.android.api.services;
 using Selbevio.Data.API;
 using Selbevio.Local.Sqlite;
 
@@ -154,6 +155,16 @@ namespace Device
 				case "notification":
 					error = Tap (notes, arg);
 					break;
+				case "api":
+					// Another app binds ISelbevioService and calls one of its methods.
+					var m = arg.Split (' ', StringSplitOptions.RemoveEmptyEntries);
+					if (m.Length != (m.FirstOrDefault () == "token" ? 3 : 1) || !new[] { "username", "subscription", "token" }.Contains (m[0])) {
+						error = "api username|subscription|token KEY SECRET";
+						break;
+					}
+					var api = ISelbevioServiceStub.AsInterface (Bind ("com.selbevio.android.api.services.ISelbevioService"));
+					Note ("api " + m[0], m[0] == "username" ? api.GetUsername () ?? "null" : m[0] == "token" ? api.GetPlaybackToken (m[1], m[2]) ?? "null" : api.GetUserSubscriptionType ().ToString ());
+					break;
 				default:
 					error = (string) Ui.Call ("command", new object[] { command });
 					break;
@@ -244,7 +255,11 @@ namespace Device
 				Post (() => StartActivity ((Entry) a[0], (int) a[1]));
 				return null;
 			case "broadcast":
-				Post (() => Broadcast ((Entry) a[0]));
+				var sent = (Entry) a[0];
+				// An implicit broadcast reaches any app that listens: shown with its extras.
+				if (sent["component"] == null)
+					Note ("broadcast", sent["action"] + string.Concat (((Entry) sent["extras"] ?? new Entry ()).Select (x => " " + x.Key + "=" + x.Value)));
+				Post (() => Broadcast (sent));
 				return null;
 			case "service":
 				var cls = a[1] as string ?? Resolve ("service", (Entry) a[1])?["class"] as string;

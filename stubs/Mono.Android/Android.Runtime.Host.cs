@@ -350,9 +350,15 @@ namespace Android.Runtime
 						return arg + " takes no text";
 					text.Text = w.Length > 2 ? w[2] : "";
 					return null;
+				case "scroll":
 				case "row":
 				case "longrow":
 					var list = Screens ().OfType<AbsListView> ().FirstOrDefault (l => l.Adapter != null) ?? throw new ArgumentException ("no list is shown");
+					// Scrolled to its end: the listener hears that the last row is shown.
+					if (w[0] == "scroll") {
+						list.ScrollListener?.OnScroll (list, 0, list.Adapter.Count, list.Adapter.Count);
+						return null;
+					}
 					int at = int.Parse (arg);
 					var row = at >= 0 && at < list.Adapter.Count ? list.Adapter.GetView (at, null, list) : throw new ArgumentException ("no row " + arg);
 					if (w[0] == "row" && w.Length > 2)
@@ -430,6 +436,9 @@ namespace Android.Runtime
 		{
 			int id = ResourceTable.IdOf ("id", what);
 			var v = ShownViews (row).FirstOrDefault (x => id != 0 && x.Id == id);
+			// A view that takes no clicks passes the tap to its parent, up to the row.
+			while (v != null && v != row && !v.Clickable && v.Parent is View up)
+				v = up;
 			if (v != null)
 				return v.PerformClick () ? null : what + " does nothing when tapped";
 			foreach (var t in ShownViews (row).OfType<TextView> ().Where (t => t.MovementMethod is Text.Method.LinkMovementMethod && t.text is Text.SpannableString))
