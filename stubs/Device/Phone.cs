@@ -399,9 +399,8 @@ namespace Device
 			lock (news)
 				pending = int.TryParse (name, out var id) ? (shown.TryGetValue (id, out var n) ? n.Intent : null)
 					: shown.Values.Select (v => v.Clicks != null && v.Clicks.TryGetValue (name, out var c) ? c : null).FirstOrDefault (c => c != null);
-			if (pending is not Entry p)
+			if (pending is not Entry p || p["intent"] is not Entry intent)
 				return "nothing to tap: " + name;
-			var intent = (Entry) p["intent"];
 			switch ((int) p["@pending"]) {
 			case 0:
 				intent["flags"] = (int) intent["flags"] | NewTask;

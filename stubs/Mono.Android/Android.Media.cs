@@ -239,7 +239,8 @@ namespace Android.Media
 		public void Stop () { lock (sync) { played_ms = Played; since = null; phase = Phase.Stopped; } }
 		public bool IsPlaying { get { lock (sync) return since != null; } }
 		public int CurrentPosition { get { lock (sync) return (int) Played; } }
-		public int Duration { get { lock (sync) return frames == 0 ? -1 : (int) Length; } }
+		// Unknown (-1) until the first frame, and while the reply's length is unknown until all is read.
+		public int Duration { get { lock (sync) return frames == 0 || !loaded && total_bytes <= 0 ? -1 : (int) Length; } }
 	}
 
 	public enum AudioFocus { LossTransientCanDuck = -3, LossTransient = -2, Loss = -1, Gain = 1 }

@@ -220,7 +220,7 @@ namespace Android.Runtime
 					for (int i = 0; ad.Items != null && i < ad.Items.Length; i++)
 						sb.AppendLine ($"  [{i}] {ad.Items[i]}{(i == ad.CheckedItem ? " *" : "")}");
 					Dump (sb, ad.View, 1);
-					var buttons = ad.Buttons.OrderBy (p => -p.Key).Select (p => ((DialogButtonType) p.Key).ToString ().ToLower () + " " + Q (p.Value.Text));
+					var buttons = ad.Buttons.OrderBy (p => -p.Key).Select (p => ((DialogButtonType) p.Key).ToString ().ToLower () + " " + Q (p.Value.Text) + (p.Value.Enabled ? "" : " disabled"));
 					if (buttons.Any ())
 						sb.AppendLine ("  buttons: " + string.Join (", ", buttons));
 				}
@@ -285,6 +285,8 @@ namespace Android.Runtime
 				state.Add (p.Progress + "/" + p.Max + (p.SecondaryProgress > 0 ? " buffered " + p.SecondaryProgress : ""));
 			if (v is ImageButton b && b.ImageDrawable is PlaceholderDrawable d)
 				state.Add ("@" + Name (d.ResourceId));
+			if (v is Webkit.WebView web && web.Url != null)
+				state.Add (Q (web.Url));
 			if (!v.Enabled)
 				state.Add ("disabled");
 			var name = Name (v.Id);
@@ -298,7 +300,7 @@ namespace Android.Runtime
 			if (!Shown (v))
 				return;
 			if (v is TextView t && t.Text.Length > 0)
-				texts.Add (t.Text);
+				texts.Add (t.Text + (t.Enabled ? "" : " (disabled)"));
 			if (v is ImageView i && i.SourceResource != 0 && i.ImageResource == i.SourceResource)
 				texts.Add ("@" + Name (i.ImageResource));
 			if (v is CompoundButton c)
@@ -404,7 +406,7 @@ namespace Android.Runtime
 						return "no dialog is shown";
 					var button = alert.Buttons.FirstOrDefault (p => ((DialogButtonType) p.Key).ToString ().Equals (arg, StringComparison.OrdinalIgnoreCase)
 						|| p.Value.Text.Equals (line.Trim ().Substring (6).Trim (), StringComparison.OrdinalIgnoreCase)).Value;
-					return button == null ? "the dialog has no button " + arg : button.PerformClick () ? null : "the button does nothing";
+					return button == null ? "the dialog has no button " + arg : !button.Enabled ? "the button is disabled" : button.PerformClick () ? null : "the button does nothing";
 				case "back":
 					if (menu != null)
 						return null;

@@ -1,4 +1,4 @@
-// Stand-in for the Android platform: Android.Webkit (a web view that records the page it is given).
+// Stand-in for the Android platform: Android.Webkit (a web view that records the page it is given and finishes loading it).
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -20,7 +20,8 @@ namespace Android.Webkit
 		public string Url { get; private set; }
 		internal string Data;
 		public void SetWebViewClient (WebViewClient client) => Client = client;
-		public void LoadUrl (string url) { Url = url; Data = null; }
+		// The page finishes loading on a later turn of the main thread, and the client hears of it.
+		public void LoadUrl (string url) { Url = url; Data = null; Post (() => Client?.OnPageFinished (this, url)); }
 		public void LoadData (string data, string mimeType, string encoding) { Data = data; Url = null; }
 	}
 }
