@@ -7,7 +7,7 @@ namespace Selbevio.Activities
 {
     using Fragments;
 
-    [Activity (Label = "@string/menuitem_search", Name = "selbevio.activities.SearchResultsActivity", ConfigurationChanges = ConfigChanges.KeyboardHidden | ConfigChanges.Keyboard | ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize, WindowSoftInputMode = SoftInput.AdjustPan)]
+    [Activity (Label = "@string/menuitem_search", Name = "selbevio.activities.SearchResultsActivity", LaunchMode = LaunchMode.SingleTop, ConfigurationChanges = ConfigChanges.KeyboardHidden | ConfigChanges.Keyboard | ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize, WindowSoftInputMode = SoftInput.AdjustPan)]
     [IntentFilter (new [] { "android.intent.action.SEARCH" }, Categories = new [] { Intent.CategoryDefault })]
     [MetaData ("android.app.searchable", Resource = "@xml/theme_oi_search_info")]
     public class SearchResultsActivity : BaseFragmentActivity<SearchResultsFragment>

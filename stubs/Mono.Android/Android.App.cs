@@ -167,6 +167,7 @@ namespace Android.App
 		public string Name { get; set; }
 		public bool MainLauncher { get; set; }
 		public bool NoHistory { get; set; }
+		public LaunchMode LaunchMode { get; set; }
 		public ConfigChanges ConfigurationChanges { get; set; }
 		public SoftInput WindowSoftInputMode { get; set; }
 	}
@@ -447,13 +448,15 @@ namespace Android.App
 			var gone = new List<Activity> ();
 			Activity reuse = null;
 			int i = stack.FindLastIndex (a => a.GetType () == type);
+			// The activity's own single-top launch mode counts as the flag does.
+			bool single = flags.HasFlag (ActivityFlags.SingleTop) || type.GetCustomAttributes (typeof (ActivityAttribute), false).Cast<ActivityAttribute> ().Any (x => x.LaunchMode == LaunchMode.SingleTop);
 			if (flags.HasFlag (ActivityFlags.ClearTop) && i >= 0) {
 				gone.AddRange (stack.Skip (i + 1).Reverse ());
-				if (flags.HasFlag (ActivityFlags.SingleTop))
+				if (single)
 					reuse = stack[i];
 				else
 					gone.Add (stack[i]);
-			} else if (flags.HasFlag (ActivityFlags.SingleTop) && top?.GetType () == type)
+			} else if (single && top?.GetType () == type)
 				reuse = top;
 			top?.MoveTo (Math.Min (top.State, 2));
 			stack.RemoveAll (gone.Contains);

@@ -1,4 +1,4 @@
-// Stand-in for the Android platform: Android.Content.PM (the package manager, package and application info, configuration-change flags).
+// Stand-in for the Android platform: Android.Content.PM (the package manager, package and application info, configuration-change flags, launch modes).
 using System;
 using System.Linq;
 
@@ -6,6 +6,8 @@ namespace Android.Content.PM
 {
 	[Flags]
 	public enum ConfigChanges { Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80, ScreenSize = 0x400, SmallestScreenSize = 0x800 }
+
+	public enum LaunchMode { Multiple = 0, SingleTop = 1 }
 
 	[Flags]
 	public enum PackageInfoFlags { }
