@@ -220,7 +220,7 @@ namespace Android.Runtime
 					for (int i = 0; ad.Items != null && i < ad.Items.Length; i++)
 						sb.AppendLine ($"  [{i}] {ad.Items[i]}{(i == ad.CheckedItem ? " *" : "")}");
 					Dump (sb, ad.View, 1);
-					var buttons = ad.Buttons.OrderBy (p => -p.Key).Select (p => ((DialogButtonType) p.Key).ToString ().ToLower () + " " + Q (p.Value.Text));
+					var buttons = ad.Buttons.OrderBy (p => -p.Key).Select (p => ((DialogButtonType) p.Key).ToString ().ToLower () + " " + Q (p.Value.Text) + (p.Value.Enabled ? "" : " disabled"));
 					if (buttons.Any ())
 						sb.AppendLine ("  buttons: " + string.Join (", ", buttons));
 				}
@@ -285,6 +285,8 @@ namespace Android.Runtime
 				state.Add (p.Progress + "/" + p.Max + (p.SecondaryProgress > 0 ? " buffered " + p.SecondaryProgress : ""));
 			if (v is ImageButton b && b.ImageDrawable is PlaceholderDrawable d)
 				state.Add ("@" + Name (d.ResourceId));
+			if (v is Webkit.WebView web && web.Url != null)
+				state.Add (Q (web.Url));
 			if (!v.Enabled)
 				state.Add ("disabled");
 			var name = Name (v.Id);
@@ -298,7 +300,7 @@ namespace Android.Runtime
 			if (!Shown (v))
 				return;
 			if (v is TextView t && t.Text.Length > 0)
-				texts.Add (t.Text);
+				texts.Add (t.Text + (t.Enabled ? "" : " (disabled)"));
 			if (v is ImageView i && i.SourceResource != 0 && i.ImageResource == i.SourceResource)
 				texts.Add ("@" + Name (i.ImageResource));
 			if (v is CompoundButton c)
@@ -350,9 +352,15 @@ namespace Android.Runtime
 						return arg + " takes no text";
 					text.Text = w.Length > 2 ? w[2] : "";
 					return null;
+				case "scroll":
 				case "row":
 				case "longrow":
 					var list = Screens ().OfType<AbsListView> ().FirstOrDefault (l => l.Adapter != null) ?? throw new ArgumentException ("no list is shown");
+					// Scrolled to its end: the listener hears that the last row is shown.
+					if (w[0] == "scroll") {
+						list.ScrollListener?.OnScroll (list, 0, list.Adapter.Count, list.Adapter.Count);
+						return null;
+					}
 					int at = int.Parse (arg);
 					var row = at >= 0 && at < list.Adapter.Count ? list.Adapter.GetView (at, null, list) : throw new ArgumentException ("no row " + arg);
 					if (w[0] == "row" && w.Length > 2)
@@ -398,7 +406,7 @@ namespace Android.Runtime
 						return "no dialog is shown";
 					var button = alert.Buttons.FirstOrDefault (p => ((DialogButtonType) p.Key).ToString ().Equals (arg, StringComparison.OrdinalIgnoreCase)
 						|| p.Value.Text.Equals (line.Trim ().Substring (6).Trim (), StringComparison.OrdinalIgnoreCase)).Value;
-					return button == null ? "the dialog has no button " + arg : button.PerformClick () ? null : "the button does nothing";
+					return button == null ? "the dialog has no button " + arg : !button.Enabled ? "the button is disabled" : button.PerformClick () ? null : "the button does nothing";
 				case "back":
 					if (menu != null)
 						return null;
@@ -430,6 +438,9 @@ namespace Android.Runtime
 		{
 			int id = ResourceTable.IdOf ("id", what);
 			var v = ShownViews (row).FirstOrDefault (x => id != 0 && x.Id == id);
+			// A view that takes no clicks passes the tap to its parent, up to the row.
+			while (v != null && v != row && !v.Clickable && v.Parent is View up)
+				v = up;
 			if (v != null)
 				return v.PerformClick () ? null : what + " does nothing when tapped";
 			foreach (var t in ShownViews (row).OfType<TextView> ().Where (t => t.MovementMethod is Text.Method.LinkMovementMethod && t.text is Text.SpannableString))
