@@ -17,6 +17,18 @@ namespace Selbevio.UI.Presenters
 		public PlaylistsPresenter (string userKey, IPlaylistsView view) : base (view)
 		{
 			user_key = userKey;
+			SourceContextPresenter.SourcesChanged += OnSourcesChanged;
+			Load (ListLoadType.Reload, 0);
+		}
+
+		protected override void OnDispose ()
+		{
+			base.OnDispose ();
+			SourceContextPresenter.SourcesChanged -= OnSourcesChanged;
+		}
+
+		void OnSourcesChanged ()
+		{
 			Load (ListLoadType.Reload, 0);
 		}
 
