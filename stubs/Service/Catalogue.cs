@@ -54,7 +54,7 @@ namespace ServiceStandIn
 		public string Location { get; set; }
 		public string Gender { get; set; }
 		public string Birthdate { get; set; }
-		public bool Subscribed { get; set; }
+		[System.Text.Json.Serialization.JsonIgnore] public bool Subscribed { get; set; }
 		public DateTime Joined { get; set; } = DateTime.UtcNow;
 		public string Name { get { return (FirstName + " " + LastName).Trim (); } }
 	}
