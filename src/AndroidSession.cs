@@ -30,7 +30,7 @@ namespace Selbevio
 			Images.Decoder = (data, width, height) => Android.Graphics.BitmapFactory.DecodeByteArray (data, 0, data.Length);
 			if (!background) {
 				UpdateMonitor = new AndroidUpdateMonitor (context) { AppVersion = Application.Instance.AppVersion };
-				context.RegisterReceiver (new SaveSettingReceiver (settings), new IntentFilter (ActionSaveSetting));
+				context.RegisterReceiver (new SaveSettingReceiver (settings), new IntentFilter (ActionSaveSetting), ReceiverFlags.NotExported);
 			}
 			Restore ();
 		}

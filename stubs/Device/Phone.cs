@@ -244,6 +244,7 @@ namespace Device
 				Post (() => StartActivity ((Entry) a[0], (int) a[1]));
 				return null;
 			case "broadcast":
+				((Entry) a[0])["@app"] = from != null;
 				Post (() => Broadcast ((Entry) a[0]));
 				return null;
 			case "service":

@@ -32,6 +32,7 @@ namespace Android.Content
 		public abstract ISharedPreferences GetSharedPreferences (string name, FileCreationMode mode);
 		public abstract Java.Lang.Object GetSystemService (string name);
 		public abstract Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter);
+		public abstract Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter, ReceiverFlags flags);
 		public abstract void UnregisterReceiver (BroadcastReceiver receiver);
 		public abstract void SendBroadcast (Intent intent);
 		public abstract void StartActivity (Intent intent);
@@ -59,6 +60,7 @@ namespace Android.Content
 		public override ISharedPreferences GetSharedPreferences (string name, FileCreationMode mode) => B.GetSharedPreferences (name, mode);
 		public override Java.Lang.Object GetSystemService (string name) => B.GetSystemService (name);
 		public override Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter) => B.RegisterReceiver (receiver, filter);
+		public override Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter, ReceiverFlags flags) => B.RegisterReceiver (receiver, filter, flags);
 		public override void UnregisterReceiver (BroadcastReceiver receiver) => B.UnregisterReceiver (receiver);
 		public override void SendBroadcast (Intent intent) => B.SendBroadcast (intent);
 		public override void StartActivity (Intent intent) => B.StartActivity (intent);
@@ -74,7 +76,7 @@ namespace Android.Content
 		internal App.Application App;
 		readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object> ();
 		readonly Dictionary<string, SharedPreferences> prefs = new Dictionary<string, SharedPreferences> ();
-		readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)> ();
+		readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, ReceiverFlags Flags)> receivers = new List<(BroadcastReceiver, IntentFilter, ReceiverFlags)> ();
 		readonly Dictionary<long, (IServiceConnection Connection, string Class)> connections = new Dictionary<long, (IServiceConnection, string)> ();
 		long next_connection;
 		Res.Resources resources;
@@ -119,10 +121,12 @@ namespace Android.Content
 			_ => null
 		});
 
-		public override Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter)
+		public override Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter) => RegisterReceiver (receiver, filter, ReceiverFlags.Exported);
+
+		public override Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter, ReceiverFlags flags)
 		{
 			lock (receivers)
-				receivers.Add ((receiver, filter));
+				receivers.Add ((receiver, filter, flags));
 			return filter.Actions.Select (a => Host.FromWire (Host.Ask ("sticky", a))).OfType<Intent> ().FirstOrDefault ();
 		}
 
@@ -181,11 +185,11 @@ namespace Android.Content
 		internal void Deliver (Intent intent)
 		{
 			if (intent.Component == null) {
-				(BroadcastReceiver Receiver, IntentFilter Filter)[] all;
+				(BroadcastReceiver Receiver, IntentFilter Filter, ReceiverFlags Flags)[] all;
 				lock (receivers)
 					all = receivers.ToArray ();
 				foreach (var r in all)
-					if (r.Filter.Matches (intent) && Registered (r.Receiver))
+					if (r.Filter.Matches (intent) && Registered (r.Receiver) && (intent.FromApp || !r.Flags.HasFlag (ReceiverFlags.NotExported)))
 						Receive (r.Receiver, intent);
 			}
 			foreach (var e in Host.Manifest)
@@ -237,6 +241,9 @@ namespace Android.Content
 	public enum Bind { AutoCreate = 1 }
 
 	[Flags]
+	public enum ReceiverFlags { Exported = 2, NotExported = 4 }
+
+	[Flags]
 	public enum ActivityFlags
 	{
 		ClearWhenTaskReset = 0x80000, ClearTop = 0x4000000, NewTask = 0x10000000, SingleTop = 0x20000000
@@ -285,6 +292,8 @@ namespace Android.Content
 		public ActivityFlags Flags { get; set; }
 		public ComponentName Component { get; set; }
 		public Bundle Extras => extras == null ? null : new Bundle (extras);
+		// Sent by one of the app's own processes (the Device tells).
+		internal bool FromApp;
 
 		public Intent SetClass (Context packageContext, Type type) { Component = new ComponentName (packageContext, Java.Lang.Class.FromType (type)); return this; }
 		public Intent SetComponent (ComponentName component) { Component = component; return this; }
@@ -316,7 +325,8 @@ namespace Android.Content
 
 		internal static Intent FromWire (Dictionary<string, object> d) => new Intent ((string) d["action"]) {
 			Data = d["data"] is string data ? Net.Uri.Parse (data) : null, Type = (string) d["type"], Flags = (ActivityFlags) (int) d["flags"],
-			Component = d["component"] is string c ? new ComponentName (Host.Package, c) : null, extras = (Bundle) Host.FromWire (d["extras"])
+			Component = d["component"] is string c ? new ComponentName (Host.Package, c) : null, extras = (Bundle) Host.FromWire (d["extras"]),
+			FromApp = d.GetValueOrDefault ("@app") is true
 		};
 	}
 
