@@ -1,5 +1,6 @@
 using System;
 using Android.Content;
+using Android.Net.Wifi;
 using Android.Telephony;
 using Selbevio.MobileCarrier;
 
@@ -22,6 +23,14 @@ namespace Selbevio
 			get {
 				var telephony = Telephony;
 				return telephony == null ? null : telephony.NetworkOperator;
+			}
+		}
+
+		// On Wi-Fi while the Wi-Fi is connected to a network.
+		public override bool OnWiFi {
+			get {
+				var wifi = context.GetSystemService (Context.WifiService) as WifiManager;
+				return wifi != null && wifi.ConnectionInfo != null && wifi.ConnectionInfo.NetworkId != -1;
 			}
 		}
 

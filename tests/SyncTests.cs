@@ -24,6 +24,17 @@ namespace Selbevio.Tests
 		}
 
 		[Fact]
+		public void WiFiOnlyAutoSyncWaitsOnMobileData ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("menu menuitem_settings", "tap auto_sync_options_button", "pick 1", "back", "search Thirteen", "longrow 1", "pick 2", "menu menuitem_sync");
+			Assert.Contains ("header_secondary TextView \"Synced 4 songs\"", app.WaitFor ("Synced 4 songs"));
+			app.Phone.MobileData = true;
+			Assert.Contains ("header_primary TextView \"Wi-Fi Connection Needed\"", app.Run ("search Harbour", "longrow 1", "pick 2", "menu menuitem_sync"));
+		}
+
+		[Fact]
 		public void OldAppFilesAreTakenOverInsteadOfDownloaded ()
 		{
 			var dir = Path.Combine (Path.GetTempPath (), "selbevio-oldapp-" + Path.GetRandomFileName ());

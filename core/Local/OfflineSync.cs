@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.NetworkInformation;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -14,6 +13,7 @@ using Hyena;
 using Selbevio.Data;
 using Selbevio.Data.API;
 using Selbevio.Data.Models;
+using Selbevio.MobileCarrier;
 
 namespace Selbevio.Local
 {
@@ -295,13 +295,6 @@ namespace Selbevio.Local
 			Update ();
 		}
 
-		static bool OnWiFi {
-			get {
-				return NetworkInterface.GetAllNetworkInterfaces ().Any (n => n.NetworkInterfaceType == NetworkInterfaceType.Wireless80211
-					&& n.OperationalStatus == OperationalStatus.Up);
-			}
-		}
-
 		SyncBlock FindBlock ()
 		{
 			var storage = sync.Audio.Storage;
@@ -321,7 +314,7 @@ namespace Selbevio.Local
 			var rule = Session.EnableAutoSyncing;
 			if (rule == AutoSyncSetting.Never)
 				return SyncBlock.AutoSyncOff;
-			return rule == AutoSyncSetting.WiFiOnly && !OnWiFi ? SyncBlock.WiFiNeeded : SyncBlock.None;
+			return rule == AutoSyncSetting.WiFiOnly && !MobileCarrierHelper.OnWiFi ? SyncBlock.WiFiNeeded : SyncBlock.None;
 		}
 
 		// The tracks still to download, with their sources.

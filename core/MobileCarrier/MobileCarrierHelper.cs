@@ -7,6 +7,7 @@ namespace Selbevio.MobileCarrier
 	public abstract class MobileCarrierHelperBase
 	{
 		public abstract string CarrierMccMnc { get; }
+		public abstract bool OnWiFi { get; }
 
 		public virtual MobileCarrierType MobileCarrierType {
 			get { return MobileCarrierType.None; }
@@ -26,6 +27,14 @@ namespace Selbevio.MobileCarrier
 			get {
 				var impl = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
 				return impl == null ? null : impl.CarrierMccMnc;
+			}
+		}
+
+		// Whether the phone's network is Wi-Fi (not mobile data).
+		public static bool OnWiFi {
+			get {
+				var impl = ImplementationContainer<MobileCarrierHelperBase>.Implementation;
+				return impl != null && impl.OnWiFi;
 			}
 		}
 	}

@@ -317,7 +317,8 @@ namespace Selbevio.Player
 		}
 
 		bool IsHighQuality {
-			get { return Session.Implementation != null && Session.EnableHighQualityStreams == HighQualityStreamSetting.Always; }
+			get { return Session.Implementation != null && (Session.EnableHighQualityStreams == HighQualityStreamSetting.Always
+				|| Session.EnableHighQualityStreams == HighQualityStreamSetting.WiFiOnly && MobileCarrier.MobileCarrierHelper.OnWiFi); }
 		}
 
 		void SetCurrentStream (AudioStream stream)

@@ -74,6 +74,8 @@ namespace Device
 		// The network the phone is on: its operator's name and MCC+MNC.
 		public string OperatorName { get; set; } = "";
 		public string OperatorMccMnc { get; set; } = "";
+		// The phone is on Wi-Fi unless put on mobile data.
+		public bool MobileData { get; set; }
 		public string[] Processes => Procs ().Select (p => p.Name).ToArray ();
 
 		// The action (and the extras) of each broadcast sent, as another app would receive it.
@@ -269,6 +271,8 @@ namespace Device
 				return a[0] as string == "android.intent.action.BATTERY_CHANGED" ? battery : null;
 			case "operator":
 				return new[] { OperatorName, OperatorMccMnc };
+			case "wifi":
+				return !MobileData;
 			case "lockscreen":
 				lock (news)
 					lockscreen = (string) a[0];

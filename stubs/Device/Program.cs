@@ -8,6 +8,8 @@ namespace Device
 		static int Main (string[] args)
 		{
 			string server = null, data = null, name = "", mccmnc = "";
+			bool mobile = Array.IndexOf (args, "--mobile") >= 0;
+			args = Array.FindAll (args, a => a != "--mobile");
 			for (int i = 0; i < args.Length; i += 2)
 				if (args[i] == "--server" && i + 1 < args.Length)
 					server = args[i + 1];
@@ -18,10 +20,10 @@ namespace Device
 				else if (args[i] == "--mccmnc" && i + 1 < args.Length)
 					mccmnc = args[i + 1];
 				else {
-					Console.Error.WriteLine ("usage: Device [--server URL] [--data DIR] [--operator NAME] [--mccmnc CODE]");
+					Console.Error.WriteLine ("usage: Device [--server URL] [--data DIR] [--operator NAME] [--mccmnc CODE] [--mobile]");
 					return 2;
 				}
-			using var phone = new Phone (server, data) { OperatorName = name, OperatorMccMnc = mccmnc };
+			using var phone = new Phone (server, data) { OperatorName = name, OperatorMccMnc = mccmnc, MobileData = mobile };
 			Console.Write (phone.Run ("screen"));
 			for (string line; (line = Console.ReadLine ()) != null && line.Trim () != "quit";)
 				Console.Write (phone.Run (line));

@@ -8,12 +8,15 @@ namespace Android.Net.Wifi
 	public sealed class WifiInfo : Java.Lang.Object
 	{
 		internal string Ssid = "<unknown ssid>";
+		// -1 while the Wi-Fi is connected to no network.
+		public int NetworkId { get; internal set; }
 		public override string ToString () => "SSID: " + Ssid;
 	}
 
 	public sealed class WifiManager : Java.Lang.Object
 	{
-		public WifiInfo ConnectionInfo { get; internal set; } = new WifiInfo ();
+		// The Device tells whether the phone is on Wi-Fi.
+		public WifiInfo ConnectionInfo => new WifiInfo { NetworkId = Android.Runtime.Host.Ask ("wifi") is false ? -1 : 0 };
 		public WifiLock CreateWifiLock (WifiMode lockType, string tag) => new WifiLock ();
 
 		public sealed class WifiLock : Java.Lang.Object
