@@ -19,7 +19,7 @@ namespace Selbevio.Tests
 			Assert.Contains ("auto_sync_status TextView \"Always\"", screen);
 
 			Assert.Contains ("connection_status TextView \"Offline\"", app.Run ("tap toggle_connection_button"));
-			Assert.Contains ("go_online_button", app.Run ("back", "tap collection_item"));
+			Assert.Contains ("go_online_button", app.Run ("back", "tap playlists_item"));
 		}
 
 		// A data folder whose old preferences file holds these entries, as the app's earlier version left it.

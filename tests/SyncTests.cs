@@ -24,6 +24,18 @@ namespace Selbevio.Tests
 		}
 
 		[Fact]
+		public void OfflineCollectionOpensItsSyncedAlbum ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("search Thirteen", "longrow 1", "pick 1", "longrow 1", "pick 2", "menu menuitem_sync", "tap sync_button");
+			app.WaitFor ("Synced 4 songs");
+			Assert.Contains ("[2] The Paper Lanterns", app.Run ("back", "back", "menu menuitem_settings", "tap toggle_connection_button", "back", "tap collection_item"));
+			app.Run ("row 2", "row 0", "row 1");
+			Assert.Contains ("TrackText TextView \"First Rumble\"", app.WaitFor ("@player_pause"));
+		}
+
+		[Fact]
 		public void WiFiOnlyAutoSyncWaitsOnMobileData ()
 		{
 			using var app = new App ();

@@ -101,6 +101,14 @@ namespace Selbevio.Data.API
 		// A null user key means the signed-in user; a null artist key the whole collection.
 		public void GetCollection (string userKey, string artistKey, Action<SelbevioResult<CollectionContents>> done)
 		{
+			// Offline, the collection is its synced albums, from the device.
+			if (session.ManualOffline && session.OfflineSync != null) {
+				var albums = session.OfflineSync.Sources.OfType<Album> ().Where (a => a.CollectionState == SourceCollectionState.Native && (artistKey == null || a.ArtistKey == artistKey)).ToList ();
+				var contents = new CollectionContents { Albums = new ListModel<Album> (albums), Tracks = new ListModel<Track> (albums.SelectMany (a => a.Tracks).Where (session.OfflineSync.IsSynced)),
+					Artists = new ListModel<Artist> (albums.GroupBy (a => a.ArtistKey).Select (g => new Artist (g.Key) { Name = g.First ().ArtistName })) };
+				ThreadPool.QueueUserWorkItem (_ => done (new SelbevioResult<CollectionContents> (contents)));
+				return;
+			}
 			Call ("GetCollection", new { userKey, artistKey }, e => new CollectionContents {
 				Artists = new ListModel<Artist> (e.List ("artists", ModelReader.Source).Cast<Artist> ()),
 				Albums = new ListModel<Album> (e.List ("albums", ModelReader.Source).Cast<Album> ()),

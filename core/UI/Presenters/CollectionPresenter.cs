@@ -56,7 +56,7 @@ namespace Selbevio.UI.Presenters
 		{
 			var user = user_key ?? (Session.CurrentUser == null ? null : (string)Session.CurrentUser.ObjectKey);
 			if (item != null)
-				NavigationManager.Navigate (typeof (IAlbumListView), item, new Dictionary<string, string> { { NavigationManager.EXTRAS_USER_KEY, user } });
+				NavigationManager.Navigate (typeof (IAlbumListView), item, new Dictionary<string, string> { { NavigationManager.EXTRAS_USER_KEY, user }, { NavigationManager.EXTRAS_SYNCED_ONLY, Session.ManualOffline.ToString () } });
 		}
 
 		void OnCollectionRadioActivated (object sender, EventArgs args)
