@@ -75,6 +75,8 @@ namespace Device
 		// The network the phone is on: its operator's name and MCC+MNC.
 		public string OperatorName { get; set; } = "";
 		public string OperatorMccMnc { get; set; } = "";
+		// The phone is on Wi-Fi unless put on mobile data.
+		public bool MobileData { get; set; }
 		public string[] Processes => Procs ().Select (p => p.Name).ToArray ();
 
 		// The action (and the extras) of each broadcast sent, as another app would receive it.
@@ -256,6 +258,7 @@ namespace Device
 				return null;
 			case "broadcast":
 				var sent = (Entry) a[0];
+				sent["@app"] = from != null;
 				// An implicit broadcast reaches any app that listens: shown with its extras.
 				if (sent["component"] == null)
 					Note ("broadcast", sent["action"] + string.Concat (((Entry) sent["extras"] ?? new Entry ()).Select (x => " " + x.Key + "=" + x.Value)));
@@ -283,6 +286,8 @@ namespace Device
 				return a[0] as string == "android.intent.action.BATTERY_CHANGED" ? battery : null;
 			case "operator":
 				return new[] { OperatorName, OperatorMccMnc };
+			case "wifi":
+				return !MobileData;
 			case "lockscreen":
 				lock (news)
 					lockscreen = (string) a[0];
