@@ -5,9 +5,10 @@ namespace Selbevio.Data.API
 {
 	public partial class WebService
 	{
+		// Waits for the answer: for a thread of the caller's own, not a pool thread.
 		public SelbevioResult<string> GetStreamToken ()
 		{
-			return Prepare ("GetStreamToken", null, e => e.GetString ()) ();
+			return Prepare ("GetStreamToken", null, e => e.GetString ()) ().Result;
 		}
 
 		// The address of a track's audio for a stream token (read with a plain GET).

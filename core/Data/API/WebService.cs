@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using System.Threading.Tasks;
 using Hyena;
 using Selbevio.Data.Models;
 using Selbevio.Net;
@@ -47,26 +47,27 @@ namespace Selbevio.Data.API
 		void Call<T> (string method, object args, Func<JsonElement, T> read, Action<SelbevioResult<T>> done)
 		{
 			var run = Prepare (method, args, read);
-			ThreadPool.QueueUserWorkItem (_ => {
-				var result = run ();
+			ThreadPool.QueueUserWorkItem (async _ => {
+				var result = await run ();
 				if (done != null)
 					done (result);
 			});
 		}
 
-		// The call with this moment's address and session, to run on any thread (one that may wait for it).
-		Func<SelbevioResult<T>> Prepare<T> (string method, object args, Func<JsonElement, T> read)
+		// The call with this moment's address and session, to run later; it waits for the network without
+		// holding a thread, so that no pool thread waits for work queued on the pool.
+		Func<Task<SelbevioResult<T>>> Prepare<T> (string method, object args, Func<JsonElement, T> read)
 		{
 			var address = ServiceAddress;
 			var token = session.Token;
 			// A session in offline mode makes no network calls (signing in, without a session, still can).
 			var offline = token != null && session.ManualOffline;
-			return () => {
+			return async () => {
 				SelbevioResult<T> result;
 				try {
 					if (offline)
 						throw new ServiceException (new SelbevioError (NetworkError, Vernacular.Catalog.GetString ("A network connection is needed. Go online?")));
-					result = new SelbevioResult<T> (read (Send (address, token, method, args)));
+					result = new SelbevioResult<T> (read (await Send (address, token, method, args)));
 				} catch (ServiceException e) {
 					result = new SelbevioResult<T> (e.Error);
 				} catch (Exception e) {
@@ -79,7 +80,7 @@ namespace Selbevio.Data.API
 			};
 		}
 
-		static JsonElement Send (Uri address, string token, string method, object args)
+		static async Task<JsonElement> Send (Uri address, string token, string method, object args)
 		{
 			if (address == null)
 				throw new InvalidOperationException ("No service address is set");
@@ -89,11 +90,10 @@ namespace Selbevio.Data.API
 			};
 			if (token != null)
 				request.Headers.TryAddWithoutValidation ("Authorization", "Token " + token);
-			using (var response = http.Send (request))
-			using (var reader = new StreamReader (response.Content.ReadAsStream ())) {
+			using (var response = await http.SendAsync (request)) {
 				JsonElement root, error;
 				try {
-					root = JsonDocument.Parse (reader.ReadToEnd ()).RootElement;
+					root = JsonDocument.Parse (await response.Content.ReadAsStringAsync ()).RootElement;
 				} catch (JsonException) {
 					throw new HttpRequestException ("HTTP " + (int)response.StatusCode);
 				}

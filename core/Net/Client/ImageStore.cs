@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Http;
 using System.Threading;
 using Hyena;
@@ -18,19 +17,15 @@ namespace Selbevio.Net.Client
 
 		public void Load (Uri uri, int width, int height, Action<Uri, object> done)
 		{
-			ThreadPool.QueueUserWorkItem (_ => {
+			// Awaited, not waited for: a pool thread must not wait for work queued on the pool.
+			ThreadPool.QueueUserWorkItem (async _ => {
 				object image = null;
 				try {
 					byte[] data;
 					lock (cache)
 						cache.TryGetValue (uri, out data);
 					if (data == null) {
-						// Read on this thread: a pool thread must not wait for work queued on the pool.
-						using (var response = http.Send (new HttpRequestMessage (HttpMethod.Get, uri)).EnsureSuccessStatusCode ())
-						using (var bytes = new MemoryStream ()) {
-							response.Content.ReadAsStream ().CopyTo (bytes);
-							data = bytes.ToArray ();
-						}
+						data = await http.GetByteArrayAsync (uri);
 						lock (cache)
 							cache [uri] = data;
 					}
