@@ -276,6 +276,10 @@ namespace Selbevio.Player
 				if (s == CurrentStream)
 					LoadStreamForPlayback ();
 			});
+			// A stream that finished loading before it became current (a prebuffered one) counts as loaded,
+			// once the player has it.
+			if (stream.IsFullyLoaded)
+				OnStreamProgress (stream);
 		}
 
 		static void WhenReady (AudioStream stream, Action<AudioStream> action)
@@ -336,9 +340,6 @@ namespace Selbevio.Player
 				stream.DownloadProgress += OnStreamProgress;
 				stream.FullyLoaded += OnStreamProgress;
 				stream.Error += OnStreamError;
-				// A stream that finished loading before it became current (a prebuffered one) counts as loaded.
-				if (stream.IsFullyLoaded)
-					OnStreamProgress (stream);
 			}
 		}
 
