@@ -30,7 +30,8 @@ namespace Selbevio
 		public override bool OnWiFi {
 			get {
 				var wifi = context.GetSystemService (Context.WifiService) as WifiManager;
-				return wifi != null && wifi.ConnectionInfo != null && wifi.ConnectionInfo.NetworkId != -1;
+				var info = wifi == null ? null : wifi.ConnectionInfo;
+				return info != null && info.NetworkId != -1;
 			}
 		}
 

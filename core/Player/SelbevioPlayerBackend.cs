@@ -321,8 +321,12 @@ namespace Selbevio.Player
 		}
 
 		bool IsHighQuality {
-			get { return Session.Implementation != null && (Session.EnableHighQualityStreams == HighQualityStreamSetting.Always
-				|| Session.EnableHighQualityStreams == HighQualityStreamSetting.WiFiOnly && MobileCarrier.MobileCarrierHelper.OnWiFi); }
+			get {
+				if (Session.Implementation == null)
+					return false;
+				var setting = Session.EnableHighQualityStreams;
+				return setting == HighQualityStreamSetting.Always || setting == HighQualityStreamSetting.WiFiOnly && MobileCarrier.MobileCarrierHelper.OnWiFi;
+			}
 		}
 
 		void SetCurrentStream (AudioStream stream)
