@@ -25,7 +25,22 @@ namespace Selbevio.Net
 		public event Action<AudioStream> Ready;
 		public event Action<AudioStream> FullyLoaded;
 		public event Action<AudioStream> DownloadProgress;
-		public event Action<AudioStream, TrackPlaybackInfoError, Exception> Error;
+		Action<AudioStream, TrackPlaybackInfoError, Exception> error;
+		(TrackPlaybackInfoError, Exception)? failure;
+
+		// The load runs on its own thread, so a handler added after the stream failed hears of it too.
+		public event Action<AudioStream, TrackPlaybackInfoError, Exception> Error {
+			add {
+				lock (buffer) {
+					error += value;
+					if (failure == null)
+						return;
+				}
+				var (code, e) = failure.Value;
+				ThreadPool.QueueUserWorkItem (_ => value (this, code, e));
+			}
+			remove { lock (buffer) error -= value; }
+		}
 
 		public ObjectKey PlaybackKey { get; private set; }
 		public bool IsHighQuality { get; private set; }
@@ -62,11 +77,15 @@ namespace Selbevio.Net
 				handler (this);
 		}
 
-		protected void OnError (TrackPlaybackInfoError error, Exception e)
+		protected void OnError (TrackPlaybackInfoError code, Exception e)
 		{
-			var handler = Error;
+			Action<AudioStream, TrackPlaybackInfoError, Exception> handler;
+			lock (buffer) {
+				failure = (code, e);
+				handler = error;
+			}
 			if (handler != null)
-				handler (this, error, e);
+				handler (this, code, e);
 		}
 
 		public override bool CanRead { get { return true; } }
