@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
 using Xunit;
 
 namespace Selbevio.Tests
@@ -40,7 +43,24 @@ namespace Selbevio.Tests
 			app.Run ("menu elite_tools_play_13_gross_farts");
 			Assert.Contains ("nowPlaying_CurrentTime TextView \"0:01\"", app.WaitFor ("\"0:01\""));
 		}
-	
+
+		[Fact]
+		public void PlayingElsewhereStopsPlaybackWhenTheRefusedPrebufferedTrackComesUp ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			app.WaitFor ("@player_pause");
+			// Another client of ann takes the stream while the first track plays: a later prebuffer is refused.
+			using var other = new HttpClient { BaseAddress = new Uri (app.Server.BaseUrl + "api/") };
+			var signed_in = JsonDocument.Parse (other.GetStringAsync ("SignIn?email=ann@example.com&password=secret1").Result);
+			other.GetStringAsync ("GetStreamToken?token=" + signed_in.RootElement.GetProperty ("result").GetProperty ("token").GetString ()).Wait ();
+
+			app.WaitFor ("\"Low Brass\"");
+			Assert.Contains ("\"You started playing music elsewhere.\"", app.WaitFor ("music elsewhere"));
+			Assert.DoesNotContain ("audio of Whoopee for ann@example.com", app.Server.Log);
+		}
+
 		[Fact]
 		public void TrackThatMayNotStreamIsSkippedWithANotice ()
 		{

@@ -42,6 +42,15 @@ namespace Selbevio.Net
 			remove { lock (buffer) error -= value; }
 		}
 
+		// The service refused the stream itself, which loading it again would not lift.
+		public bool IsRefused {
+			get {
+				lock (buffer)
+					return failure?.Item1 is TrackPlaybackInfoError.PlayingElsewhere or TrackPlaybackInfoError.TokenExpired
+						or TrackPlaybackInfoError.AbortDueToInterrupt or TrackPlaybackInfoError.NotAllowed;
+			}
+		}
+
 		public ObjectKey PlaybackKey { get; private set; }
 		public bool IsHighQuality { get; private set; }
 		public bool IsManualPlay { get; private set; }

@@ -263,8 +263,10 @@ namespace Selbevio.Player
 
 			var stream = next_stream;
 			next_stream = null;
-			// A prebuffered stream is kept for the player that read it, which only an automatic transition keeps.
-			if (manual || stream == null || !stream.IsReady || stream.IsDisposed || stream.PlaybackKey != track.ObjectKey) {
+			// A prebuffered stream is kept for the player that read it, which only an automatic transition keeps;
+			// one that the service refused is kept to hand its refusal on.
+			bool refused = stream != null && stream.IsRefused && stream.PlaybackKey == track.ObjectKey;
+			if (!refused && (manual || stream == null || !stream.IsReady || stream.IsDisposed || stream.PlaybackKey != track.ObjectKey)) {
 				Unload (stream);
 				stream = stream_manager.Load (track.ObjectKey, IsHighQuality, manual, null);
 			}
