@@ -68,6 +68,8 @@ namespace Selbevio.Tests
 			app.SignIn ();
 			app.Run ("menu elite_tools_play_billy_madison");
 			Assert.Contains ("TrackText TextView \"Tide Clock\"", app.WaitFor ("@player_pause"));
+			Assert.Contains ("[1] Whoopee | Explicit | The Paper Lanterns", app.Run ("tap collapse_player", "tap queue_item"));
+			app.Run ("back", "tap player_expand_icon");
 			// A toast is shown once, on the screen printed after it came: every screen is kept.
 			var screens = string.Concat (new[] { "tap nowPlaying_nextButton", "wait 300", "tap nowPlaying_nextButton", "wait 300", "tap nowPlaying_nextButton" }.Select (c => app.Run (c)));
 			Assert.Contains ("toast: Not allowed to play Lighthouse Keeper", screens);

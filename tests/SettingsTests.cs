@@ -18,7 +18,9 @@ namespace Selbevio.Tests
 			Assert.Contains ("stream_quality_status TextView \"Wi-Fi Only\"", screen);
 			Assert.Contains ("auto_sync_status TextView \"Always\"", screen);
 
-			Assert.Contains ("connection_status TextView \"Offline\"", app.Run ("tap toggle_connection_button"));
+			screen = app.Run ("tap toggle_connection_button");
+			Assert.Contains ("connection_status TextView \"Offline\"", screen);
+			Assert.Contains ("subscribe_button Button \"Subscribe Now\" disabled", screen);
 			Assert.Contains ("go_online_button", app.Run ("back", "tap playlists_item"));
 		}
 

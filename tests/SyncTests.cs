@@ -30,7 +30,7 @@ namespace Selbevio.Tests
 			app.SignIn ();
 			app.Run ("search Thirteen", "longrow 1", "pick 1", "longrow 1", "pick 2", "menu menuitem_sync", "tap sync_button");
 			app.WaitFor ("Synced 4 songs");
-			Assert.Contains ("[2] The Paper Lanterns", app.Run ("back", "back", "menu menuitem_settings", "tap toggle_connection_button", "back", "tap collection_item"));
+			Assert.Contains ("[2] The Paper Lanterns | 1 album", app.Run ("back", "back", "menu menuitem_settings", "tap toggle_connection_button", "back", "tap collection_item"));
 			app.Run ("row 2", "row 0", "row 1");
 			Assert.Contains ("TrackText TextView \"First Rumble\"", app.WaitFor ("@player_pause"));
 		}

@@ -105,7 +105,7 @@ namespace Selbevio.Data.API
 			if (session.ManualOffline && session.OfflineSync != null) {
 				var albums = session.OfflineSync.Sources.OfType<Album> ().Where (a => a.CollectionState == SourceCollectionState.Native && (artistKey == null || a.ArtistKey == artistKey)).ToList ();
 				var contents = new CollectionContents { Albums = new ListModel<Album> (albums), Tracks = new ListModel<Track> (albums.SelectMany (a => a.Tracks).Where (session.OfflineSync.IsSynced)),
-					Artists = new ListModel<Artist> (albums.GroupBy (a => a.ArtistKey).Select (g => new Artist (g.Key) { Name = g.First ().ArtistName })) };
+					Artists = new ListModel<Artist> (albums.GroupBy (a => a.ArtistKey).Select (g => new Artist (g.Key) { Name = g.First ().ArtistName, AlbumCount = g.Count () })) };
 				ThreadPool.QueueUserWorkItem (_ => done (new SelbevioResult<CollectionContents> (contents)));
 				return;
 			}

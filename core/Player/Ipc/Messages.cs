@@ -38,13 +38,15 @@ namespace Selbevio.Player.Ipc
 		public long DurationMs { get; set; }
 		public string IconUri { get; set; }
 		public bool CanStream { get; set; }
+		public bool IsExplicit { get; set; }
 
 		public static TrackInfo FromTrack (Track track)
 		{
 			return new TrackInfo {
 				Key = track.ObjectKey, Name = track.Name, ArtistName = track.ArtistName, AlbumName = track.AlbumName,
 				AlbumArtistName = track.AlbumArtistName, DurationMs = (long)track.Duration.TotalMilliseconds,
-				IconUri = track.IconUri == null ? null : track.IconUri.ToString (), CanStream = track.CanStream
+				IconUri = track.IconUri == null ? null : track.IconUri.ToString (), CanStream = track.CanStream,
+				IsExplicit = track.IsExplicit
 			};
 		}
 
@@ -56,7 +58,7 @@ namespace Selbevio.Player.Ipc
 				return track;
 			track = new Track (Key) {
 				Name = Name, ArtistName = ArtistName, AlbumName = AlbumName, AlbumArtistName = AlbumArtistName,
-				Duration = TimeSpan.FromMilliseconds (DurationMs), CanStream = CanStream,
+				Duration = TimeSpan.FromMilliseconds (DurationMs), CanStream = CanStream, IsExplicit = IsExplicit,
 				IconUri = IconUri == null ? null : new Uri (IconUri)
 			};
 			return ModelFactory.Register (track);

@@ -21,6 +21,7 @@ namespace Selbevio.UI.Presenters
 			view.SubscribeButtonActivated += OnSubscribeActivated;
 			view.TermsOfServiceActivated += OnTermsOfServiceActivated;
 			view.PrivacyPolicyActivated += OnPrivacyPolicyActivated;
+			Session.ConnectionStatusChanged += OnConnectionStatusChanged;
 		}
 
 		protected override void OnDispose ()
@@ -32,6 +33,7 @@ namespace Selbevio.UI.Presenters
 			View.SubscribeButtonActivated -= OnSubscribeActivated;
 			View.TermsOfServiceActivated -= OnTermsOfServiceActivated;
 			View.PrivacyPolicyActivated -= OnPrivacyPolicyActivated;
+			Session.ConnectionStatusChanged -= OnConnectionStatusChanged;
 		}
 
 		static bool IsCarrier {
@@ -48,6 +50,11 @@ namespace Selbevio.UI.Presenters
 				if (result.IsSuccess)
 					OnMain (() => ShowAccount (result.Result));
 			});
+		}
+
+		void OnConnectionStatusChanged (object sender, EventArgs args)
+		{
+			OnMain (() => OnRefreshNeeded (this, EventArgs.Empty));
 		}
 
 		void ShowAccount (User user)
