@@ -165,7 +165,7 @@ namespace Selbevio
             Hyena.Log.Info (TAG, "OnCreate");
 
             try {
-				int desiredUmask = 22;
+				int desiredUmask = Convert.ToInt32 ("022", 8);
 				int oldMask = umask (desiredUmask);
                 if (oldMask != desiredUmask) {
 				    Hyena.Log.Info (TAG, "Changed umask from {0} to {1}", oldMask, desiredUmask);

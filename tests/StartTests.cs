@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -35,6 +36,14 @@ namespace Selbevio.Tests
 			app.SignIn ();
 			Assert.Contains ("[4] elite_tools_device_info \"Device Info\"", app.Run ("menu"));
 			Assert.Contains ("dialog \"Android Device Info\"", app.Run ("menu elite_tools_device_info"));
+		}
+
+		[Fact]
+		public void FilesTheAppWritesStayReadableByOthers ()
+		{
+			using var app = new App ();
+			var prefs = Path.Combine (app.Phone.DataDir, "shared_prefs", "com.selbevio.android.settings.xml");
+			Assert.True (File.GetUnixFileMode (prefs).HasFlag (UnixFileMode.OtherRead));
 		}
 	}
 }
