@@ -17,6 +17,15 @@ namespace Selbevio.Tests
 		}
 
 		[Fact]
+		public void AnAlbumIsSharedThroughTheSystemChooser ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			Assert.Contains ("[4] #7 \"Share\"", app.Run ("search Thirteen", "longrow 1"));
+			Assert.Contains ("outside: android.intent.action.CHOOSER", app.Run ("pick 4"));
+		}
+
+		[Fact]
 		public void NewReleasesAndTopChartsComeFromTheCatalogue ()
 		{
 			using var app = new App ();

@@ -174,7 +174,7 @@ namespace Selbevio.Util
         public static bool SupportsSharing 
         {
             get {
-                return IsKoboVox;
+                return !IsKoboVox;
             }
         }
 
