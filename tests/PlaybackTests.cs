@@ -62,6 +62,19 @@ namespace Selbevio.Tests
 		}
 
 		[Fact]
+		public void ExpiredTokenNoticeOpensTheApp ()
+		{
+			using var app = new App ();
+			app.SignIn ();
+			app.Run ("menu elite_tools_play_13_gross_farts");
+			app.WaitFor ("@player_pause");
+			app.Server.EndSessions ("ann@example.com");
+			app.WaitFor ("notification 51");
+			// The notice opens the app, which leaves the player for its start screen.
+			Assert.Contains ("activity SpringboardActivity", app.Run ("notification 51"));
+		}
+
+		[Fact]
 		public void TrackThatMayNotStreamIsSkippedWithANotice ()
 		{
 			using var app = new App ();

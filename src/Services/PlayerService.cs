@@ -128,6 +128,10 @@ namespace Selbevio.Services
 
             UnregisterReceiver (noisy_receiver);
 
+            if (phone_state_listener != null) {
+                ((TelephonyManager) GetSystemService (Context.TelephonyService)).Listen (phone_state_listener, PhoneStateListenerFlags.None);
+            }
+
             if (wifi_lock.IsHeld) {
                 Log.Info (TAG, "Releasing wifi lock");
                 wifi_lock.Release ();
@@ -252,7 +256,9 @@ namespace Selbevio.Services
                             intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
                             pendingIntent = PendingIntent.GetActivity(this, 0, intent, 0);
                         } else if (errorCode == TrackPlaybackInfoError.TokenExpired) {
-                            pendingIntent = PendingIntent.GetActivity (this, 0, null, 0);
+                            Intent intent = new Intent (this, typeof (MainActivity));
+                            intent.AddFlags (ActivityFlags.NewTask | ActivityFlags.ClearTop);
+                            pendingIntent = PendingIntent.GetActivity (this, 0, intent, 0);
                         }
 
                         var notification = new Notification (iconId, notificationText);
