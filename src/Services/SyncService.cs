@@ -38,6 +38,7 @@ namespace Selbevio.Services
 		WifiManager.WifiLock wifi_lock;
 
 		OfflineSyncCoordinator sync_coordinator;
+		bool destroyed;
 
 		public SyncService (SelbevioMasterService service)
 		{
@@ -73,6 +74,8 @@ namespace Selbevio.Services
 		/// </summary>
 		public void OnDestroy ()
 		{
+			destroyed = true;
+
 			// Shutdown sync coordinator
 			sync_coordinator.PropertyChanged -= OnSyncCoordinatorPropertyChanged;
 			sync_coordinator.SyncStateChanged -= OnSyncCoordinatorStateChanged;
@@ -174,8 +177,8 @@ namespace Selbevio.Services
 						Log.Info (TAG, "Deferring lock update");
 						// Release is deferred: five minutes after entering a paused or cancelled
 						// state the locks drop; if sync resumed meanwhile, the rerun sees Syncing
-						// and acquires again.
-						Future.ScheduleOnce (LOCK_UPDATE_DELAY, () => UpdateLocks (true), ThreadAssist.ProxyToMain);
+						// and acquires again, unless the service was destroyed by then.
+						Future.ScheduleOnce (LOCK_UPDATE_DELAY, () => { if (!destroyed) UpdateLocks (true); }, ThreadAssist.ProxyToMain);
 					}
 					break;
 
