@@ -40,8 +40,14 @@ namespace Selbevio.Util
 
                 channel = new RandomAccessFile (new File (parent, name), "rw").Channel;
                 // Blocks until no other process holds the file lock, and does so while holding the
-                // monitor.
-                current_lock = channel.Lock ();
+                // monitor. If locking fails, the channel is closed so no file handle leaks.
+                try {
+                    current_lock = channel.Lock ();
+                } catch {
+                    channel.Close ();
+                    channel = null;
+                    throw;
+                }
             }
         }
 
@@ -52,7 +58,13 @@ namespace Selbevio.Util
                     return false;
 
                 channel = new RandomAccessFile (new File (parent, name), "rw").Channel;
-                current_lock = channel.TryLock ();
+                try {
+                    current_lock = channel.TryLock ();
+                } catch {
+                    channel.Close ();
+                    channel = null;
+                    throw;
+                }
                 // A null result means another process holds the lock. The channel is closed so no
                 // file handle leaks.
                 if (current_lock == null) {
