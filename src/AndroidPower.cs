@@ -27,10 +27,9 @@ namespace Selbevio
 
         void HandleIntent (Intent intent)
         {
-            // Missing extras read as -1; only the Charging status counts as plugged in, so a full
-            // battery on the charger reads as not plugged.
+            // Missing extras read as -1; the Charging and Full statuses count as plugged in.
             var status = (BatteryStatus) intent.GetIntExtra ("status", -1);
-            var pluggedIn = status == BatteryStatus.Charging;
+            var pluggedIn = status == BatteryStatus.Charging || status == BatteryStatus.Full;
             var level = intent.GetIntExtra ("level", -1);
             var scale = intent.GetIntExtra ("scale", -1);
 

@@ -330,7 +330,7 @@ namespace Android.OS
 		public int AvailableBlocks => (int) Math.Min (int.MaxValue, new System.IO.DriveInfo (path).AvailableFreeSpace / block_size);
 	}
 
-	public enum BatteryStatus { Charging = 2 }
+	public enum BatteryStatus { Charging = 2, Full = 5 }
 
 	[Flags]
 	public enum WakeLockFlags { Partial = 1 }
