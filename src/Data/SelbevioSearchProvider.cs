@@ -49,7 +49,7 @@ namespace Selbevio.Data
             try {
                 // This blocks the provider's query thread until the web service callback fires,
                 // because the results object is filled asynchronously.
-                ManualResetEvent wait = new ManualResetEvent (false);
+                using ManualResetEvent wait = new ManualResetEvent (false);
                 var results = Session.WebService.SearchSuggestions (response => wait.Set(),
                     queryString, new [] { "Artist", "Album", "Track", "Playlist", "User" }, null);
                 wait.WaitOne ();
