@@ -80,6 +80,7 @@ namespace Selbevio.Services
         {
             instance = null;
             Session.SessionStatusChanged -= new EventHandler<SessionStatusArgs>(OnSessionStatusChanged);
+            api_binder.Dispose ();
 
             foreach (var plugin in plugins) {
                 plugin.OnDestroy ();
@@ -111,8 +112,9 @@ namespace Selbevio.Services
                 Session.SessionStatusChanged += new EventHandler<SessionStatusArgs>(OnSessionStatusChanged);
             }
 
-            ~SelbevioApiBinder () {
+            protected override void Dispose (bool disposing) {
                 Session.SessionStatusChanged -= new EventHandler<SessionStatusArgs>(OnSessionStatusChanged);
+                base.Dispose (disposing);
             }
 
             private void OnSessionStatusChanged (object sender, SessionStatusArgs args) {
