@@ -90,6 +90,8 @@ namespace Selbevio.Tests
 			app.SignIn ();
 			var screen = app.Run ("menu menuitem_settings", "tap submit_log_button", "type 0 Music stops", "dialog positive");
 			Assert.Contains ("Thank you for helping us troubleshoot", screen);
+			// Opened from the log dialog's button, the notice is still shown again once its screen pauses.
+			Assert.Contains ("Thank you for helping us troubleshoot", app.Run ("search Mira"));
 			var report = Assert.Single (app.Server.Reports);
 			Assert.Contains ("Android Log:", report.Report);
 		}

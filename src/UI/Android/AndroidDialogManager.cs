@@ -28,8 +28,8 @@ namespace Selbevio.UI.Android
         private Dialog dialog;
         private DialogInfo current_dialog_info;
         /// <summary>
-        /// A message dialog requested while no activity is attached; it is shown once an activity
-        /// is assigned.
+        /// A message or web dialog requested while no activity is attached; it is shown once an
+        /// activity is assigned.
         /// </summary>
         private DialogInfo held_dialog;
 
@@ -58,24 +58,31 @@ namespace Selbevio.UI.Android
 
                     if (held_dialog != null) {
                         // Show reenters the same lock, which C# monitors allow on the same thread.
-                        // If the value is null, Show simply stores the dialog as held again before
-                        // it is cleared below.
-                        Show (held_dialog.Title, held_dialog.Message, held_dialog.Buttons, held_dialog.InputFields, held_dialog.CanCancel);
+                        // The held dialog is cleared first, so if the value is null, Show simply
+                        // stores it as held again.
+                        var held = held_dialog;
                         held_dialog = null;
+                        if (held.DialogType == DialogType.WebView) {
+                            ShowWebAlert (held.Title, held.Message, held.Buttons, held.CanCancel);
+                        } else {
+                            Show (held.Title, held.Message, held.Buttons, held.InputFields, held.CanCancel);
+                        }
                     }
                 }
             }
         }
 
         /// <summary>
-        /// Only the activity check is under the lock; the dialog is built outside it, so the
-        /// activity can change between the check and its use by the builder.
+        /// The activity is read under the lock and the builder uses that same activity, though the
+        /// dialog is built outside the lock.
         /// </summary>
         public override void Show (string title, string message, IDictionary<DialogButtonType, DialogButtonAttributes> buttons,
                                    IList<DialogInputField> input_fields, bool canCancel)
         {
+            Activity activity;
             lock (monitor) {
-                if (current_activity == null) {
+                activity = current_activity;
+                if (activity == null) {
                     // Only one dialog is held; a second call before an activity exists replaces
                     // the first.
                     held_dialog = new DialogInfo (DialogType.Message, title, message, buttons, input_fields, canCancel);
@@ -83,7 +90,7 @@ namespace Selbevio.UI.Android
                 }
             }
 
-            var builder = new AlertDialog.Builder (current_activity);
+            var builder = new AlertDialog.Builder (activity);
             builder.SetTitle (title);
             builder.SetMessage (message);
             builder.SetCancelable (canCancel);
@@ -248,9 +255,8 @@ namespace Selbevio.UI.Android
         }
 
         /// <summary>
-        /// An existing dialog is cancelled first, which also clears current_dialog_info. Callers
-        /// therefore must set current_dialog_info after this, not before; Show and ShowProgress set
-        /// it before, so it is cleared whenever a dialog was already open.
+        /// An existing dialog is hidden first; current_dialog_info, which Show and ShowProgress set
+        /// before calling this, is kept so Redisplay can rebuild the new dialog.
         /// </summary>
         public void ShowDialog (Dialog dialog)
         {
@@ -259,7 +265,7 @@ namespace Selbevio.UI.Android
             }
 
             if (this.dialog != null) {
-                Cancel ();
+                Hide ();
             }
 
             this.dialog = dialog;
@@ -300,8 +306,14 @@ namespace Selbevio.UI.Android
 
         public override void ShowWebAlert (string title, string url, IDictionary<DialogButtonType, DialogButtonAttributes> buttons, bool canCancel)
         {
-            // Uses CurrentActivity without a null check, so this throws if no activity is
-            // attached.
+            // Like Show, a request made while no activity is attached is held until one is.
+            lock (monitor) {
+                if (current_activity == null) {
+                    held_dialog = new DialogInfo (DialogType.WebView, title, url, buttons, null, canCancel);
+                    return;
+                }
+            }
+
             var layout = CurrentActivity.LayoutInflater.Inflate (Resource.Layout.web_alert_view, null);
             var web_view = layout.FindViewById<WebView> (Resource.Id.WebAlertView_Webview);
             var flipper = layout.FindViewById<ViewFlipper> (Resource.Id.WebAlertView_Flipper);
