@@ -365,8 +365,9 @@ namespace Selbevio.Fragments
 			var list_adapter = Adapter;
 			if (list_adapter != null) {
 				list_adapter.UpdateList(list);
-				// Invalidated rather than changed, because the whole list has been replaced.
-				list_adapter.NotifyDataSetInvalidated();
+				// Changed, not invalidated: invalidating would tell the list view the data is gone and
+				// leave it empty.
+				list_adapter.NotifyDataSetChanged();
 			}
 			else {
 				Adapter = CreateAdapter(list);

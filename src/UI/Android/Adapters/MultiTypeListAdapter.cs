@@ -51,7 +51,8 @@ namespace Selbevio.UI.Android.Adapters
         protected void SetupDisplayedResults ()
         {
             // Types with no results get no entry in displayed, so they have neither header nor
-            // rows.
+            // rows; entries from an earlier call are dropped first.
+            displayed.Clear ();
             List<T> types_with_nonzero_results = new List<T> (types).FindAll (delegate (T type) {
                 return GetCountForType (type) > 0;
             });
