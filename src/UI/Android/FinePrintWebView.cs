@@ -38,14 +38,15 @@ namespace Selbevio.UI.Android
         /// </summary>
         private void PerformSetup()
         {
-            const string markup = @"<div style=""background-color: transparent; text-align: center; color: #ff333333; font-size: 11pt;-webkit-tap-highlight-color: rgba(0, 0, 0, 0);"">{0} <ul style=""list-style-type: none;""><li><a href=""{1}"">{2}</a></li><li><a href=""{3}"">{4}</a></li></ul><div style=""font-size: 9pt;"">{5}</div></div>";
+            const string markup = @"<div style=""background-color: transparent; text-align: center; color: #333333; font-size: 11pt;-webkit-tap-highlight-color: rgba(0, 0, 0, 0);"">{0} <ul style=""list-style-type: none;""><li><a href=""{1}"">{2}</a></li><li><a href=""{3}"">{4}</a></li></ul><div style=""font-size: 9pt;"">{5}</div></div>";
 
             var tap_save_string = Catalog.GetString ("By tapping Save you confirm that you agree to the");
             var payment_terms = Catalog.GetString ("Payment Terms");
             var tos = Catalog.GetString ("Terms of Service");
             var text = Catalog.Format (markup, tap_save_string, SelbevioCatalog.TermsOfServiceUrl, tos, SelbevioCatalog.PaymentTermsUrl, payment_terms, "Sample Music, Inc. P.O. Box 100, Exampletown, CA 00000");
 
-            LoadData(text, "text/html", "utf-8");
+            // Base64 keeps the hash of the colour from being read as the start of a URL fragment.
+            LoadData(System.Convert.ToBase64String (Encoding.UTF8.GetBytes (text)), "text/html; charset=utf-8", "base64");
 
             // Transparent so the notice blends with whatever is behind it.
             this.SetBackgroundResource (global::Android.Resource.Color.Transparent);
