@@ -98,9 +98,9 @@ namespace Selbevio.Fragments {
 
                 SignInActivated (this, e);
                 e.Handled = true;
+            } else {
+                e.Handled = false;
             }
-            // This runs after the Done branch too, so Handled always ends up false.
-            e.Handled = false;
         }
 
         void SignInButton_Click(object sender, EventArgs e)
