@@ -121,8 +121,10 @@ namespace Selbevio.UI.Android {
         public bool IsActionButtonClickable { get; set; }
 
         public bool UnloadImageOnWindowVisibilityChange {
-            // This throws if the layout has no header_image, because there is no null check here.
-            set { image_view.UnloadOnWindowVisibilityChanged = value; }
+            set {
+                if (image_view == null) return;
+                image_view.UnloadOnWindowVisibilityChanged = value;
+            }
         }
 
         public bool IsSingleLine {
@@ -264,9 +266,8 @@ namespace Selbevio.UI.Android {
         void SetProgress(bool is_syncing, int progress) {
             if (progress_bar == null) return;
             // While syncing, the progress bar takes the place of the secondary line, or the
-            // primary line when no secondary line is visible. This reads secondary_textview
-            // without a null check.
-            TextView to_hide = (secondary_textview.Visibility == ViewStates.Visible) ? secondary_textview : primary_textview;
+            // primary line when no secondary line is visible or the layout has none.
+            TextView to_hide = (secondary_textview != null && secondary_textview.Visibility == ViewStates.Visible) ? secondary_textview : primary_textview;
             // The secondary line becomes Invisible, so it keeps its space, while the primary line
             // is removed with Gone.
             var state_to_set = to_hide != primary_textview ? ViewStates.Invisible : ViewStates.Gone;
