@@ -70,7 +70,7 @@ namespace UI.Android
                 explicit_text_width = measured_explicit_text_width;
             }
 
-            if (description_width + measured_explicit_text_width > song_container_width)
+            if (song_container_width > 0 && description_width + measured_explicit_text_width > song_container_width)
             {
                 description_params.Width = song_container_width - measured_explicit_text_width;
                 tertiary_textview.LayoutParameters = description_params;
