@@ -431,7 +431,7 @@ namespace Android.Widget
 		public virtual void RegisterDataSetObserver (DataSetObserver observer) { lock (observers) observers.Add (observer); }
 		public virtual void UnregisterDataSetObserver (DataSetObserver observer) { lock (observers) observers.Remove (observer); }
 		DataSetObserver[] Observers () { lock (observers) return observers.ToArray (); }
-		public void NotifyDataSetChanged () { foreach (var o in Observers ()) o.OnChanged (); }
+		public virtual void NotifyDataSetChanged () { foreach (var o in Observers ()) o.OnChanged (); }
 		public void NotifyDataSetInvalidated () { foreach (var o in Observers ()) o.OnInvalidated (); }
 	}
 

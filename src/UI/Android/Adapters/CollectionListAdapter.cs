@@ -94,6 +94,15 @@ namespace Selbevio.UI.Android.Adapters {
 		}
 
 		/// <summary>
+		/// Regroups before any observer, the list view included, reads Count: observers are told
+		/// last-registered-first, so the one registered above runs after the list view's.
+		/// </summary>
+		public override void NotifyDataSetChanged () {
+			BuildGroups (List);
+			base.NotifyDataSetChanged ();
+		}
+
+		/// <summary>
 		/// Sums the header and artists of every earlier section, so section 1 after a group of 2
 		/// starts at 3. A section greater than the group count throws.
 		/// </summary>
