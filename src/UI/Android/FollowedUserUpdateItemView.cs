@@ -34,17 +34,17 @@ namespace Selbevio.UI.Android
             var owner_key = owner.ObjectKey;
             var owner_person = CreateUserLinkSpan(owner_name, owner_key.ToString(), 0, owner.Name.Length);
 
-            // The search starts again after every replacement because the lengths change. A name
-            // that itself contains "{0}" or "{1}" would make this loop run forever.
+            // The search goes on after each inserted name, so a name that itself contains the
+            // token being replaced is not replaced again.
             int index = full_update.ToString().IndexOf("{0}");
             while (index > -1) {
                 full_update.Replace(index, index + 3, owner_person);
-                index = full_update.ToString().IndexOf("{0}");
+                index = full_update.ToString().IndexOf("{0}", index + owner_person.Length());
             }
             index = full_update.ToString().IndexOf("{1}");
             while (index > -1) {
                 full_update.Replace(index, index + 3, builder);
-                index = full_update.ToString().IndexOf("{1}");
+                index = full_update.ToString().IndexOf("{1}", index + builder.Length());
             }
 
             SetUpdateSpannable(full_update);
