@@ -74,7 +74,7 @@ namespace Selbevio.UI.Android
             ISpannable link = CreateUserLinkSpan(user.Name, user.ObjectKey.ToString(), 0, user.Name.Length);
             AppendToUpdateSpannable(link);
             if (append_comma)
-                update_spannable.Append(", ");
+                update_spannable.Append(",");
             update_textview.SetText(update_spannable, TextView.BufferType.Spannable);
         }
 
@@ -84,11 +84,10 @@ namespace Selbevio.UI.Android
         }
 
         public void AppendStringToUpdateAndLinkifyUser(string s, User user) {
+            // The link goes where the template's {0} stands; a template without it gets no link.
+            int start = s.IndexOf("{0}");
             s = Vernacular.Catalog.Format(s, user.Name);
-            // If the formatted string does not contain the name, IndexOf returns -1 and the span
-            // range is invalid.
-            int start = s.IndexOf(user.Name);
-            ISpannable link = CreateUserLinkSpan(s, user.ObjectKey.ToString(), start, start + user.Name.Length);
+            ISpannable link = start < 0 ? SpannableFactory.Instance.NewSpannable(s) : CreateUserLinkSpan(s, user.ObjectKey.ToString(), start, start + user.Name.Length);
             AppendToUpdateSpannable(link);
             update_textview.SetText(update_spannable, TextView.BufferType.Spannable);
         }
@@ -102,9 +101,9 @@ namespace Selbevio.UI.Android
         }
 
         public void AppendPossessiveUserToUpdate(User user, string possession) {
+            int start = possession.IndexOf("{0}");
             possession = Vernacular.Catalog.Format(possession, user.Name);
-            int start = possession.IndexOf(user.Name);
-            ISpannable link = CreateUserLinkSpan(possession, user.ObjectKey.ToString(), start, start + user.Name.Length);
+            ISpannable link = start < 0 ? SpannableFactory.Instance.NewSpannable(possession) : CreateUserLinkSpan(possession, user.ObjectKey.ToString(), start, start + user.Name.Length);
             // Unlike the other Append methods, this one adds no leading space, so the possessive
             // joins the text before it directly.
             update_spannable.Append(link);

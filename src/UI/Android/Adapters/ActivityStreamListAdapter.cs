@@ -194,8 +194,7 @@ namespace Selbevio.UI.Android.Adapters
 			// Runs for every type with a sentence except UserFollowed, whose text the follow view
 			// builds itself.
 			if (update_string != null && other_people == null) {
-				string formatted_string = Vernacular.Catalog.Format (update_string, model.Owner.Name);
-				view.AppendStringToUpdateAndLinkifyUser (formatted_string, model.Owner);
+				view.AppendStringToUpdateAndLinkifyUser (update_string, model.Owner);
 			}
 
 			if (user_subject != null) {
@@ -218,12 +217,16 @@ namespace Selbevio.UI.Android.Adapters
 					item_update_view.AddSource (album);
 				}
 
-				// The handlers are added on every populate, so a recycled view gets them again
-				// each time.
-				if (SourcesBeganScrolling != null)
+				// A recycled view already holds the handlers, so they are removed before being
+				// added again.
+				if (SourcesBeganScrolling != null) {
+					item_update_view.SourcesBeganScrolling -= SourcesBeganScrolling;
 					item_update_view.SourcesBeganScrolling += SourcesBeganScrolling;
-				if (SourcesEndedScrolling != null)
+				}
+				if (SourcesEndedScrolling != null) {
+					item_update_view.SourcesEndedScrolling -= SourcesEndedScrolling;
 					item_update_view.SourcesEndedScrolling += SourcesEndedScrolling;
+				}
 
 			} else if (view is AddToPlaylistUpdateItemView) {
 				var item_update_view = view as AddToPlaylistUpdateItemView;
