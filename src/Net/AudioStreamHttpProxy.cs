@@ -324,9 +324,9 @@ namespace Selbevio.Net {
                 }
 
                 string range_request = context.Request.Headers [HttpRequestHeader.Range.ToString ()];
-                // An empty header or "0-" is treated as a full request, so the reply is 200 and
-                // not 206.
-                if (string.IsNullOrEmpty (range_request) || range_request == "0-") {
+                // An empty header or "0-" (with or without its "bytes=" unit) is treated as a full
+                // request, so the reply is 200 and not 206.
+                if (string.IsNullOrEmpty (range_request) || range_request == "0-" || range_request == "bytes=0-") {
                     range_request = null;
                 }
 
@@ -357,6 +357,13 @@ namespace Selbevio.Net {
                 if (!response.HandlesRanges) {
                     DeregisterStream (response.Uri);
                 }
+
+                // mark this registered AudioStream as served/dirty - if it's response
+                // is requested again, a new AudioStream has to be used. Marked under the lock, so
+                // two requests never both read the registered stream.
+                if (!response.DirtyStream) {
+                    resource.DirtyStream = true;
+                }
             }
 
             if (response.AudioStream != null && response.AudioStream.IsDisposed) {
@@ -365,7 +372,7 @@ namespace Selbevio.Net {
 
             // The first request reads the registered stream itself. Later requests, and any range
             // request, load a new instance that the finally block in OnGetContext unloads.
-            if (resource.DirtyStream) {
+            if (response.DirtyStream) {
                 // this track has already been requested once; we're dealing with repeats
                 // or a Range request; use a new stream instance
                 var stream = StreamManager.Load (response.AudioStream.PlaybackKey,
@@ -373,10 +380,6 @@ namespace Selbevio.Net {
                     response.AudioStream.IsManualPlay, response.RangeRequest);
                 response.AudioStream = stream;
                 response.NeedsUnload = true;
-            } else {
-                // mark this registered AudioStream as served/dirty - if it's response
-                // is requested again, a new AudioStream has to be used
-                resource.DirtyStream = true;
             }
 
             return response;
@@ -456,7 +459,7 @@ namespace Selbevio.Net {
                 return false;
             }
 
-            var wait = new ManualResetEvent (false);
+            var wait = new ManualResetEventSlim (false);
             Action<AudioStream> on_ready_cb = (s) => { wait.Set (); };
             Action<AudioStream, Selbevio.Player.TrackPlaybackInfoError, Exception> on_error_cb =
                 (s, err, ex) => { wait.Set (); };
@@ -464,7 +467,7 @@ namespace Selbevio.Net {
             stream.Ready += on_ready_cb;
             stream.Error += on_error_cb;
             if (!stream.IsReady && !stream.IsDisposed) {
-                wait.WaitOne ();
+                wait.Wait ();
             }
             stream.Ready -= on_ready_cb;
             stream.Error -= on_error_cb;
@@ -483,7 +486,7 @@ namespace Selbevio.Net {
                 return false;
             }
 
-            var wait = new ManualResetEvent (false);
+            var wait = new ManualResetEventSlim (false);
             var progress = stream.BytesBuffered;
             Action<AudioStream> on_progress_cb = (s) => { wait.Set (); };
             Action<AudioStream, Selbevio.Player.TrackPlaybackInfoError, Exception> on_error_cb =
@@ -493,7 +496,7 @@ namespace Selbevio.Net {
             stream.DownloadProgress += on_progress_cb;
             stream.Error += on_error_cb;
             if (!stream.IsFullyLoaded && stream.BytesBuffered == progress) {
-                wait.WaitOne ();
+                wait.Wait ();
             } else if (stream.IsFullyLoaded) {
                 // allow a chance to catch up
                 Thread.Sleep (50);
