@@ -108,7 +108,9 @@ namespace Selbevio.Player
                 return;
             }
 
-            if (Focus == SelbevioAudioFocus.Focused) {
+            // Abandoned whatever Focus says: after a loss the request is still registered, and its
+            // listener would hear the later gain.
+            if (focus_listener != null) {
                 Hyena.Log.Info (TAG, "Abandoning audio focus");
                 var ret = audio_manager.AbandonAudioFocus (focus_listener);
                 // Focus is reset only when the platform reports success.
@@ -216,7 +218,7 @@ namespace Selbevio.Player
 
             Hyena.Log.Info (TAG, "Setting track to {0}", track);
             // avoid refetching artwork
-            if (current_track != null && track != null && current_track.IconUri == track.IconUri && artwork == null) {
+            if (current_track != null && track != null && track.IconUri != null && current_track.IconUri == track.IconUri && artwork == null) {
                 artwork = current_artwork;
             }
             current_track = track;
