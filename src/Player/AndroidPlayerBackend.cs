@@ -596,10 +596,7 @@ namespace Selbevio.Player
         {
             // Hello and Goodbye manage the reply-to messenger's connection only when
             // ListenToConnections is set, yet every message is still raised to subscribers.
-            if (message is Selbevio.Ipc.InternalMessage) {
-                if (!ListenToConnections)
-                    return;
-
+            if (message is Selbevio.Ipc.InternalMessage && ListenToConnections) {
                 var im = message as Selbevio.Ipc.InternalMessage;
 
                 if (message is Selbevio.Ipc.HelloMessage) {
@@ -645,8 +642,6 @@ namespace Selbevio.Player
         /// </summary>
         class AndroidMessageFactory : Selbevio.Ipc.MessageFactory
         {
-            static DateTime UNIX_EPOCH = new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
             public AndroidMessageFactory ()
             {
                 Selbevio.Player.Ipc.MessageTypes.Register (this);
@@ -661,9 +656,9 @@ namespace Selbevio.Player
                     (m as Selbevio.Ipc.InternalMessage).Token = message.ReplyTo;
                 }
 
-                // When is in milliseconds; for example 1500 becomes 1.5 seconds after the Unix
-                // epoch.
-                m.Timestamp = UNIX_EPOCH.Add (new TimeSpan (message.When * TimeSpan.TicksPerMillisecond));
+                // When is on the uptime clock in milliseconds; for example 1500 ms before the
+                // current uptime becomes 1.5 seconds before now.
+                m.Timestamp = DateTime.UtcNow.AddMilliseconds (message.When - SystemClock.UptimeMillis ());
 
                 return m;
             }

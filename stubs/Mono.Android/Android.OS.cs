@@ -121,6 +121,12 @@ namespace Android.OS
 		}
 	}
 
+	// Message times (When) are on this clock.
+	public static class SystemClock
+	{
+		public static long UptimeMillis () => Looper.Now;
+	}
+
 	public sealed class Message : Java.Lang.Object
 	{
 		Bundle data;
