@@ -31,6 +31,7 @@ namespace Selbevio.Player
     {
         private const string TAG = "AndroidPlayerFrontend";
         private bool is_bound = false;
+        private bool bind_requested = false;
         private PlayerServiceConnection service_connection;
         private Context context;
         private AndroidPlayerMessageBus message_bus = new AndroidPlayerMessageBus {
@@ -115,12 +116,14 @@ namespace Selbevio.Player
         #region IDisposable
         
         /// <summary>
-        /// Unbinds at most once, since is_bound is cleared before the call.
+        /// Unbinds at most once, since bind_requested is cleared before the call. A binding whose
+        /// connection has not come yet, or was lost, is unbound too.
         /// </summary>
         public override void Close()
         {
-            if (is_bound) {
-                is_bound = false;
+            Session.Settings.PropertyChanged -= OnSettingsChanged;
+            if (bind_requested) {
+                bind_requested = is_bound = false;
                 context.UnbindService(service_connection);
             }
         }
@@ -154,7 +157,7 @@ namespace Selbevio.Player
             // Called again whenever the session status changes, so binding happens once a login
             // occurs.
             if (!is_bound && Session.CurrentSessionStatus == SessionStatus.LoggedIn) {
-				context.BindService(new Intent(context, typeof(PlayerService)), service_connection, 
+				bind_requested |= context.BindService(new Intent(context, typeof(PlayerService)), service_connection, 
                     Bind.AutoCreate);
             }
         }
