@@ -49,7 +49,7 @@ namespace Selbevio.Player
             SelbevioPlayerBackend player, int [] widgetIds = null)
         {
             var view = CreateWidgetView(context, player);
-            UpdatePlayerWidget(context, view);
+            UpdatePlayerWidget(context, view, widgetIds);
             return true;
         }
         
